@@ -1,0 +1,167 @@
+using UnityEngine;
+using SerializableAttribute = System.SerializableAttribute;
+
+/// <summary>
+/// Door button built from six child sprites indexed by DoorwaySprite; index 0 is the door, 1 the
+/// swinging plate, 2 a picture on the plate and 5 the handle.
+/// </summary>
+[Serializable]
+public class DoorwayScript : Button2DScript {
+    Sprite2DScript[] sprites;
+    int spriteCount;
+    Label2DScript plateLabel;
+    Label2DScript starLabel;
+    [HideInInspector] public bool open;
+    [HideInInspector] public int roomId;
+    Vector4 openDoorCoord;
+    Vector4 closeDoorCoord;
+    Vector4 openDoorRect;
+    Vector4 closeDoorRect;
+    float pullHandleTime;
+    public bool pullHandle;
+    
+    public override void Awake (){
+        base.Awake();
+        // Every sprite index used below, up to 5, must stay inside this count.
+        spriteCount = 6;
+        sprites = new Sprite2DScript[spriteCount];
+        for(int i=0;i<spriteCount;++i){
+            sprites[i] = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
+            sprites[i].SetTransparent(true);
+        }
+        // Z orders pair up: 254 for sprites 0 and 4, 253 for 1 and 5, 252 for 2 and 3 and both
+        // labels.
+        sprites [0].SetZOrder(254);
+        sprites [1].SetZOrder(253);
+        sprites[2].SetZOrder(252);
+        sprites [4].SetZOrder(254);
+        sprites [3].SetZOrder(252);
+        sprites [5].SetZOrder(253);
+        // Reparenting sprite 2 under the plate makes it swing with the plate's rotation in Update.
+        sprites[2].thisTransform.parent = sprites[1].thisTransform;
+        // Both labels are children of the plate, so they swing with it and are placed from its
+        // content size.
+        plateLabel = sprites[1].AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
+        plateLabel.SetZOrder(252);
+        
+        starLabel = sprites[1].AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
+        starLabel.SetZOrder(252);
+        starLabel.SetAnchorPoint(1,0);
+        starLabel.labelScript.SetFont(FontName.FigureNormal);
+        
+        SetTransparent(true);
+    }
+
+    public override void SetVisible (bool value){
+        base.SetVisible (value);
+        if(value){
+            // Base visibility would show the handle again; it is only shown while the door is
+            // closed.
+            sprites[5].SetVisible(!open);
+        }
+    }
+
+    public override void setTexture (DoorwaySprite sprite, float lpx, float lpy, float csx, float csy, float apx, float apy, string texName){
+        // Position and size are fractions of this doorway's content size, so set that size first.
+        sprites[(int)sprite].SetTexture(textureFactory.FindOrCreateTexture(texName, "Texture/MainMenu/"));
+        sprites[(int)sprite].SetLocalPosition2D(lpx*contentSize.x,lpy*contentSize.y);
+        sprites[(int)sprite].SetContentSize2D(csx*contentSize.x,csy*contentSize.y);
+        sprites[(int)sprite].SetAnchorPoint(apx,apy);
+        if(sprite == DoorwaySprite.Door){
+            // A new door texture resets the sprite, so the stored open or closed rect and tex
+            // coords are applied again.
+            UpdateDoor();
+        }
+    }
+    
+    public override void SetPlateInfo (string text, float fontSize, float r){
+        // Placed below the plate's origin at 72% of the plate height.
+        plateLabel.SetLocalPosition2D(0,-sprites[1].contentSize.y*0.72f);
+        plateLabel.labelScript.SetFontSizeFactor(fontSize);
+        plateLabel.SetRotation2D(r);
+        plateLabel.SetLocalizationText(text);
+    }
+    
+    public override void SetStartTexture (float lpx, float lpy, float csx, float csy, string texName){
+        // Size and position of the plate picture are fractions of the plate's size, not the
+        // doorway's.
+        Vector2 colpCS = sprites[1].contentSize;
+        
+        sprites[2].SetTexture(textureFactory.FindOrCreateTexture(texName, "Texture/MainMenu/"));
+        sprites[2].SetContentSize2D(colpCS.x*csx,colpCS.y*csy);
+        sprites[2].SetLocalPosition2D(colpCS.x*lpx,colpCS.y*lpy);
+    }
+    
+    public override void SetStarCountLabel (string text, float fontSize){
+        // Right and bottom anchored at 35% of the plate width and 95% of its height below the
+        // origin.
+        starLabel.SetLocalPosition2D(sprites[1].contentSize.x*0.35f,-sprites[1].contentSize.y*0.95f);
+        starLabel.labelScript.SetFontSizeFactor(fontSize);
+        starLabel.SetText(text);	
+    }
+
+    public override void SetOpenDoor (bool value){
+        open = value;
+        UpdateDoor();
+    }
+
+    public override void PullHandle (){
+        // Only a closed door wiggles; a new pull restarts the half-second timer.
+        if(!open){
+            pullHandle = true;
+            pullHandleTime = 0;
+        }
+    }
+    public override void UpdateDoor (){
+        // Rect holds position in x,y and size in z,w as fractions of content size; coord holds tex
+        // left, bottom, right, top.
+        if(open){
+            sprites[0].SetLocalPosition2D(openDoorRect.x*contentSize.x,openDoorRect.y*contentSize.y);
+            sprites[0].SetContentSize2D(openDoorRect.z*contentSize.x,openDoorRect.w*contentSize.y);
+            sprites[0].SetTexCoord(openDoorCoord.x,openDoorCoord.y,openDoorCoord.z,openDoorCoord.w);
+        } else {
+            sprites[0].SetLocalPosition2D(closeDoorRect.x*contentSize.x,closeDoorRect.y*contentSize.y);
+            sprites[0].SetContentSize2D(closeDoorRect.z*contentSize.x,closeDoorRect.w*contentSize.y);
+            sprites[0].SetTexCoord(closeDoorCoord.x,closeDoorCoord.y,closeDoorCoord.z,closeDoorCoord.w);
+        }
+        sprites[5].SetVisible(!open);
+    }
+
+    /// <summary>
+    /// Arguments come in open then closed groups: position, size, then tex coords left, bottom,
+    /// right, top.
+    /// </summary>
+    public override void setDoorInfo (
+        float opx, float opy, float ocsx, float ocsy,
+        float otl, float otb, float otr, float ott,
+        float cpx, float cpy, float ccsx, float ccsy,
+        float ctl, float ctb, float ctr, float ctt
+        ){
+        
+        openDoorCoord = new Vector4(otl, otb, otr, ott);
+        openDoorRect = new Vector4(opx, opy, ocsx, ocsy);
+        closeDoorCoord = new Vector4(ctl, ctb, ctr, ctt);
+        closeDoorRect = new Vector4(cpx, cpy, ccsx, ccsy);
+        UpdateDoor();
+    }
+
+    public override void Update (){
+        base.Update();
+        if(!enable || !visible) return;
+        if(pullHandle	){
+            pullHandleTime += Time.deltaTime;
+            // Swings up to 45 degrees either way; at 13 rad/s half a second covers about one full
+            // oscillation.
+            sprites[5].SetRotation2D(Mathf.Sin(pullHandleTime*13)*45);
+            if(pullHandleTime >= 0.5f){
+                pullHandle = false;
+                // The handle is reset to upright when the wiggle ends, so it never stays tilted.
+                sprites[5].SetRotation2D(0);
+            }
+        }
+        // Plate sways by at most 2 degrees, driven by global time so all doorways sway together.
+        sprites[1].SetRotation2D(Mathf.Cos(Time.time*5)*2);
+    }
+
+    public override void Main() {}
+}

@@ -1,0 +1,82 @@
+/// <summary>
+/// A singleton that is kept across scene loads. A second instance destroys its own GameObject.
+/// </summary>
+[System.Serializable]
+public class FontManager : UnityEngine.MonoBehaviour
+{
+    private LocalizableFont[] fonts;
+
+    private UnityEngine.Font koreanNormalFont;
+    
+    private UnityEngine.Font japaneseNormalFont;
+    
+    private UnityEngine.Font chineseNormalFont;
+    
+    private static FontManager instance = null;
+    
+    public static FontManager GetInstance()
+    {
+        return FontManager.instance;
+    }
+    
+    public virtual void Awake()
+    {
+        if (((UnityEngine.Object)FontManager.instance) != null && ((UnityEngine.Object)FontManager.instance) != this)
+        {
+            UnityEngine.Object.Destroy(this.gameObject);
+        }
+        else
+        {
+            FontManager.instance = this;
+            // Array slots follow the FontName enum order, so indices 0 to 7 must match its values.
+            this.fonts = new LocalizableFont[System.Enum.GetValues(typeof(FontName)).Length];
+            this.fonts[0] = new LocalizableFont("font_a_xml", "Font/");
+            this.fonts[1] = new LocalizableFont("font_a_small_xml", "Font/");
+            this.fonts[2] = new LocalizableFont("figures_normal_xml", "Font/");
+            this.fonts[3] = new LocalizableFont("figures_normal_small_xml", "Font/");
+            this.fonts[4] = new LocalizableFont("figures_brown_xml", "Font/");
+            this.fonts[5] = new LocalizableFont("figures_kafel_xml", "Font/");
+            this.fonts[6] = new LocalizableFont("figures_gray_xml", "Font/");
+            this.fonts[7] = new LocalizableFont("figures_red_xml", "Font/");
+            this.koreanNormalFont = ((UnityEngine.Font)(UnityEngine.Resources.Load("Font/KoreanNormal", typeof(UnityEngine.Font)) as UnityEngine.Font));
+            this.japaneseNormalFont = ((UnityEngine.Font)(UnityEngine.Resources.Load("Font/JapaneseNormal", typeof(UnityEngine.Font)) as UnityEngine.Font));
+            this.chineseNormalFont = ((UnityEngine.Font)(UnityEngine.Resources.Load("Font/ChineseNormal", typeof(UnityEngine.Font)) as UnityEngine.Font));
+            UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Returns a LocalizableFont, or a system font for the Symbol fonts when Global.useUnityFont is
+    /// set. In that mode, any language other than KO, JA or ZH, or a missing Localization instance,
+    /// gives null, which SetFont ignores.
+    /// </summary>
+    public virtual object GetFont(FontName fontName)
+    {
+        object result = null;
+        if (Global.useUnityFont && ((fontName == FontName.SymbolNormal) || (fontName == FontName.SymbolSmall)))
+        {
+            Localization localization = Localization.GetInstance();
+            if ((bool)(UnityEngine.Object)localization)
+            {
+                LocalizationLang currentLanguage = localization.currentLanguage;
+                if (currentLanguage == LocalizationLang.KO)
+                {
+                    result = this.koreanNormalFont;
+                }
+                else if (currentLanguage == LocalizationLang.JA)
+                {
+                    result = this.japaneseNormalFont;
+                }
+                else if (currentLanguage == LocalizationLang.ZH)
+                {
+                    result = this.chineseNormalFont;
+                }
+            }
+        }
+        else
+        {
+            result = this.fonts[((int)(fontName))];
+        }
+        return result;
+    }
+}

@@ -1,0 +1,1369 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class MainMenuSceneManagerScript : GameInterfaceScript
+{
+	public MainMenuSceneManagerScript()
+	{
+		// Visibility group ids used by SetVisibleGroup: main menu, level panel, game, options,
+		// splash and credits.
+		int num = 1;
+		this.mgId = num;
+		int num2 = 2;
+		this.lgId = num2;
+		int num3 = 3;
+		this.ggId1 = num3;
+		int num4 = 4;
+		this.ogId = num4;
+		int num5 = 5;
+		this.sgId = num5;
+		int num6 = 6;
+		this.kgId = num6;
+	}
+
+	public override void Start()
+	{
+		base.Start();
+		Global.LoadGameSetting();
+		Screen2D.SetOriginScreenSize(320, 480);
+		Screen2D.SetOrthographicCamera(this.cam.camera);
+		Screen2D.UpdateOrthographicSize();
+		this.soundManager = SoundManagerScript.GetInstance();
+		this.statistic = GameStatistic.GetInstance();
+		this.clickArgs = new Array();
+		TextureFactory instance = TextureFactory.GetInstance();
+		string text = "Texture/Game/Intro/";
+		instance.FindOrCreateTexture("intro_faces", text);
+		instance.FindOrCreateTexture("intro_bell_back", text);
+		instance.FindOrCreateTexture("intro_bell_pimpochka", text);
+		instance.FindOrCreateTexture("intro_bell_bell", text);
+		instance.FindOrCreateTexture("intro_bell_ding", text);
+		instance.FindOrCreateTexture("intro_cloud1", text);
+		instance.FindOrCreateTexture("intro_cloud2", text);
+		instance.FindOrCreateTexture("intro_cloud3", text);
+		instance.FindOrCreateTexture("intro_fly_web", text);
+		instance.FindOrCreateTexture("intro_fly_body", text);
+		instance.FindOrCreateTexture("intro_fly_cook", text);
+		instance.FindOrCreateTexture("intro_fly_smoke", text);
+		Resources.Load("Model/spider", typeof(GameObject));
+		instance.FindOrCreateTexture("barn_back", "Texture/");
+		instance.FindOrCreateTexture("mirror_02", "Texture/");
+		instance.FindOrCreateTexture("bathroom_back", "Texture/");
+		instance.FindOrCreateTexture("bathroom_glass_test_1", "Texture/");
+		instance.FindOrCreateTexture("lab_back", "Texture/");
+		instance.FindOrCreateTexture("lab_glass", "Texture/");
+		this.guiTransform = new GameObject().transform;
+		this.guiTransform.parent = this.cam.transform;
+		this.guiTransform.position = Vector3.zero;
+		this.wallTransform = new GameObject().transform;
+		this.wallTransform.parent = this.guiTransform;
+		this.resourcePath = "Texture/MainMenu/";
+		base.SetControlsTransform(this.wallTransform);
+		float num2 = 35f;
+		this.roomCount = 5;
+		this.worldScreenWidth = Screen2D.orthographicSize * 2f * Screen2D.GetScreenRatio();
+		this.worldSectionWidth = this.worldScreenWidth * 0.8f;
+		float num3 = 1f;
+		float num4 = 1f;
+		float num5 = 1f;
+		float num6 = 1f;
+		float num7 = 1f;
+		float num8 = 1f;
+		float num9 = 10f;
+		LocalizationLang currentLanguage = Localization.GetInstance().currentLanguage;
+		// Per-language scale factors for button and plate caption sizes; CJK languages also switch
+		// to the Unity font, black text and no plate text offset.
+		LocalizationLang localizationLang = currentLanguage;
+		switch (localizationLang)
+		{
+		case LocalizationLang.RU:
+			num3 = 0.8f;
+			break;
+		case LocalizationLang.DE:
+			num3 = 0.7f;
+			num6 = 0.9f;
+			num7 = 0.9f;
+			break;
+		case LocalizationLang.FR:
+			num3 = 0.9f;
+			num4 = 0.8f;
+			num7 = 0.9f;
+			num8 = 0.8f;
+			break;
+		case LocalizationLang.IT:
+			num8 = 0.9f;
+			break;
+		case LocalizationLang.KO:
+			Global.useUnityFont = true;
+			LabelScript.defaultTextColor = Color.black;
+			num3 = 0.7f;
+			num4 = 1.2f;
+			num5 = 1.2f;
+			num9 = 0f;
+			break;
+		case LocalizationLang.JA:
+			Global.useUnityFont = true;
+			LabelScript.defaultTextColor = Color.black;
+			num3 = 0.7f;
+			num5 = 1.2f;
+			num9 = 0f;
+			break;
+		case LocalizationLang.ZH:
+			Global.useUnityFont = true;
+			LabelScript.defaultTextColor = Color.black;
+			num3 = 0.7f;
+			num9 = 0f;
+			break;
+		}
+		base.CreateSprite(0f, 0.15f, (float)this.roomCount, 0.85f, 3.2f * Screen2D.GetScreenRatio() * (float)this.roomCount, 3.2f, 0f, 0f, 0f, 10f, this.mgId, false, "brick_back");
+		base.CreateSprite(0f, 0f, (float)this.roomCount, 0.15f, 18f, 1f, 0f, 0f, 0f, 10f, this.mgId, false, "floor_tile");
+		base.CreateSprite(0.5f, 0.75f, 0.556f, 0.187f, 1f, 1f, 0.5f, 0f, 0f, 1f, this.mgId, true, "logo_name").SetTransparent(true);
+		base.CreateSprite(0f, 0.68f, (float)this.roomCount, 0.32f, 18f, 1f, 0f, 0f, 0f, 9f, this.mgId, false, "doors_select_darker").SetTransparent(true);
+		base.CreateSprite(0.8f, 0.2f, 0.242f, 0.07f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_iLOVEj").SetTransparent(true);
+		base.CreateSprite(1.72f, 0.65f, 0.19f, 0.1f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_star1").SetTransparent(true);
+		base.CreateSprite(2.4f, 0.86f, 0.102f, 0.077f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_sjking").SetTransparent(true);
+		base.CreateSprite(2.48f, 0.7f, 0.198f, 0.063f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_wow").SetTransparent(true);
+		base.CreateSprite(3.5f, 0.15f, 0.31f, 0.19f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_spider").SetTransparent(true);
+		base.CreateSprite(4.15f, 0.65f, 0.238f, 0.13f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_fly").SetTransparent(true);
+		base.CreateSprite(0f, 0f, 1f, 0.1f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "chark").SetTransparent(true);
+		base.CreateSprite(-0.05f, 0.15f, 0.31f, 0.19f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_spider").SetTransparent(true);
+		if (Define.koreanBuild)
+		{
+			this.resourcePath = "Texture/ForKoreanBuild/";
+			this.koreanLabel = base.CreateSprite(1f, 1f, 0.1f, 0.1f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "kor_rat_fiall");
+			this.koreanLabel.transform.position = this.koreanLabel.transform.position + new Vector3(0f, 0f, -1f);
+			Sprite2DScript sprite2DScript = null;
+			sprite2DScript = base.CreateSprite(0.5f, 0.3f, 0.242f, 0.25f, 1f, 1f, 0.5f, 0f, 0f, 8f, this.kgId, true, "kor_rat_table");
+			sprite2DScript.transform.position = sprite2DScript.transform.position + new Vector3(0f, 0f, -1f);
+			this.resourcePath = "Texture/MainMenu/";
+			LabelButtonScript labelButtonScript = null;
+			labelButtonScript = base.CreateLabelButton(4, 0.2f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * num7, 6f, this.kgId, "mmi_bback", "back");
+			labelButtonScript.SetTransparent(true);
+			labelButtonScript.SetAnchorPoint(0.6f, 0.5f);
+			labelButtonScript.caption.SetAnchorPoint(0.5f, 0.5f);
+			this.creditsButton = base.CreateLabelButton(byte.MaxValue, 0.5f, 0.35f, 0.538f, 0.07f, 0f, 0f, num2 * num6, 8f, this.mgId, "mmi_button", "credits");
+			Label2DScript label2DScript = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
+			label2DScript.labelScript.SetFont(FontName.SymbolNormal);
+			label2DScript.labelScript.SetAlignment(TextAlignment.Center);
+			label2DScript.labelScript.SetFontSizeFactor(35f);
+			label2DScript.SetText("©");
+			Label2DScript label2DScript2 = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
+			label2DScript2.labelScript.SetFont(FontName.FigureNormal);
+			label2DScript2.labelScript.SetAlignment(TextAlignment.Center);
+			label2DScript2.labelScript.SetFontSizeFactor(25f);
+			label2DScript2.SetText("2011");
+			Label2DScript label2DScript3 = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
+			label2DScript3.labelScript.SetFont(FontName.SymbolNormal);
+			label2DScript3.labelScript.SetAlignment(TextAlignment.Center);
+			label2DScript3.labelScript.SetFontSizeFactor(35f);
+			label2DScript3.SetText("studio.example");
+			// Half the combined width of the three credit labels; shifting the first label left by
+			// it centres the row.
+			float num10 = (label2DScript.labelScript.GetLeftBottomAndWidthHeight().z + label2DScript2.labelScript.GetLeftBottomAndWidthHeight().z + label2DScript3.labelScript.GetLeftBottomAndWidthHeight().z) * 0.5f;
+			float num11 = label2DScript.thisTransform.localPosition.x - num10;
+			Vector3 localPosition = label2DScript.thisTransform.localPosition;
+			float num12;
+			localPosition.x = (num12 = num11);
+			label2DScript.thisTransform.localPosition = (localPosition = localPosition);
+			float num13 = label2DScript.thisTransform.localPosition.x + label2DScript.labelScript.GetLeftBottomAndWidthHeight().z;
+			Vector3 localPosition2 = label2DScript2.thisTransform.localPosition;
+			float num14;
+			localPosition2.x = (num14 = num13);
+			label2DScript2.thisTransform.localPosition = (localPosition2 = localPosition2);
+			// Adds a gap of a tenth of the year label's width before the last label.
+			float num15 = label2DScript2.thisTransform.localPosition.x + label2DScript2.labelScript.GetLeftBottomAndWidthHeight().z + label2DScript2.labelScript.GetLeftBottomAndWidthHeight().z * 0.1f;
+			Vector3 localPosition3 = label2DScript3.thisTransform.localPosition;
+			float num16;
+			localPosition3.x = (num16 = num15);
+			label2DScript3.thisTransform.localPosition = (localPosition3 = localPosition3);
+		}
+		Sprite2DScript sprite2DScript2 = base.CreateSprite(3.5f, 0.05f, 0.652f, 0.808f, 1f, 1f, 0f, 0f, 0f, 7f, this.mgId, true, "door_comesoon");
+		sprite2DScript2.SetTransparent(true);
+		Sprite2DScript sprite2DScript3 = base.CreateGUIObject(typeof(BlinkingSpriteScript), 3.85f, 0.29f, 0.052f, 0.013f, 0.5f, 0.5f, 0f, 6f, this.mgId) as Sprite2DScript;
+		sprite2DScript3.SetTexture("door_comesoon_eyes", "Texture/MainMenu/");
+		sprite2DScript3.SetRelativeWidthFromTexture();
+		sprite2DScript3.thisTransform.parent = sprite2DScript2.thisTransform;
+		sprite2DScript3.SetLocalPosition2D(0.71f * sprite2DScript2.contentSize.x, 0.3f * sprite2DScript2.contentSize.y);
+		Label2DScript label2DScript4 = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.5f, 1f, 1f, 0.5f, 0.5f, 0f, 6f, this.mgId);
+		label2DScript4.thisTransform.parent = sprite2DScript2.thisTransform;
+		label2DScript4.SetZOrder(254);
+		label2DScript4.labelScript.SetFont(FontName.SymbolNormal);
+		label2DScript4.labelScript.SetAlignment(TextAlignment.Center);
+		label2DScript4.SetLocalPosition2D(sprite2DScript2.contentSize.x * 0.525f, sprite2DScript2.contentSize.y * 0.65f);
+		label2DScript4.labelScript.SetFontSizeFactor(num2 * num8);
+		label2DScript4.SetLocalizationText("$coming_soon$");
+		label2DScript4.labelScript.SetTextColor(Color.white);
+		Sprite2DScript sprite2DScript4 = null;
+		base.CreateSprite(0.1f, 1f, 0.53f, 0.297f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "web_tile").SetTransparent(true);
+		sprite2DScript4 = base.CreateSprite(0.1f, 1f, 0.53f, 0.297f, 1f, 1f, 0f, 1f, 0f, 8f, this.mgId, true, "web_tile");
+		sprite2DScript4.SetFlipX(true);
+		sprite2DScript4.SetTransparent(true);
+		for (int num17 = 1; num17 < 3; num17++)
+		{
+			base.CreateSprite((float)num17 * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "web_tile").SetTransparent(true);
+			sprite2DScript4 = base.CreateSprite((float)num17 * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 0f, 1f, 0f, 8f, this.mgId, true, "web_tile");
+			sprite2DScript4.SetFlipX(true);
+			sprite2DScript4.SetTransparent(true);
+		}
+		this.playButton = base.CreateLabelButton(1, 0.5f, 0.55f, 0.538f, 0.07f, 0f, 0f, num2 * num6, 8f, this.mgId, "mmi_button", "play game");
+		this.optionButton = base.CreateLabelButton(2, 0.5f, 0.45f, 0.538f, 0.07f, 0f, 0f, num2 * num6, 8f, this.mgId, "mmi_button", "options");
+		this.backButton = base.CreateLabelButton(3, 1f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * num7, 6f, this.mgId, "mmi_bback", "back");
+		// Starts just beyond the right screen edge so it slides into view with the second section.
+		this.backButton.SetPosition2D((float)Screen.width + this.backButton.contentSize.x * 0.6f, 0.06f * (float)Screen.height);
+		this.backButton.SetAnchorPoint(0.6f, 0.5f);
+		this.backButton.caption.SetAnchorPoint(0.5f, 0.5f);
+		this.backButton.SetTransparent(true);
+		this.backButtonOriginX = this.backButton.thisTransform.localPosition.x;
+		this.totalText = (base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.96f, 0f, 0f, 1f, 0.5f, 0f, 6f, this.mgId) as Label2DScript);
+		this.totalText.thisTransform.parent = this.backButton.thisTransform;
+		this.totalText.SetNormalizeLocalPosition2D(0.6f, 0f);
+		this.totalText.SetFontSizeFactor(25f);
+		this.totalText.SetLocalizationText("total:");
+		this.totalText.labelScript.SetTextColor(Color.white);
+		this.totalLabel = (base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.96f, 0f, 0f, 0f, 0.5f, 0f, 6f, this.mgId) as Label2DScript);
+		this.totalLabel.thisTransform.parent = this.backButton.thisTransform;
+		this.totalLabel.SetNormalizeLocalPosition2D(0.61f, 0f);
+		this.totalLabel.labelScript.SetFont(FontName.FigureNormal);
+		this.totalLabel.SetFontSizeFactor(18f);
+		this.totalLabel.SetText("0");
+		this.totalStar = base.CreateSprite(0f, 0f, 0.065f, 0.039f, 1f, 1f, 0f, 0.5f, 0f, 6f, this.mgId, true, "mm_star");
+		this.totalStar.thisTransform.parent = this.backButton.thisTransform;
+		this.totalStar.SetNormalizeLocalPosition2D(0.6f, 0f);
+		this.totalStar.SetNormalizeContentSizeFromTexture(0.03f);
+		this.totalStar.SetTransparent(true);
+		// Places the star right after the total count; UpdateInterface repeats this whenever the
+		// count text changes width.
+		float num18 = this.totalLabel.thisTransform.localPosition.x + this.totalLabel.labelScript.GetLeftBottomAndWidthHeight().z;
+		Vector3 localPosition4 = this.totalStar.thisTransform.localPosition;
+		float num19;
+		localPosition4.x = (num19 = num18);
+		this.totalStar.thisTransform.localPosition = (localPosition4 = localPosition4);
+		this.door1 = this.CreateDoorway(10, 1, 1f, 0f, 0.817f, 0.881f, "door_barn");
+		this.door1.SetRelativeWidthFromTexture();
+		this.door1.setTexture(DoorwaySprite.Door, 0.1f, 0.1f, 0.8f, 0.7f, 0f, 0f, "barn_openclose");
+		this.door1.setDoorInfo(0.15f, 0.15f, 0.186f, 0.78f, 0.78f, 0f, 1f, 1f, 0.14f, 0.15f, 0.67f, 0.77f, 0f, 0f, 0.78f, 1f);
+		this.door1.setTexture(DoorwaySprite.HookUp, 0.48f, 0.95f, 0.04f, 0.029f, 0.5f, 0.5f, "barn_door_nail");
+		this.door1.setTexture(DoorwaySprite.Plate, 0.48f, 0.95f, 0.4f, 0.2f, 0.5f, 1f, "door_name");
+		this.door1.setTexture(DoorwaySprite.Handle, 0.74f, 0.52f, 0.1f, 0.068f, 0.5f, 1f, "barn_holder");
+		this.door1.SetPlateInfo("barn", 50f * num3, 0f);
+		this.door2 = this.CreateDoorway(11, 2, 1.85f, 0f, 0.727f, 0.867f, "bath_doorhole");
+		this.door2.SetRelativeWidthFromTexture();
+		this.door2.setTexture(DoorwaySprite.Door, 2.1f, 2.1f, 0.8f, 0.7f, 0f, 0f, "bath_doorc");
+		this.door2.setDoorInfo(0.15f, 0.158f, 0.186f, 0.78f, 0.78f, 0f, 1f, 1f, 0.14f, 0.15f, 0.75f, 0.78f, 0f, 0f, 0.78f, 1f);
+		this.door2.setTexture(DoorwaySprite.HookDown, 0.36f, 0.83f, 0.04f, 0.029f, 0.5f, 0.5f, "nail_bath_dw");
+		this.door2.setTexture(DoorwaySprite.HookUp, 0.5f, 0.96f, 0.04f, 0.029f, 0.5f, 0.5f, "nail_bath_up");
+		this.door2.setTexture(DoorwaySprite.Plate, 0.5f, 0.96f, 0.4f, 0.2f, 0.5f, 1f, "door_name");
+		this.door2.setTexture(DoorwaySprite.Handle, 0.82f, 0.48f, 0.16f, 0.028f, 0.9f, 0.5f, "bath_holder");
+		this.door2.SetPlateInfo("bathroom", 25f * num4, num9);
+		this.door2.SetStarCountLabel("50", 20f);
+		this.door2.SetStartTexture(0.4f, -0.85f, 0.13f, 0.15f, "mm_star");
+		this.door3 = this.CreateDoorway(12, 3, 2.65f, 0f, 0.727f, 0.867f, "lab_door");
+		this.door3.SetRelativeWidthFromTexture();
+		this.door3.setTexture(DoorwaySprite.Door, 2.1f, 2.1f, 0.8f, 0.7f, 0f, 0f, "lab_dopenclose");
+		this.door3.setDoorInfo(0.13f, 0.155f, 0.186f, 0.78f, 0.78f, 0f, 1f, 1f, 0.14f, 0.15f, 0.73f, 0.78f, 0f, 0f, 0.78f, 1f);
+		this.door3.setTexture(DoorwaySprite.HookUp, 0.5f, 0.96f, 0.04f, 0.022f, 0.5f, 0.5f, "lab_dnbolt");
+		this.door3.setTexture(DoorwaySprite.Plate, 0.5f, 0.96f, 0.4f, 0.2f, 0.5f, 1f, "door_name");
+		this.door3.setTexture(DoorwaySprite.Handle, 0.82f, 0.48f, 0.047f, 0.026f, 0.5f, 0.5f, "lab_doorholder");
+		this.door3.SetPlateInfo("laboratory", 20f * num5, num9);
+		this.door3.SetStarCountLabel("100", 20f);
+		this.door3.SetStartTexture(0.4f, -0.85f, 0.13f, 0.15f, "mm_star");
+		base.CreateLabelButton(1, 0.5f, 0.55f, 0.538f, 0.07f, 0f, 0f, num2, 8f, this.ogId, "mmi_button", "reset game");
+		this.musicButton = base.CreateLabelButton(2, 0.5f, 0.45f, 0.538f, 0.07f, 0f, 0f, num2, 8f, this.ogId, "mmi_button", string.Empty);
+		this.soundButton = base.CreateLabelButton(3, 0.5f, 0.35f, 0.538f, 0.07f, 0f, 0f, num2, 8f, this.ogId, "mmi_button", string.Empty);
+		if (Global.musicGain)
+		{
+			this.musicButton.caption.SetLocalizationText("music on");
+		}
+		else
+		{
+			this.musicButton.caption.SetLocalizationText("music off");
+		}
+		if (Global.sfxGain)
+		{
+			this.soundButton.caption.SetLocalizationText("sound on");
+		}
+		else
+		{
+			this.soundButton.caption.SetLocalizationText("sound off");
+		}
+		LabelButtonScript labelButtonScript2 = null;
+		labelButtonScript2 = base.CreateLabelButton(4, 0.2f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * num7, 6f, this.ogId, "mmi_bback", "back");
+		labelButtonScript2.SetTransparent(true);
+		labelButtonScript2.SetAnchorPoint(0.6f, 0.5f);
+		labelButtonScript2.caption.SetAnchorPoint(0.5f, 0.5f);
+		this.levelPanel = (LevelPanelScript)base.CreateGUIObject(typeof(LevelPanelScript), 0.5f, 0.5f, 4.267f, 2.56f, 0.5f, 0.5f, 0f, 0f, 2);
+		this.levelPanel.SetBackButtonTex("mi_bback", "Texture/MainMenu/");
+		this.levelPanel.SetStarItemTex("open_star", "open_star_fd", "Texture/MainMenu/");
+		this.levelPanel.SetSizeForBackButtonTex(1f, 0.2f);
+		this.levelPanel.backButton.index = 0;
+		this.levelPanel.backButton.inputHandler = this;
+		for (int num20 = 0; num20 < this.levelPanel.itemCount; num20++)
+		{
+			this.levelPanel.items[num20].index = num20 + 1;
+			this.levelPanel.items[num20].inputHandler = this;
+		}
+		GameObject gameObject = new GameObject();
+		this.spider = (gameObject.AddComponent(typeof(SpiderScript)) as SpiderScript);
+		this.spider.isGUIObject = false;
+		this.spider.SetContentSize2D(30f, 30f);
+		this.spider.SetAnchorPoint(0.5f, 0.5f);
+		this.spider.thisTransform.parent = this.wallTransform;
+		this.spider.SetZOrder(0);
+		this.spider.chainToStop = 3;
+		this.spider.SetPhysicalActive(false);
+		this.spider.SetVisible(false);
+		this.ropes = Ropes.GetInstance();
+		this.ropes.InitRopes();
+		this.ropes.ResetRopes();
+		this.ropes.SetVisibleRopes(false);
+		this.ropes.transform.parent = this.wallTransform;
+		this.ropes.transform.position = Vector3.zero;
+		// Puts the ropes in front of the wall sprites.
+		float num21 = -GFunc.toFloat(255) / 255f;
+		Vector3 position = this.ropes.transform.position;
+		float num22;
+		position.z = (num22 = num21);
+		this.ropes.transform.position = (position = position);
+		if (!Global.showedLogo)
+		{
+			Texture2D texture2D = TextureFactory.GetInstance().FindOrCreateTexture("Zalrizo-splash", "Texture/Splash/");
+			this.zalrizoLogo = base.CreateSprite(0.5f, 0.5f, 1f, 1f, 1f, 1f, 0.5f, 0.5f, 0f, (float)byte.MaxValue, this.sgId, false, null);
+			this.zalrizoLogo.SetTexture(texture2D);
+			this.zalrizoLogo.SetContentSize2D((float)Screen.width * 1.4f, (float)Screen.width / ((float)texture2D.width * 1f / (float)texture2D.height) * 1.4f);
+			texture2D = TextureFactory.GetInstance().FindOrCreateTexture("dortador-splash", "Texture/Splash/");
+			this.dortaDorLogo = base.CreateSprite(0f, 0.5f, 1f, 1f, 1f, 1f, 0f, 0.5f, 0f, (float)byte.MaxValue, this.sgId, false, null);
+			this.dortaDorLogo.SetTexture(texture2D);
+			this.dortaDorLogo.SetContentSize2D((float)Screen.width, (float)Screen.width / ((float)texture2D.width * 1f / (float)texture2D.height));
+			this.ShowSplash();
+		}
+		else
+		{
+			int mainMenuSceneLoadState = Global.mainMenuSceneLoadState;
+			int num23 = mainMenuSceneLoadState;
+			if (num23 != 0)
+			{
+				if (num23 != 1)
+				{
+					if (num23 == 2)
+					{
+						this.ShowMainMenu();
+					}
+				}
+				else
+				{
+					this.ShowLevels(Global.lastLevelsId);
+				}
+			}
+			else
+			{
+				// Load state 0 starts on the title section as if returning from options, so no
+				// camera move or door-section spider is placed.
+				this.backFromOption = true;
+				this.ShowMainMenu();
+				this.SetSpider(new Vector2(-this.worldScreenWidth * 0.4f, Screen2D.orthographicSize), 0);
+			}
+			this.OnShowMenu();
+		}
+		this.UpdateInterface();
+		this.lastSpiderDoor = 0;
+	}
+
+	public override void OnLoadLevel()
+	{
+		this.ropes.transform.parent = null;
+	}
+
+	public override void OnShowMenu()
+	{
+		this.soundManager.ChangeMusicTo("menu_music", 2f);
+	}
+
+	public override void SetSpider(Vector2 ropePosition, int state)
+	{
+		RopeScript nextRope = this.ropes.GetNextRope();
+		nextRope.isGUIObject = false;
+		nextRope.SetContentSize2D(10f, 10f);
+		ropePosition = this.wallTransform.TransformPoint(ropePosition);
+		Vector2 vector = ropePosition;
+		int num = state;
+		switch (num)
+		{
+		case 0:
+			nextRope.LocateTwistedRope(ropePosition, 80f, new Vector2(0.5f, -1f));
+			this.soundManager.PlaySound("spider_op", AudioSourceType.Sound, 1f, false);
+			break;
+		case 1:
+			vector.x -= Screen2D.OriginScreenToWorld(160f);
+			nextRope.LocateRope(ropePosition, vector);
+			break;
+		case 2:
+			vector.x += Screen2D.OriginScreenToWorld(160f);
+			nextRope.LocateRope(ropePosition, vector);
+			break;
+		}
+		nextRope.SetPhysicalActive(true);
+		nextRope.thisRigidbody.isKinematic = true;
+		// The spider's old rope is dropped before a new one is attached, so only one rope is ever
+		// held.
+		if (this.spider.rope)
+		{
+			this.spider.DestroyRope(0f);
+		}
+		this.spider.MoveLegsToBasePosition(true);
+		this.spider.SetWorldPosition2D(vector);
+		this.spider.SetRope(nextRope, (NailScript)null);
+		this.spider.SetPhysicalActive(true);
+		this.spider.SetLegsKinematic(true);
+		this.spider.SetVisible(true);
+		this.spider.thisRigidbody.velocity = Vector3.zero;
+		this.spider.thisRigidbody.angularVelocity = Vector3.zero;
+		// State 0 hangs the spider down on a twisted rope; otherwise it climbs a rope stretched
+		// half the reference screen width sideways.
+		if (state == 0)
+		{
+			this.spider.HangRope(0.8f);
+		}
+		else
+		{
+			this.spider.ChangeState(SpiderState.Climb);
+		}
+	}
+
+	public override void ShowSplash()
+	{
+		this.phase = 1;
+		base.SetVisibleGroup(this.sgId, true, false, true);
+		this.dortaDorLogo.SetVisible(false);
+		this.cam.camera.backgroundColor = Color.white;
+	}
+
+	public override void ShowCredits()
+	{
+		this.phase = 3;
+		base.SetVisibleGroup(this.kgId, true, false, false);
+		this.playButton.SetVisible(false);
+		this.optionButton.SetVisible(false);
+		this.creditsButton.SetVisible(false);
+	}
+
+	public override void ShowMainMenu()
+	{
+		this.phase = 2;
+		base.SetVisibleGroup(this.mgId, true, false, true);
+		int mainMenuSceneLoadState = Global.mainMenuSceneLoadState;
+		switch (mainMenuSceneLoadState)
+		{
+		case 0:
+			this.showFirstSection = (this.GetNearSectionId() == 0);
+			if (this.showFirstSection)
+			{
+				BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBannerNoAnimation);
+			}
+			else
+			{
+				BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBanner);
+			}
+			break;
+		case 1:
+			if (!this.backFromOption)
+			{
+				this.QuiMoveCameraToSection(Global.lastLevelsId);
+				this.showFirstSection = (this.GetNearSectionId() == 0);
+				if (this.showFirstSection)
+				{
+					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBannerNoAnimation);
+				}
+				else
+				{
+					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBanner);
+				}
+			}
+			break;
+		// Load state 2: jump to the last room without animation, then slide to the next section
+		// over one second so a newly earned door can open.
+		case 2:
+			this.showFirstSection = true;
+			this.QuiMoveCameraToSection(Global.lastLevelsId);
+			this.showFirstSection = false;
+			this.MoveCameraToSection(Global.lastLevelsId + 1);
+			this.moveToTime = 1f;
+			if (Global.lastLevelsId < Global.maxRoomCount)
+			{
+				this.tryToOpenNextDoor = true;
+			}
+			break;
+		}
+		if (!this.backFromOption)
+		{
+			float num = (float)Global.lastLevelsId;
+			if (Global.lastLevelsId > 0 && Global.lastLevelsId % 2 == 0)
+			{
+				num = (float)(Global.lastLevelsId - 1);
+			}
+			// Spider anchor for a door section: half a screen for the title section, plus whole
+			// section widths, plus a small offset into the section.
+			this.SetSpider(new Vector2(this.worldScreenWidth * 0.5f + num * this.worldSectionWidth + this.worldSectionWidth * 0.12f, Screen2D.orthographicSize), 0);
+			this.lastSpiderDoor = Global.lastLevelsId;
+			if (Global.lastLevelsId > 0 && Global.lastLevelsId % 2 == 0)
+			{
+				this.lastSpiderDoor = Global.lastLevelsId - 1;
+			}
+		}
+		this.backFromOption = false;
+		// Any later entry to the main menu is treated as a return from the level panel.
+		Global.mainMenuSceneLoadState = 1;
+	}
+
+	public override void ShowOption()
+	{
+		this.phase = 5;
+		base.SetVisibleGroup(this.ogId, true, false, false);
+		this.playButton.SetVisible(false);
+		this.optionButton.SetVisible(false);
+		if (Define.koreanBuild)
+		{
+			this.creditsButton.SetVisible(false);
+		}
+	}
+
+	public override void ShowLevels(int levelsId)
+	{
+		this.phase = 4;
+		Global.lastLevelsId = levelsId;
+		BurstlySDK.ShowView(BurstlyZoneId.BurstlyLevelSelectionBanner);
+		RoomInfo roomInfo = null;
+		if (this.statistic)
+		{
+			roomInfo = this.statistic.rooms[levelsId - 1];
+		}
+		this.spider.SetPhysicalActive(false);
+		this.spider.DestroyRope(0f);
+		this.spider.SetVisible(false);
+		base.SetVisibleGroup(this.lgId, true, false, true);
+		string backgroundTex = null;
+		string itemTex = null;
+		string lockTex = null;
+		FontName captionFont = FontName.FigureKafel;
+		int num = levelsId;
+		if (num != 1)
+		{
+			if (num != 2)
+			{
+				if (num == 3)
+				{
+					backgroundTex = "lab_back";
+					itemTex = "lab_lev_sel";
+					lockTex = "lab_lev_sel_lock";
+				}
+			}
+			else
+			{
+				backgroundTex = "bathroom_back";
+				itemTex = "bath_lev_sel";
+				lockTex = "bath_lev_sel_lock";
+			}
+		}
+		else
+		{
+			backgroundTex = "barn_back";
+			itemTex = "lev_sel";
+			lockTex = "lev_sel_lock";
+			captionFont = FontName.FigureBrown;
+		}
+		this.levelPanel.SetBackgroundTex(backgroundTex, "Texture/");
+		this.levelPanel.SetLockTex(lockTex, "Texture/MainMenu/");
+		this.levelPanel.SetItemTex(itemTex, "Texture/MainMenu/");
+		this.levelPanel.SetCaptionFont(captionFont);
+		this.levelPanel.SetBackButtonTile(levelsId);
+		this.levelPanel.backButton.caption.SetLocalizationText("back");
+		this.levelPanel.backButton.caption.SetFontSizeFactor(35f);
+		this.levelPanel.ApplyRoomInfo(roomInfo);
+	}
+
+	public override void ShowGame()
+	{
+		base.SetVisibleGroup(this.ggId1, true, false, true);
+	}
+
+	public override void UpdateInterface()
+	{
+		if (this.statistic)
+		{
+			this.door1.SetOpenDoor(this.statistic.rooms[0].opened);
+			this.door2.SetOpenDoor(this.statistic.rooms[1].opened);
+			this.door3.SetOpenDoor(this.statistic.rooms[2].opened);
+			this.totalLabel.SetText(this.statistic.GetTotalStarCount().ToString());
+			float num = this.totalLabel.thisTransform.localPosition.x + this.totalLabel.labelScript.GetLeftBottomAndWidthHeight().z;
+			Vector3 localPosition = this.totalStar.thisTransform.localPosition;
+			float num2;
+			localPosition.x = (num2 = num);
+			this.totalStar.thisTransform.localPosition = (localPosition = localPosition);
+		}
+	}
+
+	public override DoorwayScript CreateDoorway(int buttonId, int roomId, float px, float py, float csx, float csy, string doorwayTex)
+	{
+		DoorwayScript doorwayScript = (DoorwayScript)base.CreateGUIObject(typeof(DoorwayScript), px, py, csx, csy, 0f, 0f, 0f, 7f, 1);
+		doorwayScript.SetTexture(doorwayTex, "Texture/MainMenu/");
+		doorwayScript.index = buttonId;
+		doorwayScript.roomId = roomId;
+		doorwayScript.inputHandler = this;
+		return doorwayScript;
+	}
+
+	public override int GetNearSectionId()
+	{
+		// Section index from the wall offset: slideShift is zero or negative, so the absolute
+		// rounded ratio is the index; e.g. -1.6 section widths gives section 2.
+		return (int)Mathf.Abs(Mathf.Round(this.slideShift / this.worldSectionWidth));
+	}
+
+	public override void LateUpdate()
+	{
+		byte b = byte.MaxValue;
+		Button2DScript button2DScript = null;
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.clickArgs);
+		while (enumerator.MoveNext())
+		{
+			// Several buttons can report a click in the same frame; only the one with the lowest
+			// zOrder (ties go to the later one) is processed, then the list is cleared so each
+			// click is handled once.
+			Button2DScript button2DScript2 = (Button2DScript)RuntimeServices.Coerce(enumerator.Current, typeof(Button2DScript));
+			if (b >= button2DScript2.zOrder)
+			{
+				b = button2DScript2.zOrder;
+				UnityRuntimeServices.Update(enumerator, button2DScript2);
+				button2DScript = button2DScript2;
+				UnityRuntimeServices.Update(enumerator, button2DScript2);
+			}
+		}
+		if (button2DScript)
+		{
+			this.ProcessButton(button2DScript.index);
+		}
+		if (this.clickArgs.length > 0)
+		{
+			this.clickArgs.Clear();
+		}
+	}
+
+	public override void OnClick(Button2DScript button)
+	{
+		// Clicks are only queued here and resolved in LateUpdate, after every overlapping button
+		// has had its chance to report.
+		this.clickArgs.Add(button);
+	}
+
+	public override void PullHandleOrEnterInRoom(DoorwayScript doorwayScript)
+	{
+		if (doorwayScript)
+		{
+			if (doorwayScript.open)
+			{
+				this.slideShift = 0f;
+				this.UpdateSlide();
+				this.ShowLevels(doorwayScript.roomId);
+				this.soundManager.PlaySound("menu_item", AudioSourceType.Sound, false);
+			}
+			else
+			{
+				this.soundManager.PlaySound("door_closed", AudioSourceType.Sound, false);
+				doorwayScript.PullHandle();
+			}
+		}
+	}
+
+	public override void AnimateOpenRoom(int roomId)
+	{
+		this.showAnimateOpen = true;
+		this.openDoorDelay = 0f;
+		int num = roomId;
+		switch (num)
+		{
+		case 1:
+			this.currentDoor = this.door1;
+			break;
+		case 2:
+			this.currentDoor = this.door2;
+			break;
+		case 3:
+			this.currentDoor = this.door3;
+			break;
+		}
+		// Only room ids 1..3 are handled; any other id leaves the previous currentDoor.
+		this.currentDoor.PullHandle();
+	}
+
+	public override void ResetStatistic(string message)
+	{
+		this.statistic.ResetStatistic();
+		this.statistic.SaveStatistic();
+		this.UpdateInterface();
+		Debug.Log("ResetStatistic");
+	}
+
+	public override void ProcessButton(int buttonId)
+	{
+		// In the main menu only ids 1-3 get the click sound here; door ids 10-12 play their own
+		// open or closed sound, and 255 plays it in its own case.
+		if (this.phase != 2 || buttonId <= 3)
+		{
+			this.soundManager.PlaySound("menu_item", AudioSourceType.Sound, false);
+		}
+		switch (this.phase)
+		{
+		case 2:
+		{
+			int num = buttonId;
+			switch (num)
+			{
+			case 1:
+				this.MoveCameraToSection(1);
+				break;
+			case 2:
+				this.ShowOption();
+				break;
+			case 3:
+				this.MoveCameraToSection(0);
+				break;
+			default:
+				switch (num)
+				{
+				case 10:
+					this.PullHandleOrEnterInRoom(this.door1);
+					break;
+				case 11:
+					this.PullHandleOrEnterInRoom(this.door2);
+					break;
+				case 12:
+					this.PullHandleOrEnterInRoom(this.door3);
+					break;
+				case 255:
+					this.soundManager.PlaySound("menu_item", AudioSourceType.Sound, false);
+					this.ShowCredits();
+					break;
+				}
+				break;
+			}
+			break;
+		}
+		case 3:
+			if (buttonId == 4)
+			{
+				this.backFromOption = true;
+				this.ShowMainMenu();
+			}
+			break;
+		case 4:
+			if (buttonId == 0)
+			{
+				this.ShowMainMenu();
+			}
+			else if (buttonId > 0 && buttonId < 26)
+			{
+				// Level buttons are 1..25 and index levels from 0; levels above 20 are flagged as
+				// bonus levels. A level with state 0 stays unplayable unless the debug define is
+				// on.
+				var levelInfo = this.statistic.rooms[Global.lastLevelsId - 1].levels[buttonId - 1];
+				if (levelInfo.state != 0 || Define.debug)
+				{
+					Global.bonusLevel = (buttonId > 20);
+					Global.lastLevelId = buttonId;
+					// Detaches the ropes from the wall before the scene changes.
+					this.OnLoadLevel();
+					// The first five levels of the first room skip the interstitial ad.
+					if (!(Global.lastLevelId < 6 && Global.lastLevelsId == 1))
+					{
+						BurstlySDK.ShowView(BurstlyZoneId.BurstlyGameBeginIntersticial);
+					}
+					Application.LoadLevel(ScenesList.GameScene);
+				}
+			}
+			break;
+		case 5:
+		{
+			int num = buttonId;
+			switch (num)
+			{
+			case 1:
+				InternalPlugin.ShowDialogResetStatistic();
+				break;
+			case 2:
+				Global.musicGain = !Global.musicGain;
+				Global.SaveGameSetting();
+				this.soundManager.SetMute(!Global.musicGain, AudioSourceType.Music);
+				if (Global.musicGain && !this.soundManager.PlayingMusic())
+				{
+					this.soundManager.ChangeMusicTo("menu_music", 0f);
+				}
+				if (Global.musicGain)
+				{
+					this.musicButton.caption.SetLocalizationText("music on");
+				}
+				else
+				{
+					this.musicButton.caption.SetLocalizationText("music off");
+				}
+				break;
+			case 3:
+				Global.sfxGain = !Global.sfxGain;
+				Global.SaveGameSetting();
+				this.soundManager.SetMute(!Global.sfxGain, AudioSourceType.Sound);
+				if (Global.sfxGain)
+				{
+					this.soundManager.PlaySound("menu_item", AudioSourceType.Sound, false);
+				}
+				if (Global.sfxGain)
+				{
+					this.soundButton.caption.SetLocalizationText("sound on");
+				}
+				else
+				{
+					this.soundButton.caption.SetLocalizationText("sound off");
+				}
+				break;
+			case 4:
+				this.backFromOption = true;
+				this.ShowMainMenu();
+				break;
+			}
+			break;
+		}
+		}
+	}
+
+	public override void OnTouchBegan()
+	{
+		if (this.phase == 2)
+		{
+			this.touchMoved = 0f;
+			this.lastTouchX = CrossPlatform.GetFirstTouchPosition().x;
+		}
+	}
+
+	public override void QuiMoveCameraToSection(int sectionId)
+	{
+		// Section ids at or beyond roomCount are ignored, so callers may pass lastLevelsId + 1 for
+		// the last room without a bounds check.
+		if (sectionId < this.roomCount)
+		{
+			int num = sectionId;
+			switch (num)
+			{
+			case 0:
+				this.slideShift = 0f;
+				if (!this.showFirstSection)
+				{
+					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBannerNoAnimation);
+				}
+				break;
+			case 1:
+				this.slideShift = -((float)sectionId * this.worldScreenWidth);
+				if (this.showFirstSection)
+				{
+					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBanner);
+				}
+				break;
+			default:
+				// Section 0 sits at 0, section 1 one screen width left, and each later section one
+				// section width (0.8 screens) further; e.g. section 3 is at -(screen + 2 *
+				// section).
+				this.slideShift = -this.worldScreenWidth - (float)(sectionId - 1) * this.worldSectionWidth;
+				if (this.showFirstSection)
+				{
+					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBanner);
+				}
+				break;
+			}
+			this.UpdateSlide();
+		}
+	}
+
+	public override void MoveCameraToSection(int sectionId)
+	{
+		if (sectionId < this.roomCount)
+		{
+			this.moveToTime = 0.5f;
+			this.currentMoveToTime = 0f;
+			this.fromX = this.slideShift;
+			int num = sectionId;
+			switch (num)
+			{
+			case 0:
+				this.toX = 0f;
+				break;
+			case 1:
+				this.toX = -((float)sectionId * this.worldScreenWidth);
+				break;
+			default:
+				this.toX = -this.worldScreenWidth - (float)(sectionId - 1) * this.worldSectionWidth;
+				break;
+			}
+		}
+	}
+
+	public override void OnTouchEnded()
+	{
+		if (this.phase == 2)
+		{
+			if (this.moved != 0f)
+			{
+				// Rounds the wall offset from where the touch began, then steps one section in the
+				// swipe direction: a rightward swipe (moved >= 0) goes back a section, a leftward
+				// one goes forward, clamped to 0..roomCount-1.
+				float num = Mathf.Abs(Mathf.Round((this.slideShift - this.touchMoved) / this.worldSectionWidth));
+				if (this.moved >= 0f)
+				{
+					num = (float)((int)Mathf.Max(num - 1f, 0f));
+				}
+				else
+				{
+					num = (float)((int)Mathf.Min(num + 1f, (float)(this.roomCount - 1)));
+				}
+				int num2 = (int)num;
+				int num3 = num2;
+				switch (num3)
+				{
+				case 0:
+					this.toX = 0f;
+					break;
+				case 1:
+					this.toX = -((float)num2 * this.worldScreenWidth);
+					break;
+				default:
+					this.toX = -this.worldScreenWidth - (float)(num2 - 1) * this.worldSectionWidth;
+					break;
+				}
+				this.lastSectionId = num2;
+			}
+			else
+			{
+				// A tap with no drag just settles the wall on the nearest section.
+				this.MoveCameraToSection(this.GetNearSectionId());
+			}
+		}
+	}
+
+	public override void UpdateCurrentSection()
+	{
+		int nearSectionId = this.GetNearSectionId();
+		if (nearSectionId > -1 && nearSectionId < this.roomCount)
+		{
+			this.OnStayAtRoom(nearSectionId);
+		}
+	}
+
+	public override void OnStayAtRoom(int roomId)
+	{
+		// Section 0 is the title screen, so room ids and section ids match and the statistic index
+		// is one less.
+		int num = roomId - 1;
+		float num2 = (float)roomId;
+		// Even sections share the spider anchor of the odd section before them, so the spider only
+		// relocates when moving between such pairs.
+		if (roomId > 0 && roomId % 2 == 0)
+		{
+			num2 = (float)(roomId - 1);
+		}
+		if (this.lastSpiderDoor != num2)
+		{
+			this.lastSpiderDoor = (int)num2;
+			int num3 = 0;
+			// Spider state from the travel direction: 1 when moving right, 2 when moving left, 0
+			// (hang) when the room is unchanged.
+			if (this.lastDoorId < roomId)
+			{
+				num3 = 1;
+			}
+			if (this.lastDoorId > roomId)
+			{
+				num3 = 2;
+			}
+			this.lastDoorId = roomId;
+			if (roomId == 0)
+			{
+				this.SetSpider(new Vector2(-this.worldScreenWidth * 0.4f, Screen2D.orthographicSize), num3);
+				if (!this.showFirstSection)
+				{
+					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBannerNoAnimation);
+					this.showFirstSection = true;
+				}
+			}
+			else
+			{
+				this.SetSpider(new Vector2(this.worldScreenWidth * 0.5f + num2 * this.worldSectionWidth + this.worldSectionWidth * 0.12f, Screen2D.orthographicSize), num3);
+				if (this.showFirstSection)
+				{
+					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBanner);
+					this.showFirstSection = false;
+				}
+			}
+		}
+		// Only sections 1..roomCount-2 hold real doors; the last section is the "coming soon"
+		// door. A room that became enabled is marked opened and saved before the opening
+		// animation, so the animation plays only once.
+		if (this.statistic && roomId > 0 && roomId < this.roomCount - 1)
+		{
+			RoomInfo roomInfo = this.statistic.rooms[num];
+			if ((roomInfo.enable || Define.debug) && !roomInfo.opened)
+			{
+				roomInfo.opened = true;
+				this.statistic.SaveStatistic();
+				this.AnimateOpenRoom(roomId);
+				return;
+			}
+			DoorwayScript doorwayScript = null;
+			int num4 = roomId;
+			if (num4 != 1)
+			{
+				if (num4 != 2)
+				{
+					if (num4 == 3)
+					{
+						doorwayScript = this.door3;
+					}
+				}
+				else
+				{
+					doorwayScript = this.door2;
+				}
+			}
+			else
+			{
+				doorwayScript = this.door1;
+			}
+			// After returning from a finished room, reaching the next door tries to open or enter
+			// it automatically, once.
+			if (doorwayScript && this.tryToOpenNextDoor)
+			{
+				this.tryToOpenNextDoor = false;
+				this.PullHandleOrEnterInRoom(doorwayScript);
+			}
+		}
+	}
+
+	public override void UpdateSlide()
+	{
+		float num = this.slideShift;
+		Vector3 localPosition = this.wallTransform.localPosition;
+		float num2;
+		localPosition.x = (num2 = num);
+		this.wallTransform.localPosition = (localPosition = localPosition);
+		// Once the wall scrolls past the title section the back button is shifted against the
+		// scroll so it stays fixed on screen; before that it stays at its start position, off the
+		// right edge.
+		if (this.wallTransform.localPosition.x < -this.worldScreenWidth)
+		{
+			float num3 = this.backButtonOriginX - this.worldScreenWidth - this.slideShift;
+			Vector3 localPosition2 = this.backButton.thisTransform.localPosition;
+			float num4;
+			localPosition2.x = (num4 = num3);
+			this.backButton.thisTransform.localPosition = (localPosition2 = localPosition2);
+		}
+		else
+		{
+			float num5 = this.backButtonOriginX;
+			Vector3 localPosition3 = this.backButton.thisTransform.localPosition;
+			float num6;
+			localPosition3.x = (num6 = num5);
+			this.backButton.thisTransform.localPosition = (localPosition3 = localPosition3);
+		}
+	}
+
+	public override void Update()
+	{
+		base.Update();
+		if (!Global.showedLogo)
+		{
+			if (CrossPlatform.GetInput())
+			{
+				// A new touch jumps the splash timer to its limit so the current logo is skipped;
+				// holding the finger down skips only once.
+				if (!this.touchOnSplash)
+				{
+					this.touchOnSplash = true;
+					this.splashTime = 2f;
+				}
+			}
+			else
+			{
+				this.touchOnSplash = false;
+			}
+			this.splashTime += Time.deltaTime;
+			if (this.splashTime > 2f)
+			{
+				this.splashTime = 0f;
+				this.splashId++;
+				// Two splash screens: first logo on white, second on black, then the main menu
+				// with the spider hanging on the title section.
+				if (this.splashId == 1)
+				{
+					this.dortaDorLogo.SetVisible(true);
+					this.zalrizoLogo.SetVisible(false);
+					this.cam.camera.backgroundColor = Color.black;
+				}
+				else if (this.splashId == 2)
+				{
+					this.backFromOption = true;
+					this.ShowMainMenu();
+					this.OnShowMenu();
+					Global.showedLogo = true;
+					this.SetSpider(new Vector2(-this.worldScreenWidth * 0.4f, Screen2D.orthographicSize), 0);
+				}
+			}
+		}
+		else if (this.showAnimateOpen)
+		{
+			// Waits until the handle pull finishes, then opens the door and holds 0.2 s before the
+			// menu takes input again.
+			if (!this.currentDoor.pullHandle && !this.currentDoor.open)
+			{
+				this.soundManager.PlaySound("door_open", AudioSourceType.Sound, false);
+				this.currentDoor.SetOpenDoor(true);
+				this.openDoorDelay = 0.2f;
+			}
+			if (this.openDoorDelay > 0f)
+			{
+				this.openDoorDelay -= Time.deltaTime;
+				if (this.openDoorDelay <= 0f)
+				{
+					this.showAnimateOpen = false;
+					if (this.tryToOpenNextDoor)
+					{
+						this.tryToOpenNextDoor = false;
+						this.PullHandleOrEnterInRoom(this.currentDoor);
+					}
+				}
+			}
+		}
+		else
+		{
+			if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
+			{
+				this.soundManager.PlaySound("menu_item", AudioSourceType.Sound, false);
+				int num = this.phase;
+				switch (num)
+				{
+				// Android back: from a door section return to the title, from the title quit the
+				// app.
+				case 2:
+					if (this.GetNearSectionId() != 0)
+					{
+						this.MoveCameraToSection(0);
+					}
+					else
+					{
+						Application.Quit();
+					}
+					break;
+				default:
+					switch (num)
+					{
+					case 4:
+						this.ShowMainMenu();
+						break;
+					case 5:
+						this.backFromOption = true;
+						this.ShowMainMenu();
+						break;
+					}
+					break;
+				}
+			}
+			if (this.phase == 2)
+			{
+				if (CrossPlatform.GetInput())
+				{
+					if (!this.touchOnSplash)
+					{
+						// Drag delta is the finger's horizontal pixel movement scaled so one full
+						// screen width of swipe moves the wall by one section width; e.g. 160 px
+						// on a 320 px screen moves half a section.
+						this.moved = (CrossPlatform.GetFirstTouchPosition().x - this.lastTouchX) / (float)Screen.width * this.worldSectionWidth;
+						this.lastTouchX = CrossPlatform.GetFirstTouchPosition().x;
+						Vector2 vector = this.wallTransform.localPosition;
+						// Leftmost allowed wall offset: the first section is a full screen wide
+						// and each later one a section wide, so with 5 rooms the limit is -(screen
+						// + 3 * section). Max(0, ...) keeps a single room from producing a
+						// positive limit.
+						float num2 = -this.worldScreenWidth - (float)Mathf.Max(0, this.roomCount - 2) * this.worldSectionWidth;
+						float num3 = 0f;
+						if (vector.x + this.moved < num2)
+						{
+							// Clamps the drag so the wall never passes its left limit; the right
+							// limit is 0 (first section fully shown).
+							this.moved = (num2 - vector.x) / (float)Screen.width;
+						}
+						if (vector.x + this.moved > num3)
+						{
+							this.moved = (num3 - vector.x) / (float)Screen.width;
+						}
+						this.touchMoved += this.moved;
+						this.slideShift += this.moved;
+						this.UpdateSlide();
+					}
+				}
+				else
+				{
+					this.touchOnSplash = false;
+					if (this.moved != 0f)
+					{
+						// After release the wall keeps gliding by the last drag delta each frame;
+						// once the next step would overshoot the target chosen in OnTouchEnded it
+						// snaps to the target, stops, and reports the section reached.
+						if ((this.moved < 0f && this.slideShift + this.moved < this.toX) || (this.moved > 0f && this.slideShift + this.moved > this.toX))
+						{
+							this.slideShift = this.toX;
+							this.moved = 0f;
+							this.UpdateCurrentSection();
+						}
+						this.slideShift += this.moved;
+						this.UpdateSlide();
+					}
+					// Timed slide started by MoveCameraToSection: progress runs 0..1 over
+					// moveToTime seconds and is forced to exactly 1 at the end so the section
+					// check below fires once.
+					if (this.moveToTime > 0f)
+					{
+						this.currentMoveToTime += Time.deltaTime;
+						float num4 = this.currentMoveToTime / this.moveToTime;
+						if (this.currentMoveToTime > this.moveToTime)
+						{
+							num4 = 1f;
+							this.moveToTime = 0f;
+						}
+						this.slideShift = GFunc.LerpFloat(this.fromX, this.toX, num4);
+						this.UpdateSlide();
+						if (num4 == 1f)
+						{
+							this.UpdateCurrentSection();
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public override void Main()
+	{
+	}
+
+	public Texture2D tex;
+
+	public GameObject obj;
+
+	public GameObject cam;
+
+	private Transform guiTransform;
+
+	private Transform wallTransform;
+
+	private LabelButtonScript playButton;
+
+	private LabelButtonScript optionButton;
+
+	private LabelButtonScript backButton;
+
+	private LabelButtonScript musicButton;
+
+	private LabelButtonScript soundButton;
+
+	private Label2DScript totalText;
+
+	private Label2DScript totalLabel;
+
+	private Sprite2DScript totalStar;
+
+	private float backButtonOriginX;
+
+	private Sprite2DScript koreanLabel;
+
+	private LabelButtonScript creditsButton;
+
+	private DoorwayScript door1;
+
+	private DoorwayScript door2;
+
+	private DoorwayScript door3;
+
+	private DoorwayScript currentDoor;
+
+	private LevelPanelScript levelPanel;
+
+	private StarPanelScript starsPanel;
+
+	private SpiderScript spider;
+
+	private int lastSpiderDoor;
+
+	private int lastDoorId;
+
+	private Sprite2DScript zalrizoLogo;
+
+	private Sprite2DScript dortaDorLogo;
+
+	private int splashId;
+
+	private float splashTime;
+
+	private bool touchOnSplash;
+
+	private int roomCount;
+
+	private float lastTouchX;
+
+	public float worldSectionWidth;
+
+	public float worldScreenWidth;
+
+	private float fromX;
+
+	private float toX;
+
+	public float slideShift;
+
+	public float moved;
+
+	public float touchMoved;
+
+	public float moveToTime;
+
+	private int lastSectionId;
+
+	private float currentMoveToTime;
+
+	private bool showAnimateOpen;
+
+	private float openDoorDelay;
+
+	private bool tryToOpenNextDoor;
+
+	private bool backFromOption;
+
+	private bool showFirstSection;
+
+	private Array clickArgs;
+
+	private int mgId;
+
+	private int lgId;
+
+	private int ggId1;
+
+	private int ogId;
+
+	private int sgId;
+
+	private int kgId;
+
+	private SoundManagerScript soundManager;
+
+	private GameStatistic statistic;
+
+	private Ropes ropes;
+}

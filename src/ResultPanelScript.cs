@@ -1,0 +1,502 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using SMEditorAttributes;
+
+/// <summary>
+/// Results panel that reveals stars one at a time, then counts up each score in a fixed phase
+/// sequence driven by Update and SetAnimPhase.
+/// </summary>
+[Serializable]
+public class ResultPanelScript : StarPanelScript
+{
+	public Label2DScript resulLabel;
+
+	public Label2DScript winLabel;
+
+	public Label2DScript winScoreLabel;
+
+	public Label2DScript starsLabel;
+
+	public Label2DScript starsScoreLabel;
+
+	public Label2DScript timeLabel;
+
+	public Label2DScript timeScoreLabel;
+
+	public Label2DScript commonLabel;
+
+	public Label2DScript commonScoreLabel;
+
+	private Sprite2DScript line1;
+
+	private Sprite2DScript line2;
+
+	private Sprite2DScript glow;
+
+	private Sprite2DScript highScore;
+
+	private int animPhase;
+
+	private float animTime;
+
+	private float currentAnimTime;
+
+	private float delayBeforePhase;
+
+	private float scoreUpdateTime;
+
+	private int showStarCount;
+
+	private int starCount;
+
+	private int winScore;
+
+	private int starScore;
+
+	private int timeScore;
+
+	private int commonScore;
+
+	private bool showHighScore;
+
+	private bool showResult;
+
+	private SMAudioSource audioSource;
+
+	public ResultPanelScript()
+	{
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		line1 = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
+		line1.SetZOrder((byte)254);
+		line1.SetTransparent(true);
+		line2 = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
+		line2.SetZOrder((byte)254);
+		line2.SetTransparent(true);
+		glow = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
+		glow.SetZOrder((byte)253);
+		glow.SetTransparent(true);
+		highScore = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
+		highScore.SetZOrder((byte)252);
+		highScore.SetTransparent(true);
+		highScore.SetRotation2D((float)25);
+		resulLabel = AddLabel((float)40, FontName.SymbolNormal, (float)0.5f, (float)0.5f);
+		winLabel = AddLabel((float)30, FontName.SymbolSmall, (float)0.5f, (float)0.5f);
+		starsLabel = AddLabel((float)30, FontName.SymbolSmall, (float)0.5f, (float)0.5f);
+		timeLabel = AddLabel((float)30, FontName.SymbolSmall, (float)0.5f, (float)0.5f);
+		commonLabel = AddLabel((float)30, FontName.SymbolSmall, (float)0.5f, (float)0.5f);
+		winScoreLabel = AddLabel((float)20, FontName.FigureSmall, (float)1, (float)0.5f);
+		starsScoreLabel = AddLabel((float)20, FontName.FigureSmall, (float)1, (float)0.5f);
+		timeScoreLabel = AddLabel((float)20, FontName.FigureSmall, (float)1, (float)0.5f);
+		commonScoreLabel = AddLabel((float)30, FontName.FigureRed, (float)0.5f, (float)0.5f);
+		starsBackScale = new Vector2((float)0.8f, (float)0.8f);
+		base.SetStarsInfo((float)0.159f, (float)0.151f, (float)0.15f, (float)0.85f);
+	}
+
+	public override void SetVisible(bool value)
+	{
+		base.SetVisible(value);
+		if (value)
+		{
+			UpdateStarsTex();
+		}
+	}
+
+	/// <summary>
+	/// Stores the results and restarts the reveal at phase 0; a fresh audio source is taken after
+	/// releasing any held one so repeated calls do not leak sources.
+	/// </summary>
+	public override void ShowResults(int resultStarCount, int resultWinScore, int resultStarScore, int resultTimeScore, bool highScore)
+	{
+		starCount = resultStarCount;
+		winScore = resultWinScore;
+		starScore = resultStarScore;
+		timeScore = resultTimeScore;
+		showHighScore = highScore;
+		// Checked addition throws on overflow instead of wrapping the total.
+		commonScore = checked(winScore + starScore + timeScore);
+		resulLabel.SetLocalizationText(RuntimeServices.op_Addition("g_stars", (object)resultStarCount));
+		winLabel.SetLocalizationText("level done:");
+		starsLabel.SetLocalizationText("stars bonus:");
+		timeLabel.SetLocalizationText("time bonus:");
+		commonLabel.SetLocalizationText("total score:");
+		winScoreLabel.SetText("0");
+		starsScoreLabel.SetText("0");
+		timeScoreLabel.SetText("0");
+		commonScoreLabel.SetText("0");
+		FreeAudioSource();
+		audioSource = soundManager.GetFreeSource(true);
+		showResult = true;
+		SetAnimPhase(0);
+	}
+
+	public override void OnDestruction()
+	{
+		base.OnDestruction();
+		FreeAudioSource();
+	}
+
+	/// <summary>
+	/// Always clears the reference, even when the sound manager is already gone during teardown.
+	/// </summary>
+	public override void FreeAudioSource()
+	{
+		if (audioSource != null && (bool)soundManager)
+		{
+			soundManager.FreeSource(audioSource);
+		}
+		audioSource = null;
+	}
+
+	public override void ResetPanel()
+	{
+		SetAnimPhase(0);
+		showResult = false;
+		FreeAudioSource();
+	}
+
+	public override Label2DScript AddLabel(float fontSize, FontName fontName, float apx, float apy)
+	{
+		Label2DScript label2DScript = AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
+		label2DScript.SetAnchorPoint(apx, apy);
+		label2DScript.SetZOrder((byte)254);
+		label2DScript.SetFontSizeFactor(fontSize);
+		label2DScript.labelScript.SetFont(fontName);
+		return label2DScript;
+	}
+
+	public override void SetPanelTex(string lineTexName, string glowTexName, string highScoreTex, string resourcePath)
+	{
+		Texture2D texture2D = textureFactory.FindOrCreateTexture(lineTexName, resourcePath);
+		highScore.SetTexture(textureFactory.FindOrCreateTexture(highScoreTex, resourcePath));
+		glow.SetTexture(textureFactory.FindOrCreateTexture(glowTexName, resourcePath));
+		line1.SetTexture(texture2D);
+		line2.SetTexture(texture2D);
+		UpdateObjects();
+	}
+
+	public override void UpdateObjects()
+	{
+		base.UpdateObjects();
+		// Children are created in Awake; before that there is nothing to lay out.
+		if (!line1)
+		{
+			return;
+		}
+		// Bottom-left corner of the panel in local space, so the fractions below are measured from
+		// that corner regardless of anchor point.
+		Vector2 vector = new Vector2(contentSize.x * (0f - anchorPoint.x), contentSize.y * (0f - anchorPoint.y));
+		line1.SetContentSize2D(contentSize.x * (float)0.8, contentSize.y * (float)0.02);
+		line2.SetContentSize2D(contentSize.x * (float)0.8, contentSize.y * (float)0.02);
+		highScore.SetContentSize2D(contentSize.x * (float)0.3, contentSize.y * (float)0.15);
+		line1.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.62);
+		line2.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.27);
+		resulLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.7);
+		winLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.35, vector.y + contentSize.y * (float)0.52);
+		starsLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.35, vector.y + contentSize.y * (float)0.44);
+		timeLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.35, vector.y + contentSize.y * (float)0.36);
+		winScoreLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.9, vector.y + contentSize.y * (float)0.52);
+		starsScoreLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.9, vector.y + contentSize.y * (float)0.44);
+		timeScoreLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.9, vector.y + contentSize.y * (float)0.36);
+		commonLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.2);
+		commonScoreLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.1);
+		highScore.SetLocalPosition2D(vector.x + contentSize.x * (float)0.8, vector.y + contentSize.y * (float)0.15);
+		glow.SetContentSize2D(contentSize.x * starSize.x * (float)1.2, contentSize.y * starSize.y * (float)1.2);
+	}
+
+	/// <summary>
+	/// Phase machine: flag marks the phase time elapsed, flag2 allows advancing to the next phase,
+	/// flag3 is true only on the frame a pre-phase delay runs out.
+	/// </summary>
+	public override void Update()
+	{
+		base.Update();
+		if (!showResult)
+		{
+			return;
+		}
+		bool flag = false;
+		bool flag2 = true;
+		bool flag3 = false;
+		currentAnimTime += Time.deltaTime;
+		if (!(currentAnimTime < animTime))
+		{
+			flag = true;
+		}
+		if (!(delayBeforePhase <= (float)0))
+		{
+			delayBeforePhase -= Time.deltaTime;
+			if (!(delayBeforePhase > (float)0))
+			{
+				flag3 = true;
+			}
+		}
+		// While a delay is pending no phase work runs, though currentAnimTime keeps growing, so a
+		// timed phase starts partly elapsed.
+		if (!(delayBeforePhase <= (float)0))
+		{
+			return;
+		}
+		int num = animPhase;
+		// Phase 0 shows one more star each time animTime passes, with the glow fading in over the
+		// next star slot.
+		if (num == 0)
+		{
+			if (flag)
+			{
+				// Star stepping handles its own advancing, so the generic phase advance at the end
+				// is blocked.
+				flag2 = false;
+				showStarCount = checked(showStarCount + 1);
+				SetActiveStarsCount(showStarCount);
+				if (audioSource != null)
+				{
+					soundManager.PlaySound(RuntimeServices.op_Addition("Sound/star_", (object)showStarCount), audioSource, AudioSourceType.Sound, false);
+				}
+				// With starCount 0 the first star is still shown before moving on, since the count
+				// is raised before this test.
+				if (showStarCount >= starCount)
+				{
+					SetAnimPhase(1);
+					glow.SetVisible(false);
+					return;
+				}
+				currentAnimTime = 0;
+				glow.SetWorldLocalPosition2D(starsBack[showStarCount].thisTransform.localPosition);
+			}
+			glow.SetAlpha(currentAnimTime / animTime);
+		}
+		else if (num == 1)
+		{
+			if (flag)
+			{
+				resulLabel.SetVisible(true);
+			}
+		}
+		else if (num == 2)
+		{
+			line1.SetAlpha(currentAnimTime / animTime);
+		}
+		else if (num == 3)
+		{
+			// Score count-up phases: the label is refreshed at most every 0.05 s with value
+			// proportional to elapsed time; a zero score skips straight to the final value.
+			if (winScore > 0)
+			{
+				if (flag3)
+				{
+					// The looping counter sound starts only on the frame the pre-phase delay ends,
+					// so it needs that delay to be set by SetAnimPhase.
+					soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
+				}
+				scoreUpdateTime -= Time.deltaTime;
+				if (!(scoreUpdateTime > (float)0))
+				{
+					scoreUpdateTime = (float)0.05;
+					winScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)winScore).ToString());
+				}
+			}
+			else
+			{
+				flag = true;
+			}
+			if (flag)
+			{
+				// The exact final value is written on completion because the throttled updates may
+				// stop short of it.
+				winScoreLabel.SetText(Mathf.Round((float)winScore).ToString());
+				soundManager.StopSource(audioSource);
+			}
+		}
+		else if (num == 4)
+		{
+			if (starScore > 0)
+			{
+				if (flag3)
+				{
+					soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
+				}
+				scoreUpdateTime -= Time.deltaTime;
+				if (!(scoreUpdateTime > (float)0))
+				{
+					scoreUpdateTime = (float)0.05;
+					starsScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)starScore).ToString());
+				}
+			}
+			else
+			{
+				flag = true;
+			}
+			if (flag)
+			{
+				starsScoreLabel.SetText(Mathf.Round((float)starScore).ToString());
+				soundManager.StopSource(audioSource);
+			}
+		}
+		else if (num == 5)
+		{
+			if (timeScore > 0)
+			{
+				if (flag3)
+				{
+					soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
+				}
+				scoreUpdateTime -= Time.deltaTime;
+				if (!(scoreUpdateTime > (float)0))
+				{
+					scoreUpdateTime = (float)0.05;
+					timeScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)timeScore).ToString());
+				}
+			}
+			else
+			{
+				flag = true;
+			}
+			if (flag)
+			{
+				timeScoreLabel.SetText(Mathf.Round((float)timeScore).ToString());
+				soundManager.StopSource(audioSource);
+			}
+		}
+		else if (num == 6)
+		{
+			line2.SetAlpha(currentAnimTime / animTime);
+		}
+		else if (num == 7)
+		{
+			// Unlike phases 3 to 5, the total always counts up, even when it is zero.
+			if (flag3)
+			{
+				soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
+			}
+			scoreUpdateTime -= Time.deltaTime;
+			if (!(scoreUpdateTime > (float)0))
+			{
+				scoreUpdateTime = (float)0.05;
+				commonScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)commonScore).ToString());
+			}
+			if (flag)
+			{
+				commonScoreLabel.SetText(Mathf.Round((float)commonScore).ToString());
+				soundManager.StopSource(audioSource);
+			}
+		}
+		else if (num == 8)
+		{
+			if (flag3)
+			{
+				soundManager.PlaySound("Sound/hiscore_stamp", audioSource, AudioSourceType.Sound, false);
+			}
+			// The stamp plays its sound only after the 0.2 s delay, which is set just when a high
+			// score is to be shown.
+			if (flag && showHighScore)
+			{
+				highScore.SetVisible(true);
+			}
+		}
+		if (flag2 && flag)
+		{
+			SetAnimPhase(checked(animPhase + 1));
+		}
+	}
+
+	/// <summary>
+	/// Every phase starts with a 1 s default duration and an immediate first score refresh; each
+	/// branch overrides what it needs.
+	/// </summary>
+	public override void SetAnimPhase(int value)
+	{
+		animPhase = value;
+		animTime = (float)1;
+		currentAnimTime = 0;
+		scoreUpdateTime = (float)0;
+		int num = animPhase;
+		if (num == 0)
+		{
+			resulLabel.SetVisible(false);
+			winLabel.SetVisible(false);
+			winScoreLabel.SetVisible(false);
+			starsLabel.SetVisible(false);
+			starsScoreLabel.SetVisible(false);
+			timeLabel.SetVisible(false);
+			timeScoreLabel.SetVisible(false);
+			commonLabel.SetVisible(false);
+			commonScoreLabel.SetVisible(false);
+			highScore.SetVisible(false);
+			line1.SetVisible(false);
+			line2.SetVisible(false);
+			animTime = (float)0.3;
+			SetActiveStarsCount(0);
+			showStarCount = 0;
+			glow.SetVisible(true);
+			// Guards against the first star slot not existing yet.
+			if ((bool)starsBack[0])
+			{
+				glow.SetWorldLocalPosition2D(starsBack[0].thisTransform.localPosition);
+			}
+		}
+		else if (num == 1)
+		{
+			animTime = (float)0.1;
+		}
+		else if (num == 2)
+		{
+			animTime = (float)0.1;
+			line1.SetVisible(true);
+		}
+		else if (num == 3)
+		{
+			animTime = (float)1;
+			delayBeforePhase = (float)0.1;
+			winLabel.SetVisible(true);
+			winScoreLabel.SetVisible(true);
+		}
+		else if (num == 4)
+		{
+			animTime = (float)1;
+			delayBeforePhase = (float)0.1;
+			starsLabel.SetVisible(true);
+			starsScoreLabel.SetVisible(true);
+		}
+		else if (num == 5)
+		{
+			animTime = (float)1;
+			delayBeforePhase = (float)0.1;
+			timeLabel.SetVisible(true);
+			timeScoreLabel.SetVisible(true);
+		}
+		else if (num == 6)
+		{
+			animTime = (float)0.1;
+			line2.SetVisible(true);
+		}
+		else if (num == 7)
+		{
+			animTime = (float)1;
+			delayBeforePhase = (float)0.1;
+			commonLabel.SetVisible(true);
+			commonScoreLabel.SetVisible(true);
+		}
+		else if (num == 8)
+		{
+			animTime = (float)0.1;
+			if (showHighScore)
+			{
+				delayBeforePhase = (float)0.2;
+			}
+		}
+		else if (num == 9)
+		{
+			// Phase 9 ends the sequence; Update then does nothing until ShowResults runs again.
+			showResult = false;
+		}
+	}
+
+	public override void Main()
+	{
+	}
+}

@@ -1,0 +1,246 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using SMEditorAttributes;
+
+/// <summary>
+/// Draws a fading finger trail as a mesh rebuilt each fixed step from up to maxDotCount recent
+/// touch points, newest first.
+/// </summary>
+[Serializable]
+public class TapLineScript : MonoBehaviour
+{
+	private int maxDotCount;
+
+	private float dotLifeTime;
+
+	private int currentDotCount;
+
+	private bool pressed;
+
+	private BuiltinAarray dots;
+
+	private bool showTipLine;
+
+	private Vector2 lastWorldPosition;
+
+	private Mesh lineMesh;
+
+	private Material lineMat;
+
+	private Matrix4x4 lineMatrix;
+
+	public TapLineScript()
+	{
+		maxDotCount = 9;
+		dotLifeTime = (float)0.1;
+	}
+
+	public virtual void Awake()
+	{
+		dots = new BuiltinAarray();
+		dots.SetCapacity(maxDotCount);
+		// Infinity guarantees the first touch position differs from the last one.
+		lastWorldPosition = new Vector2(float.PositiveInfinity, float.PositiveInfinity);
+		lineMat = new Material(Shader.Find("SimpleAlpha"));
+		lineMat.SetColor("_Color", new Color((float)1, (float)1, (float)1, (float)0.5));
+		lineMat.mainTexture = TextureFactory.GetInstance().FindOrCreateTexture("white", "Texture/");
+		lineMesh = new Mesh();
+	}
+
+	public virtual void SetDraw(bool value)
+	{
+		showTipLine = value;
+		// Turning the trail off discards existing points so an old trail is not shown when
+		// re-enabled.
+		if (!showTipLine)
+		{
+			dots.Clear();
+		}
+	}
+
+	public virtual void FixedUpdate()
+	{
+		if (!showTipLine)
+		{
+			return;
+		}
+		if (CrossPlatform.GetInput())
+		{
+			Vector2 worldPosition = Screen2D.ScreenToWorldFromCam(CrossPlatform.GetFirstTouchPosition());
+			if (!pressed)
+			{
+				pressed = true;
+				dots.Clear();
+				// A new press discards the previous trail and starts at the touch point.
+				dots.InsertObject(0, (object)new TapLineDot(worldPosition, dotLifeTime));
+			}
+			else if (worldPosition != lastWorldPosition)
+			{
+				dots.InsertObject(0, (object)new TapLineDot(worldPosition, dotLifeTime));
+			}
+			lastWorldPosition = worldPosition;
+		}
+		else if (pressed)
+		{
+			pressed = false;
+			lastWorldPosition = new Vector2(float.PositiveInfinity, float.PositiveInfinity);
+		}
+		// Iterates backwards so removing a dot does not skip the next one.
+		for (int num = checked(dots.count - 1); num >= 0; num = checked(num - 1))
+		{
+			TapLineDot tapLineDot = dots.GetObject(num) as TapLineDot;
+			tapLineDot.l -= Time.deltaTime;
+			if (!(tapLineDot.l > (float)0))
+			{
+				dots.RemoveObject(num);
+			}
+		}
+		Vector3 vector = new Vector3((float)11, (float)10, (float)0.8);
+		Color color = new Color((float)1, (float)1, (float)1, (float)1);
+		Color color2 = new Color((float)1, (float)1, (float)1, (float)0.5);
+		// At least two points are needed to form a segment.
+		if (dots.count < 2)
+		{
+			return;
+		}
+		int num2 = 1;
+		float num3 = (float)0.05;
+		TapLineDot tapLineDot2 = dots.GetObject(0) as TapLineDot;
+		TapLineDot tapLineDot3 = dots.GetObject(num2) as TapLineDot;
+		// Mesh vertices are relative to the newest point, which is also the draw position.
+		vector = new Vector3(tapLineDot2.p.x, tapLineDot2.p.y, (float)0.8);
+		// Vertex count: 6 for the head segment, 8 per middle segment, 5 for the tail. With 4 dots
+		// that is 6 + 8 + 5 = 19 vertices and 15 + 12 + 6 = 33 indices.
+		int num4 = 6 + 8 * Mathf.Max(0, checked(dots.count - 3)) + 5;
+		Vector3[] array = new Vector3[num4];
+		int[] array2 = new int[15 + 12 * Mathf.Max(0, checked(dots.count - 3)) + 6];
+		Vector2[] array3 = new Vector2[num4];
+		Color[] array4 = new Color[num4];
+		for (int num5 = 0; num5 < num4; num5 = checked(num5 + 1))
+		{
+			array3[num5] = new Vector2((float)0, (float)0);
+			array4[num5] = color2;
+		}
+		Vector2 vector2 = default(Vector2);
+		Vector2 vector3 = default(Vector2);
+		Vector2 vector4;
+		while (true)
+		{
+			Vector2 vector5 = (Vector2)tapLineDot2.p - (Vector2)vector;
+			Vector2 vector6 = (Vector2)tapLineDot3.p - (Vector2)vector;
+			// Head segment: a pointed diamond from the newest point with a bright center line and
+			// translucent edges.
+			if (num2 == 1)
+			{
+				vector2 = vector5 - vector6;
+				vector3 = vector2;
+				Vector2 normalized = GFunc.Vector2Perp(vector3).normalized;
+				Vector2 vector7 = Vector2.Lerp(vector5, vector6, (float)0.4);
+				array[0] = vector6;
+				array[1] = vector6 + normalized * num3;
+				array[2] = vector7 + normalized * num3 * (float)1.5;
+				array[3] = vector5;
+				array[4] = vector7 - normalized * num3 * (float)1.5;
+				array[5] = vector6 - normalized * num3;
+				array2[0] = 0;
+				array2[1] = 1;
+				array2[2] = 3;
+				array2[3] = 1;
+				array2[4] = 2;
+				array2[5] = 3;
+				array2[6] = 5;
+				array2[7] = 0;
+				array2[8] = 3;
+				array2[9] = 5;
+				array2[10] = 3;
+				array2[11] = 4;
+				array2[12] = 1;
+				array2[13] = 3;
+				array2[14] = 5;
+				array4[1] = color;
+				array4[3] = color;
+				array4[5] = color;
+			}
+			else if (num2 == checked(dots.count - 1))
+			{
+				vector4 = (Vector2)(dots.GetObject(checked(num2 - 2)) as TapLineDot).p - (Vector2)vector;
+				vector2 = vector4 - vector5;
+				Vector2 normalized2 = GFunc.Vector2Perp(vector2).normalized;
+				int num6 = 6 + (num2 - 2) * 8;
+				int num7 = 15 + (num2 - 2) * 12;
+				float num8 = num2;
+				float num9 = 1 - (num8 - 1) / dots.count;
+				array[num6 + 0] = vector6;
+				array[num6 + 1] = vector5 + normalized2 * num3 * num9;
+				array[num6 + 2] = vector5 - normalized2 * num3 * num9;
+				array[num6 + 3] = vector5 + normalized2 * num3 * num9 * (float)0.5;
+				array[num6 + 4] = vector5 - normalized2 * num3 * num9 * (float)0.5;
+				array2[num7 + 0] = num6 + 0;
+				array2[num7 + 1] = num6 + 1;
+				array2[num7 + 2] = num6 + 2;
+				array2[num7 + 3] = num6 + 0;
+				array2[num7 + 4] = num6 + 3;
+				array2[num7 + 5] = num6 + 4;
+				array4[num6 + 0] = color;
+				array4[num6 + 3] = color;
+				array4[num6 + 4] = color;
+			}
+			else
+			{
+				vector4 = (Vector2)(dots.GetObject(checked(num2 - 2)) as TapLineDot).p - (Vector2)vector;
+				vector2 = vector4 - vector5;
+				vector3 = vector5 - vector6;
+				Vector2 normalized3 = GFunc.Vector2Perp(vector2).normalized;
+				Vector2 normalized4 = GFunc.Vector2Perp(vector3).normalized;
+				int num6 = 6 + (num2 - 2) * 8;
+				int num7 = 15 + (num2 - 2) * 12;
+				float num8 = num2;
+				float num9 = 1 - (num8 - 1) / dots.count;
+				float num10 = 1 - num8 / dots.count;
+				array[num6 + 0] = vector6 - normalized4 * num3 * num10;
+				array[num6 + 1] = vector6 + normalized4 * num3 * num10;
+				array[num6 + 2] = vector5 + normalized3 * num3 * num9;
+				array[num6 + 3] = vector5 - normalized3 * num3 * num9;
+				array[num6 + 4] = vector6 - normalized4 * num3 * num10 * (float)0.5;
+				array[num6 + 5] = vector6 + normalized4 * num3 * num10 * (float)0.5;
+				array[num6 + 6] = vector5 + normalized3 * num3 * num9 * (float)0.5;
+				array[num6 + 7] = vector5 - normalized3 * num3 * num9 * (float)0.5;
+				array2[num7 + 0] = num6 + 0;
+				array2[num7 + 1] = num6 + 1;
+				array2[num7 + 2] = num6 + 2;
+				array2[num7 + 3] = num6 + 0;
+				array2[num7 + 4] = num6 + 2;
+				array2[num7 + 5] = num6 + 3;
+				array2[num7 + 6] = num6 + 4;
+				array2[num7 + 7] = num6 + 5;
+				array2[num7 + 8] = num6 + 6;
+				array2[num7 + 9] = num6 + 4;
+				array2[num7 + 10] = num6 + 6;
+				array2[num7 + 11] = num6 + 7;
+				array4[num6 + 4] = color;
+				array4[num6 + 5] = color;
+				array4[num6 + 6] = color;
+				array4[num6 + 7] = color;
+			}
+			num2 = checked(num2 + 1);
+			// The loop exits after handling the segment ending at the oldest point.
+			if (num2 == dots.count)
+			{
+				break;
+			}
+			tapLineDot2 = (dots.GetObject(checked(num2 - 1)) as TapLineDot);
+			tapLineDot3 = (dots.GetObject(num2) as TapLineDot);
+		}
+		lineMesh.Clear();
+		lineMesh.vertices = array;
+		lineMesh.triangles = array2;
+		lineMesh.uv = array3;
+		lineMesh.colors = array4;
+		Graphics.DrawMesh(lineMesh, vector, Quaternion.identity, lineMat, 0);
+	}
+
+	public virtual void Main()
+	{
+	}
+}
