@@ -38,7 +38,7 @@ public class BubbleGenScript : SceneObjectScript
 		isActive = true;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if (isPause)
 		{

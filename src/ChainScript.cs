@@ -23,13 +23,13 @@ public class ChainScript : PhysicalObject2DScript
 		CreateJoint();
 	}
 	
-	public override void SetWorldAnchorPoint(Vector2 anchorPoint)
+	public virtual void SetWorldAnchorPoint(Vector2 anchorPoint)
 	{
 		Vector2 newAchorPoint = thisTransform.InverseTransformPoint(anchorPoint);
 		thisHingeJoint.anchor = new Vector2(newAchorPoint.x, newAchorPoint.y);
 	}
 
-	public override void CreateJoint()
+	public virtual void CreateJoint()
 	{
 		if(!thisHingeJoint)
 		{
@@ -54,7 +54,7 @@ public class ChainScript : PhysicalObject2DScript
 	/// Used when cutting: dropping the hinge detaches this segment and everything after it from the
 	/// rest of the rope.
 	/// </summary>
-	public override void RemoveJoint()
+	public virtual void RemoveJoint()
 	{
 		Destroy(thisHingeJoint);
 		thisHingeJoint = null;
@@ -63,7 +63,7 @@ public class ChainScript : PhysicalObject2DScript
 	/// <summary>
 	/// Keeps only thisHingeJoint, so a reused segment starts with just its own hinge.
 	/// </summary>
-	public override void RemoveAdvanceHingeJoint()
+	public virtual void RemoveAdvanceHingeJoint()
 	{
 		Component[] components = gameObject.GetComponents(typeof(HingeJoint));
 		foreach(Component component in components)

@@ -61,7 +61,7 @@ public class DoorwayScript : Button2DScript {
         }
     }
 
-    public override void setTexture (DoorwaySprite sprite, float lpx, float lpy, float csx, float csy, float apx, float apy, string texName){
+    public virtual void setTexture (DoorwaySprite sprite, float lpx, float lpy, float csx, float csy, float apx, float apy, string texName){
         // Position and size are fractions of this doorway's content size, so set that size first.
         sprites[(int)sprite].SetTexture(textureFactory.FindOrCreateTexture(texName, "Texture/MainMenu/"));
         sprites[(int)sprite].SetLocalPosition2D(lpx*contentSize.x,lpy*contentSize.y);
@@ -74,7 +74,7 @@ public class DoorwayScript : Button2DScript {
         }
     }
     
-    public override void SetPlateInfo (string text, float fontSize, float r){
+    public virtual void SetPlateInfo (string text, float fontSize, float r){
         // Placed below the plate's origin at 72% of the plate height.
         plateLabel.SetLocalPosition2D(0,-sprites[1].contentSize.y*0.72f);
         plateLabel.labelScript.SetFontSizeFactor(fontSize);
@@ -82,7 +82,7 @@ public class DoorwayScript : Button2DScript {
         plateLabel.SetLocalizationText(text);
     }
     
-    public override void SetStartTexture (float lpx, float lpy, float csx, float csy, string texName){
+    public virtual void SetStartTexture (float lpx, float lpy, float csx, float csy, string texName){
         // Size and position of the plate picture are fractions of the plate's size, not the
         // doorway's.
         Vector2 colpCS = sprites[1].contentSize;
@@ -92,7 +92,7 @@ public class DoorwayScript : Button2DScript {
         sprites[2].SetLocalPosition2D(colpCS.x*lpx,colpCS.y*lpy);
     }
     
-    public override void SetStarCountLabel (string text, float fontSize){
+    public virtual void SetStarCountLabel (string text, float fontSize){
         // Right and bottom anchored at 35% of the plate width and 95% of its height below the
         // origin.
         starLabel.SetLocalPosition2D(sprites[1].contentSize.x*0.35f,-sprites[1].contentSize.y*0.95f);
@@ -100,19 +100,19 @@ public class DoorwayScript : Button2DScript {
         starLabel.SetText(text);	
     }
 
-    public override void SetOpenDoor (bool value){
+    public virtual void SetOpenDoor (bool value){
         open = value;
         UpdateDoor();
     }
 
-    public override void PullHandle (){
+    public virtual void PullHandle (){
         // Only a closed door wiggles; a new pull restarts the half-second timer.
         if(!open){
             pullHandle = true;
             pullHandleTime = 0;
         }
     }
-    public override void UpdateDoor (){
+    public virtual void UpdateDoor (){
         // Rect holds position in x,y and size in z,w as fractions of content size; coord holds tex
         // left, bottom, right, top.
         if(open){
@@ -131,7 +131,7 @@ public class DoorwayScript : Button2DScript {
     /// Arguments come in open then closed groups: position, size, then tex coords left, bottom,
     /// right, top.
     /// </summary>
-    public override void setDoorInfo (
+    public virtual void setDoorInfo (
         float opx, float opy, float ocsx, float ocsy,
         float otl, float otb, float otr, float ott,
         float cpx, float cpy, float ccsx, float ccsy,

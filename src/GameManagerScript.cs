@@ -313,7 +313,7 @@ public class GameManagerScript : GameInterfaceScript
 	/// Game sounds play only during Zoom and Play; interface sounds (asGameSound false) always
 	/// play.
 	/// </summary>
-	public override SMAudioSource PlaySound(string soundName, bool asGameSound, float soundVolume, bool soundLoop)
+	public virtual SMAudioSource PlaySound(string soundName, bool asGameSound, float soundVolume, bool soundLoop)
 	{
 		SMAudioSource source = null;
 		if (!asGameSound || (asGameSound && (gameState == GameState.Zoom || gameState == GameState.Play)))
@@ -324,22 +324,22 @@ public class GameManagerScript : GameInterfaceScript
 		return source;
 	}
 	
-	public override void SetCameraWorldPosition(Vector2 worldPosition)
+	public virtual void SetCameraWorldPosition(Vector2 worldPosition)
 	{
 		if (cameraTransform) this.cameraTransform.position = new Vector3(worldPosition.x, worldPosition.y, cameraTransform.position.z);
 	}
 	
-	public override Vector2 GetCameraOffset(float orthoSize)
+	public virtual Vector2 GetCameraOffset(float orthoSize)
 	{
 		return new Vector2(orthoSize * Screen2D.GetScreenRatio(), orthoSize);
 	}
 	
-	public override Vector2 GetOriginCameraOffset(float orthoSize)
+	public virtual Vector2 GetOriginCameraOffset(float orthoSize)
 	{
 		return new Vector2(orthoSize * Screen2D.GetOriginScreenRatio(), orthoSize);
 	}
 	
-	public override Vector4 GetCameraEdge()
+	public virtual Vector4 GetCameraEdge()
 	{
 		// The layout is x = left, y = right, z = top and w = bottom, the same as worldLevelEdge.
 		return new Vector4{x = cameraTransform.position.x - orthographicCamera.orthographicSize * Screen2D.GetScreenRatio(),
@@ -348,7 +348,7 @@ public class GameManagerScript : GameInterfaceScript
 		                   w = cameraTransform.position.y - orthographicCamera.orthographicSize};
 	}
 	
-	public override void ApplyEventForSceneObjects(SceneObjectEvent sceneObjectEvent)
+	public virtual void ApplyEventForSceneObjects(SceneObjectEvent sceneObjectEvent)
 	{
 		int i = 0;
 		for(; i<this.commonObjects.count; i++)
@@ -362,7 +362,7 @@ public class GameManagerScript : GameInterfaceScript
 	/// <summary>
 	/// The state is always stored, but the per-state setup runs only when a level is loaded.
 	/// </summary>
-	public override void ChangeGameState(GameState newGameState)
+	public virtual void ChangeGameState(GameState newGameState)
 	{
 		this.gameState = newGameState;
 		if (this.levelIsLoad)
@@ -436,7 +436,7 @@ public class GameManagerScript : GameInterfaceScript
 		}
 	}
 	
-	public override void InitGameWithCurrentLevel()
+	public virtual void InitGameWithCurrentLevel()
 	{
 		// The star count is decided by the level number in the next line; the bonus check is
 		// overwritten.
@@ -459,7 +459,7 @@ public class GameManagerScript : GameInterfaceScript
 	/// <summary>
 	/// Levels run 1..25 per room. After level 25, the main menu opens with load state 2 instead.
 	/// </summary>
-	public override void StartNextLevel()
+	public virtual void StartNextLevel()
 	{
 		if (Global.lastLevelId < 25)
 		{
@@ -485,12 +485,12 @@ public class GameManagerScript : GameInterfaceScript
 		this.restartCount = 0;
 	}
 	
-	public override void StartGame()
+	public virtual void StartGame()
 	{
 		this.ChangeGameState(GameState.Zoom);
 	}
 	
-	public override void PauseGame()
+	public virtual void PauseGame()
 	{
 		this.isPause = true;
 		this.ApplyEventForSceneObjects(SceneObjectEvent.GamePause);
@@ -501,7 +501,7 @@ public class GameManagerScript : GameInterfaceScript
 		this.ropes.OnGamePause();
 	}
 	
-	public override void ResumeGame()
+	public virtual void ResumeGame()
 	{
 		this.isPause = false;
 		this.ApplyEventForSceneObjects(SceneObjectEvent.GameResume);
@@ -520,7 +520,7 @@ public class GameManagerScript : GameInterfaceScript
 		this.ropes.OnGameResume();
 	}
 	
-	public override void ResetGameInfo()
+	public virtual void ResetGameInfo()
 	{
 		this.stars_n = 0;
 		this.vstars_n = 0;
@@ -538,7 +538,7 @@ public class GameManagerScript : GameInterfaceScript
 		this.getSnapY = false;
 	}
 	
-	public override void ResetInterface()
+	public virtual void ResetInterface()
 	{
 		this.resultPanel.SetStarCount(this.starCount);
 		this.resultPanel.ResetPanel();
@@ -559,7 +559,7 @@ public class GameManagerScript : GameInterfaceScript
 	/// Resets score, GUI and ropes, removes the extra objects flagged destroyOnReloadLevel, and
 	/// restarts from Zoom. The level file is not reloaded.
 	/// </summary>
-	public override void ResetCurrentLevel()
+	public virtual void ResetCurrentLevel()
 	{
 		this.ResetGameInfo();
 		this.ResetInterface();
@@ -582,7 +582,7 @@ public class GameManagerScript : GameInterfaceScript
 		this.ChangeGameState(GameState.Zoom);
 	}
 	
-	public override void RemoveLink(SceneObjectScript sceneObject)
+	public virtual void RemoveLink(SceneObjectScript sceneObject)
 	{
 		for (int i=0; i<this.additionalObjects.count; i++)
 			if (this.additionalObjects.GetObject(i) == sceneObject)
@@ -592,7 +592,7 @@ public class GameManagerScript : GameInterfaceScript
 		}
 	}
 	
-	public override void ClearLevelObject()
+	public virtual void ClearLevelObject()
 	{
 		int i = 0;
 		for(; i<this.commonObjects.count; i++)
@@ -604,7 +604,7 @@ public class GameManagerScript : GameInterfaceScript
 		this.spider = null;
 	}
 	
-	public override void SetSpider(SpiderScript spiderScript)
+	public virtual void SetSpider(SpiderScript spiderScript)
 	{
 		this.spider = spiderScript;
 	}
@@ -790,7 +790,7 @@ public class GameManagerScript : GameInterfaceScript
 	/// Parses the level XML. Map y values are top-down in a 960-unit-high space, so they are
 	/// flipped with 960 - y and then converted to world units by OriginScreenToWorld.
 	/// </summary>
-	public override void LoadLevelByName(string mapFileName)
+	public virtual void LoadLevelByName(string mapFileName)
 	{
 		GameManagerScript manager = this;
 		this.levelIsLoad = false;
@@ -961,7 +961,7 @@ public class GameManagerScript : GameInterfaceScript
 		}
 	}
 	
-	public override TileLabelButtonScript CreateTileLabelButton(int buttonId, float px, float py, float csx, float csy, float fontSize, float ty, float z, int g, string buttonTex, string text)
+	public virtual TileLabelButtonScript CreateTileLabelButton(int buttonId, float px, float py, float csx, float csy, float fontSize, float ty, float z, int g, string buttonTex, string text)
 	{
 		TileLabelButtonScript button = null;
 		button = this.CreateButton(typeof(TileLabelButtonScript), buttonId, px, py, csx, csy, 0.5f, 0.5f, 0, z, g, buttonTex) as TileLabelButtonScript;
@@ -970,7 +970,7 @@ public class GameManagerScript : GameInterfaceScript
 		return button;
 	}
 	
-	public override SceneObjectScript CreateSceneObject(Type objectType, float px, float py, float csx, float csy, float apx, float apy, float r, float z)
+	public virtual SceneObjectScript CreateSceneObject(Type objectType, float px, float py, float csx, float csy, float apx, float apy, float r, float z)
 	{
 		GameObject objectHolder = new GameObject();
 		SceneObjectScript sceneObject = objectHolder.AddComponent(objectType) as SceneObjectScript;
@@ -984,19 +984,19 @@ public class GameManagerScript : GameInterfaceScript
 		return sceneObject;
 	}
 	
-	public override SceneObjectScript AddSceneObject(Type objectType, float px, float py, float csx, float csy, float apx, float apy, float r, float z)
+	public virtual SceneObjectScript AddSceneObject(Type objectType, float px, float py, float csx, float csy, float apx, float apy, float r, float z)
 	{
 		SceneObjectScript sceneObject = this.CreateSceneObject(objectType, px, py, csx, csy, apx, apy, r, z);
 		this.additionalObjects.AddObject(sceneObject);
 		return sceneObject;
 	}
 	
-	public override void ElectricShockSpider()
+	public virtual void ElectricShockSpider()
 	{
 		if (spider) spider.ChangeState(SpiderState.ElectricShock);
 	}
 	
-	public override void CreateRopeForSpider(NailScript fromNail)
+	public virtual void CreateRopeForSpider(NailScript fromNail)
 	{
 		if (spider && spider.state != SpiderState.ElectricShock)
 		{
@@ -1014,7 +1014,7 @@ public class GameManagerScript : GameInterfaceScript
 		}
 	}
 	
-	public override void CatchStar(StarScript starScript)
+	public virtual void CatchStar(StarScript starScript)
 	{
 		if (spider.state != SpiderState.ElectricShock)
 		{
@@ -1035,7 +1035,7 @@ public class GameManagerScript : GameInterfaceScript
 	/// floors to 1525. With 2 stars the total is 1000 + 2000 + 1525 = 4525; 1 s or less gives 3000,
 	/// and 60 s or more gives 0.
 	/// </summary>
-	public override void CalculateScore()
+	public virtual void CalculateScore()
 	{
 		if (statistic)
 		{
@@ -1069,7 +1069,7 @@ public class GameManagerScript : GameInterfaceScript
 	/// Ignored during an electric shock. Otherwise the rope is cut and removed, the spider is moved
 	/// onto the fly, the score is computed, and Anim starts from the current camera position.
 	/// </summary>
-	public override void CatchFly(FlyScript flyScript)
+	public virtual void CatchFly(FlyScript flyScript)
 	{
 		if (spider.state != SpiderState.ElectricShock)
 		{
@@ -1101,7 +1101,7 @@ public class GameManagerScript : GameInterfaceScript
 		}
 	}
 	
-	public override void OnLeaveSpiderLevelArea()
+	public virtual void OnLeaveSpiderLevelArea()
 	{
 		this.restartLevelTime = 1;
 		this.currentRestartLevelTime = 0;
@@ -1147,7 +1147,7 @@ public class GameManagerScript : GameInterfaceScript
 		}
 	}
 	
-	public override void StopFirstLevel()
+	public virtual void StopFirstLevel()
 	{
 		this.showFirstLevelClip = false;
 		this.backgroundSprite.SetVisible(true);
@@ -1570,7 +1570,7 @@ public class GameManagerScript : GameInterfaceScript
 		}
 	}
 	
-	public override  void Main()
+	public virtual  void Main()
 	{
 	}
 	

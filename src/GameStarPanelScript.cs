@@ -18,7 +18,7 @@ public class GameStarPanelScript : StarPanelScript
 		base.SetStarsInfo((float)0.144f, (float)0.6f, (float)0.1f, (float)0.5f);
 	}
 
-	public override void SetTexTileY(float value)
+	public virtual void SetTexTileY(float value)
 	{
 		texTileY = value;
 	}
@@ -27,7 +27,7 @@ public class GameStarPanelScript : StarPanelScript
 	/// Selects tile id counting down from the top of the texture; id 0, negative ids, or ids whose
 	/// band would pass below v=0 are ignored. With texTileY 0.25, id 2 maps to v from 0.5 to 0.75.
 	/// </summary>
-	public override void SetTexTile(int id)
+	public virtual void SetTexTile(int id)
 	{
 		if (id > 0 && !(id * texTileY > (float)1))
 		{

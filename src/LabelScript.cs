@@ -82,7 +82,7 @@ public class LabelScript : GameEntityScript
         this.fontManager = FontManager.GetInstance();
     }
 
-    public override void SetFont(FontName fontName)
+    public virtual void SetFont(FontName fontName)
     {
         // Before the manager's Awake has run, GetInstance returns null and the call is ignored.
         if ((UnityEngine.Object)this.fontManager)
@@ -95,7 +95,7 @@ public class LabelScript : GameEntityScript
     /// Blanks both render paths and hides both renderers, so the path chosen next is the only one
     /// visible.
     /// </summary>
-    public override void ClearLabel()
+    public virtual void ClearLabel()
     {
         this.thisTextMesh.text = string.Empty;
         this.thisTextMesh.font = ((UnityEngine.Font)null);
@@ -110,7 +110,7 @@ public class LabelScript : GameEntityScript
     /// Accepts either a LocalizableFont or a UnityEngine.Font. Any other type, null, or the font
     /// already in use leaves the label unchanged.
     /// </summary>
-    public override void SetFont(object newFont)
+    public virtual void SetFont(object newFont)
     {
         if (Boo.Lang.Runtime.RuntimeServices.ToBool(newFont))
         {
@@ -158,7 +158,7 @@ public class LabelScript : GameEntityScript
     /// Only the renderer of the active path is recoloured. Switching font later does not carry this
     /// colour over.
     /// </summary>
-    public override void SetTextColor(UnityEngine.Color value)
+    public virtual void SetTextColor(UnityEngine.Color value)
     {
         this.textColor = value;
         if (this.useUnityFont)
@@ -174,7 +174,7 @@ public class LabelScript : GameEntityScript
     /// <summary>
     /// Changes only alpha, keeping the RGB of the material's "_Color".
     /// </summary>
-    public override void SetAlpha(float value)
+    public virtual void SetAlpha(float value)
     {
         if ((bool)(UnityEngine.Object)this.thisMeshRenderer)
         {
@@ -197,7 +197,7 @@ public class LabelScript : GameEntityScript
     /// Returns (left, bottom, width, height) of the bitmap-font mesh vertices in local space. It is
     /// zero when a system font is used. Assumes the mesh has at least one vertex.
     /// </summary>
-    public override UnityEngine.Vector4 GetLeftBottomAndWidthHeight()
+    public virtual UnityEngine.Vector4 GetLeftBottomAndWidthHeight()
     {
         UnityEngine.Vector4 tmpVector = UnityEngine.Vector4.zero;
         if ((!this.useUnityFont) && (bool)(UnityEngine.Object)this.thisMeshRenderer)
@@ -236,7 +236,7 @@ public class LabelScript : GameEntityScript
     /// quad's vertex 3 x does not exceed the running maximum x. Each line is then shifted to start
     /// at the overall left edge, plus a centring or right offset within the total width.
     /// </summary>
-    public override void UpdateAlignment()
+    public virtual void UpdateAlignment()
     {
         if (this.useUnityFont)
         {
@@ -328,7 +328,7 @@ public class LabelScript : GameEntityScript
     /// The system-font path maps anchor to one of nine TextAnchor values. The x and y components
     /// are compared with 0.5 exactly, so a value like 0.49 counts as left or bottom.
     /// </summary>
-    public override void UpdateAnchor()
+    public virtual void UpdateAnchor()
     {
         if (this.useUnityFont)
         {
@@ -388,19 +388,19 @@ public class LabelScript : GameEntityScript
         }
     }
 
-    public override void SetAnchor(UnityEngine.Vector2 value)
+    public virtual void SetAnchor(UnityEngine.Vector2 value)
     {
         this.anchor = value;
         this.UpdateAnchor();
     }
 
-    public override void SetAlignment(UnityEngine.TextAlignment value)
+    public virtual void SetAlignment(UnityEngine.TextAlignment value)
     {
         this.alignment = value;
         this.UpdateAlignment();
     }
 
-    public override void SetLocalizationText(string value)
+    public virtual void SetLocalizationText(string value)
     {
         if ((bool)(UnityEngine.Object)this.localization)
         {
@@ -408,7 +408,7 @@ public class LabelScript : GameEntityScript
         }
     }
 
-    public override void SetLineSpacing(float value)
+    public virtual void SetLineSpacing(float value)
     {
         this.lineSpacing = value;
         if (this.useUnityFont)
@@ -418,19 +418,33 @@ public class LabelScript : GameEntityScript
         this.UpdateText();
     }
 
-    public override void SetTabSpacing(float value)
+    public virtual void SetTabSpacing(float value)
     {
         this.tabSpacing = value;
         this.UpdateText();
     }
 
-    public override void SetFontSizeFactor(float value)
+    public virtual void SetFontSizeFactor(float value)
     {
         this.fontSizeFactor = value;
         if (this.useUnityFont)
         {
             // The same /200 scaling is used in Awake's default of 70.
             this.thisTextMesh.characterSize = value / 200;
+        }
+        this.UpdateText();
+    }
+
+    /// <summary>
+    /// Stores the text; a system font shows it through the TextMesh, a bitmap font through the
+    /// glyph mesh that UpdateText builds.
+    /// </summary>
+    public virtual void SetText(string value)
+    {
+        this.text = value;
+        if (this.useUnityFont)
+        {
+            this.thisTextMesh.text = value;
         }
         this.UpdateText();
     }

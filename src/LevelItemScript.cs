@@ -105,13 +105,13 @@ public class LevelItemScript : GameButtonScript {
     }
 
     //=====================================
-    public override void ShowLock  (bool value){
+    public virtual void ShowLock  (bool value){
         showLock = value;
         @lock.SetVisible(value);
     }
 
     //=====================================
-    public override void SetActiveStarsCount (int value){
+    public virtual void SetActiveStarsCount (int value){
         // Clamped to 0 through maxStarsCount; values above the shown star count just make every
         // star active.
         if(value < 0) value = 0;
@@ -122,7 +122,7 @@ public class LevelItemScript : GameButtonScript {
     }
     
     //=====================================
-    public override void SetStarItemTex (string activeName, string inactiveName, string resourcePath){
+    public virtual void SetStarItemTex (string activeName, string inactiveName, string resourcePath){
         // Both names are needed; otherwise the current textures stay.
         if ( !string.IsNullOrEmpty(activeName) && !string.IsNullOrEmpty(inactiveName)) {
 
@@ -133,24 +133,24 @@ public class LevelItemScript : GameButtonScript {
     }
 
     //=====================================
-    public override void SetCaptionText (string value){
+    public virtual void SetCaptionText (string value){
         caption.SetText(value);
     }
 
     //=====================================
-    public override void SetFont (FontName fontName){
+    public virtual void SetFont (FontName fontName){
         caption.labelScript.SetFont(fontName);
     }
 
     //=====================================
-    public override void SetLockTex (string lockName, string resourcePath){
+    public virtual void SetLockTex (string lockName, string resourcePath){
         if(!string.IsNullOrEmpty(lockName))
             @lock.SetTexture(textureFactory.FindOrCreateTexture(lockName,resourcePath));
         
     }
 
     //=====================================
-    public override void SetStarCount (int value){
+    public virtual void SetStarCount (int value){
         // Out-of-range counts, including 0, are ignored and the existing stars kept.
         if ( value > 0 && value <= maxStarsCount ) { 
             ClearStars();

@@ -34,7 +34,7 @@ public class LevelPanelScript : Sprite2DScript {
     }
 
     //=============================================
-    public override void ApplyRoomInfo (RoomInfo roomInfo){
+    public virtual void ApplyRoomInfo (RoomInfo roomInfo){
         for ( int i = 0 ; i < itemCount ; ++i ) {
             // RoomInfo.levels needs at least itemCount entries; state 0 shows the lock.
             items [i].ShowLock(roomInfo.levels[i].state == 0);
@@ -43,7 +43,7 @@ public class LevelPanelScript : Sprite2DScript {
     }
 
     //=============================================
-    public override void SetItemTex (string texName, string resourcePath){
+    public virtual void SetItemTex (string texName, string resourcePath){
         
         for ( int i = 0 ; i < itemCount ; ++i ) {
             items[i].SetTexture(texName, resourcePath);
@@ -64,41 +64,41 @@ public class LevelPanelScript : Sprite2DScript {
     }
 
     //=============================================
-    public override void SetLockTex (string texName, string resourcePath){
+    public virtual void SetLockTex (string texName, string resourcePath){
         for ( int i = 0 ; i < itemCount ; ++i ) {
             items [i].SetLockTex(texName, resourcePath);
         }
     }
 
     //=============================================
-    public override void SetCaptionFont (FontName fontName){
+    public virtual void SetCaptionFont (FontName fontName){
         for ( int i = 0 ; i < itemCount ; ++i ) {
             items [i].SetFont(fontName);
         }
     }
 
     //=============================================
-    public override void SetStarItemTex (string activeName, string inactiveName, string resourcePath){
+    public virtual void SetStarItemTex (string activeName, string inactiveName, string resourcePath){
         for ( int i = 0 ; i < itemCount ; ++i ) {
             items [i].SetStarItemTex(activeName, inactiveName, resourcePath);
         }
     }
 
     //=============================================
-    public override void SetBackButtonTex (string texName, string resourcePath){
+    public virtual void SetBackButtonTex (string texName, string resourcePath){
 
         backButton.SetTexture(texName, resourcePath);
         
     }
 
     //=============================================
-    public override void SetSizeForBackButtonTex (float x, float y){
+    public virtual void SetSizeForBackButtonTex (float x, float y){
         // Must be called before SetBackButtonTile, whose tex coords are built from this size.
         buttonTexSize = new Vector2(x,y);
     }
 
     //=============================================
-    public override void SetBackButtonTile (int tileId){
+    public virtual void SetBackButtonTile (int tileId){
         // Tile ids start at 1 from the top; with a tile height of 0.25, tile 2 spans v 0.5 to
         // 0.75.
         backButton.SetTexCoord(0f,1.0f-tileId*buttonTexSize.y,1.0f, 1.0f-(tileId-1)*buttonTexSize.y);
@@ -106,7 +106,7 @@ public class LevelPanelScript : Sprite2DScript {
     }
 
     //=============================================
-    public override void SetBackgroundTex (string texName, string resourcePath){
+    public virtual void SetBackgroundTex (string texName, string resourcePath){
         SetTexture(texName, resourcePath);
     }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
 
 [Serializable]
 public class MainMenuSceneManagerScript : GameInterfaceScript
@@ -373,17 +374,17 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.lastSpiderDoor = 0;
 	}
 
-	public override void OnLoadLevel()
+	public virtual void OnLoadLevel()
 	{
 		this.ropes.transform.parent = null;
 	}
 
-	public override void OnShowMenu()
+	public virtual void OnShowMenu()
 	{
 		this.soundManager.ChangeMusicTo("menu_music", 2f);
 	}
 
-	public override void SetSpider(Vector2 ropePosition, int state)
+	public virtual void SetSpider(Vector2 ropePosition, int state)
 	{
 		RopeScript nextRope = this.ropes.GetNextRope();
 		nextRope.isGUIObject = false;
@@ -434,7 +435,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void ShowSplash()
+	public virtual void ShowSplash()
 	{
 		this.phase = 1;
 		base.SetVisibleGroup(this.sgId, true, false, true);
@@ -442,7 +443,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.cam.camera.backgroundColor = Color.white;
 	}
 
-	public override void ShowCredits()
+	public virtual void ShowCredits()
 	{
 		this.phase = 3;
 		base.SetVisibleGroup(this.kgId, true, false, false);
@@ -451,7 +452,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.creditsButton.SetVisible(false);
 	}
 
-	public override void ShowMainMenu()
+	public virtual void ShowMainMenu()
 	{
 		this.phase = 2;
 		base.SetVisibleGroup(this.mgId, true, false, true);
@@ -519,7 +520,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		Global.mainMenuSceneLoadState = 1;
 	}
 
-	public override void ShowOption()
+	public virtual void ShowOption()
 	{
 		this.phase = 5;
 		base.SetVisibleGroup(this.ogId, true, false, false);
@@ -531,7 +532,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void ShowLevels(int levelsId)
+	public virtual void ShowLevels(int levelsId)
 	{
 		this.phase = 4;
 		Global.lastLevelsId = levelsId;
@@ -585,12 +586,12 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.levelPanel.ApplyRoomInfo(roomInfo);
 	}
 
-	public override void ShowGame()
+	public virtual void ShowGame()
 	{
 		base.SetVisibleGroup(this.ggId1, true, false, true);
 	}
 
-	public override void UpdateInterface()
+	public virtual void UpdateInterface()
 	{
 		if (this.statistic)
 		{
@@ -606,7 +607,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override DoorwayScript CreateDoorway(int buttonId, int roomId, float px, float py, float csx, float csy, string doorwayTex)
+	public virtual DoorwayScript CreateDoorway(int buttonId, int roomId, float px, float py, float csx, float csy, string doorwayTex)
 	{
 		DoorwayScript doorwayScript = (DoorwayScript)base.CreateGUIObject(typeof(DoorwayScript), px, py, csx, csy, 0f, 0f, 0f, 7f, 1);
 		doorwayScript.SetTexture(doorwayTex, "Texture/MainMenu/");
@@ -616,14 +617,14 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		return doorwayScript;
 	}
 
-	public override int GetNearSectionId()
+	public virtual int GetNearSectionId()
 	{
 		// Section index from the wall offset: slideShift is zero or negative, so the absolute
 		// rounded ratio is the index; e.g. -1.6 section widths gives section 2.
 		return (int)Mathf.Abs(Mathf.Round(this.slideShift / this.worldSectionWidth));
 	}
 
-	public override void LateUpdate()
+	public virtual void LateUpdate()
 	{
 		byte b = byte.MaxValue;
 		Button2DScript button2DScript = null;
@@ -659,7 +660,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.clickArgs.Add(button);
 	}
 
-	public override void PullHandleOrEnterInRoom(DoorwayScript doorwayScript)
+	public virtual void PullHandleOrEnterInRoom(DoorwayScript doorwayScript)
 	{
 		if (doorwayScript)
 		{
@@ -678,7 +679,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void AnimateOpenRoom(int roomId)
+	public virtual void AnimateOpenRoom(int roomId)
 	{
 		this.showAnimateOpen = true;
 		this.openDoorDelay = 0f;
@@ -699,7 +700,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.currentDoor.PullHandle();
 	}
 
-	public override void ResetStatistic(string message)
+	public virtual void ResetStatistic(string message)
 	{
 		this.statistic.ResetStatistic();
 		this.statistic.SaveStatistic();
@@ -707,7 +708,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		Debug.Log("ResetStatistic");
 	}
 
-	public override void ProcessButton(int buttonId)
+	public virtual void ProcessButton(int buttonId)
 	{
 		// In the main menu only ids 1-3 get the click sound here; door ids 10-12 play their own
 		// open or closed sound, and 255 plays it in its own case.
@@ -846,7 +847,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void QuiMoveCameraToSection(int sectionId)
+	public virtual void QuiMoveCameraToSection(int sectionId)
 	{
 		// Section ids at or beyond roomCount are ignored, so callers may pass lastLevelsId + 1 for
 		// the last room without a bounds check.
@@ -884,7 +885,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void MoveCameraToSection(int sectionId)
+	public virtual void MoveCameraToSection(int sectionId)
 	{
 		if (sectionId < this.roomCount)
 		{
@@ -949,7 +950,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void UpdateCurrentSection()
+	public virtual void UpdateCurrentSection()
 	{
 		int nearSectionId = this.GetNearSectionId();
 		if (nearSectionId > -1 && nearSectionId < this.roomCount)
@@ -958,7 +959,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void OnStayAtRoom(int roomId)
+	public virtual void OnStayAtRoom(int roomId)
 	{
 		// Section 0 is the title screen, so room ids and section ids match and the statistic index
 		// is one less.
@@ -1047,7 +1048,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void UpdateSlide()
+	public virtual void UpdateSlide()
 	{
 		float num = this.slideShift;
 		Vector3 localPosition = this.wallTransform.localPosition;
@@ -1249,7 +1250,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 

@@ -110,7 +110,7 @@ public class ResultPanelScript : StarPanelScript
 	/// Stores the results and restarts the reveal at phase 0; a fresh audio source is taken after
 	/// releasing any held one so repeated calls do not leak sources.
 	/// </summary>
-	public override void ShowResults(int resultStarCount, int resultWinScore, int resultStarScore, int resultTimeScore, bool highScore)
+	public virtual void ShowResults(int resultStarCount, int resultWinScore, int resultStarScore, int resultTimeScore, bool highScore)
 	{
 		starCount = resultStarCount;
 		winScore = resultWinScore;
@@ -143,7 +143,7 @@ public class ResultPanelScript : StarPanelScript
 	/// <summary>
 	/// Always clears the reference, even when the sound manager is already gone during teardown.
 	/// </summary>
-	public override void FreeAudioSource()
+	public virtual void FreeAudioSource()
 	{
 		if (audioSource != null && (bool)soundManager)
 		{
@@ -152,14 +152,14 @@ public class ResultPanelScript : StarPanelScript
 		audioSource = null;
 	}
 
-	public override void ResetPanel()
+	public virtual void ResetPanel()
 	{
 		SetAnimPhase(0);
 		showResult = false;
 		FreeAudioSource();
 	}
 
-	public override Label2DScript AddLabel(float fontSize, FontName fontName, float apx, float apy)
+	public virtual Label2DScript AddLabel(float fontSize, FontName fontName, float apx, float apy)
 	{
 		Label2DScript label2DScript = AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
 		label2DScript.SetAnchorPoint(apx, apy);
@@ -169,7 +169,7 @@ public class ResultPanelScript : StarPanelScript
 		return label2DScript;
 	}
 
-	public override void SetPanelTex(string lineTexName, string glowTexName, string highScoreTex, string resourcePath)
+	public virtual void SetPanelTex(string lineTexName, string glowTexName, string highScoreTex, string resourcePath)
 	{
 		Texture2D texture2D = textureFactory.FindOrCreateTexture(lineTexName, resourcePath);
 		highScore.SetTexture(textureFactory.FindOrCreateTexture(highScoreTex, resourcePath));
@@ -408,7 +408,7 @@ public class ResultPanelScript : StarPanelScript
 	/// Every phase starts with a 1 s default duration and an immediate first score refresh; each
 	/// branch overrides what it needs.
 	/// </summary>
-	public override void SetAnimPhase(int value)
+	public virtual void SetAnimPhase(int value)
 	{
 		animPhase = value;
 		animTime = (float)1;

@@ -103,7 +103,7 @@ public class RopeScript : PhysicalObject2DScript
 		SetLayer(8);
 	}
 
-	public override void SetRopeTexture(Texture2D value)
+	public virtual void SetRopeTexture(Texture2D value)
 	{
 		if(ropeMaterial)
 		{
@@ -119,7 +119,7 @@ public class RopeScript : PhysicalObject2DScript
 		lineRenderer2.enabled = value;
 	}
 
-	public override LineRenderer AddLineRenderer()
+	public virtual LineRenderer AddLineRenderer()
 	{
 		LineRenderer lineRenderer = AddObjectWithComponent(typeof(LineRenderer)) as LineRenderer;
 		lineRenderer.useWorldSpace = false;
@@ -139,21 +139,21 @@ public class RopeScript : PhysicalObject2DScript
 		worldSegmentLength = Screen2D.OriginScreenToWorld(segmentLength);
 	}
 
-	public override void SetChainLength(float value)
+	public virtual void SetChainLength(float value)
 	{
 		chainWidth = value;
 		
 		UpdateSegmentLength();
 	}
 
-	public override void SetJointDistance(float value)
+	public virtual void SetJointDistance(float value)
 	{
 		jointDistance = value;
 		
 		UpdateSegmentLength();
 	}
 
-	public override void OnChangeLength(int newChainCount)
+	public virtual void OnChangeLength(int newChainCount)
 	{
 		chainCount = newChainCount;
 		if(newChainCount > 0)
@@ -169,7 +169,7 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override void SetMaxRopeLength(float value)
+	public virtual void SetMaxRopeLength(float value)
 	{
 		maxRopeLength = value;
 		
@@ -192,7 +192,7 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override void SetLength(float value)
+	public virtual void SetLength(float value)
 	{
 		currentRopeLength = value;
 		
@@ -207,7 +207,7 @@ public class RopeScript : PhysicalObject2DScript
 			(currentRopeLength)/segmentLength)));
 	}
 
-	public override void StringUpRope()
+	public virtual void StringUpRope()
 	{
 		float bias = 0.01f;
 		for(int i = 0; i < chainCount-1; ++i)
@@ -217,7 +217,7 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override bool TestForCut(Vector2 worldLinePoint1, Vector2 worldLinePoint2)
+	public virtual bool TestForCut(Vector2 worldLinePoint1, Vector2 worldLinePoint2)
 	{
 		bool isInterSection = false;
 
@@ -294,7 +294,7 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override void ResetRope()
+	public virtual void ResetRope()
 	{
 		shouldDestroy = false;
 		cutChainId = -1;
@@ -320,7 +320,7 @@ public class RopeScript : PhysicalObject2DScript
 		SetVisible(true);
 	}
 
-	public override void RemoveAdvanceHingeJoint()
+	public virtual void RemoveAdvanceHingeJoint()
 	{
 		for(int i = 0; i < totalChainCount; ++i)
 		{
@@ -328,7 +328,7 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override void LocateTwistedRope(Vector2 worldStart, float ropeLength, Vector2 ropeDir)
+	public virtual void LocateTwistedRope(Vector2 worldStart, float ropeLength, Vector2 ropeDir)
 	{
 		ResetRope();
 
@@ -370,7 +370,7 @@ public class RopeScript : PhysicalObject2DScript
 		UpdateLineRenderer();
 	}
 
-	public override void LocateRope(Vector2 worldStart, Vector2 worldFinish)
+	public virtual void LocateRope(Vector2 worldStart, Vector2 worldFinish)
 	{
 		ResetRope();
 
@@ -409,7 +409,7 @@ public class RopeScript : PhysicalObject2DScript
 		chains[0].thisHingeJoint.connectedBody = thisRigidbody;
 	}
 
-	public override void UpdateLineRenderer()
+	public virtual void UpdateLineRenderer()
 	{
 		if(chainCount > 0)
 		{
@@ -502,7 +502,7 @@ public class RopeScript : PhysicalObject2DScript
 		} // object count != 0
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if(isPause)
 			return;
@@ -544,7 +544,7 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override void SetChainMass(float value)
+	public virtual void SetChainMass(float value)
 	{
 		if(value < 0)
 			return;
@@ -557,7 +557,7 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override void SetChainDrag(float value)
+	public virtual void SetChainDrag(float value)
 	{
 		chainDrag = value;
 		for(int i = 0; i < totalChainCount; ++i)
@@ -566,23 +566,23 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override ChainScript GetLastChain()
+	public virtual ChainScript GetLastChain()
 	{
 		return chainCount > 0 ? chains[chainCount-1] : null;
 	}
 	
-	public override ChainScript GetPenultimateChain()
+	public virtual ChainScript GetPenultimateChain()
 	{
 		return chainCount > 1 ? chains[chainCount-2] : null;
 	}
 
-	public override ChainScript GetChainById(int chainId)
+	public virtual ChainScript GetChainById(int chainId)
 	{
 		// Ids run from 1 to chainCount. Zero and out-of-range ids return null.
 		return (chainId > 0 && chainId <= chainCount) ? chains[chainId-1] : null;
 	}
 
-	public override void RemoveLastChain()
+	public virtual void RemoveLastChain()
 	{
 		if(chainCount > 0)
 		{
@@ -596,7 +596,7 @@ public class RopeScript : PhysicalObject2DScript
 		}
 	}
 
-	public override void DestroyThroughTime(float hideTime)
+	public virtual void DestroyThroughTime(float hideTime)
 	{
 		shouldDestroy = true;
 		destroyTime = hideTime;

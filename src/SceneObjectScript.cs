@@ -39,7 +39,7 @@ public class SceneObjectScript : Object2DScript
 		this.sceneObjectState = SceneObjectState.Init;
 	}
 	
-	override public void SetLocalRect(UnityEngine.Vector2 leftBottom, UnityEngine.Vector2 rightBottom, UnityEngine.Vector2 rightTop, UnityEngine.Vector2 leftTop)
+	virtual public void SetLocalRect(UnityEngine.Vector2 leftBottom, UnityEngine.Vector2 rightBottom, UnityEngine.Vector2 rightTop, UnityEngine.Vector2 leftTop)
 	{
 		this.localRectVertex[0] = leftBottom;
 		this.localRectVertex[1] = rightBottom;
@@ -58,7 +58,7 @@ public class SceneObjectScript : Object2DScript
 	/// Rebuilds the scaled, rotated corners and the edge vectors between them; call after any
 	/// change to scale, rotation or local rect, or hit tests use stale corners.
 	/// </summary>
-	override public void UpdateRect()
+	virtual public void UpdateRect()
 	{
 		UnityEngine.Vector2 scale = (UnityEngine.Vector2)this.thisTransform.localScale;
 		for (int i = 0; i < 4; i++)
@@ -81,7 +81,7 @@ public class SceneObjectScript : Object2DScript
 	/// right-bottom, right-top, left-top); a flipped winding or negative scale makes every test
 	/// fail.
 	/// </summary>
-	override public bool RectContainWorldPoint(UnityEngine.Vector2 p)
+	virtual public bool RectContainWorldPoint(UnityEngine.Vector2 p)
 	{
 		// Corners are stored relative to the object's position, so the world point is moved into
 		// that frame first.
@@ -103,7 +103,7 @@ public class SceneObjectScript : Object2DScript
 		return result;
 	}
 	
-	override public Sprite2DScript AddSprite(System.Type spriteType, string texName, float apx, float apy, int z)
+	virtual public Sprite2DScript AddSprite(System.Type spriteType, string texName, float apx, float apy, int z)
 	{
 		Sprite2DScript result = this.AddObjectWithScript(spriteType, false) as Sprite2DScript;
 		result.SetTexture(texName, this.texturePath);
@@ -122,13 +122,13 @@ public class SceneObjectScript : Object2DScript
 		this.SetObjectRadius(contentHeight * 0.5f);
 	}
 	
-	override public void SetObjectRadius(float value)
+	virtual public void SetObjectRadius(float value)
 	{
 		this.objectRadius = value;
 		this.worldObjectRadius = Screen2D.OriginScreenToWorld(value);
 	}
 	
-	override public void DestroyAsSceneObject()
+	virtual public void DestroyAsSceneObject()
 	{
 		// The flag tells OnDestruction the manager started this removal, so RemoveLink is not
 		// called back into it.
@@ -148,7 +148,7 @@ public class SceneObjectScript : Object2DScript
 		}
 	}
 	
-	public override void ApplyObjectEvent(SceneObjectEvent sceneObjectEvent)
+	public virtual void ApplyObjectEvent(SceneObjectEvent sceneObjectEvent)
 	{
 		switch (sceneObjectEvent)
 		{
@@ -190,22 +190,22 @@ public class SceneObjectScript : Object2DScript
 		}
 	}
 	
-	override public void ResetObject()
+	virtual public void ResetObject()
 	{
 		this.SetWorldPosition2D(this.initPosition);
 	}
 	
-	override public void OnGameReset()
+	virtual public void OnGameReset()
 	{
 		this.sceneObjectState = SceneObjectState.Init;
 		this.ResetObject();
 	}
 	
-	override public void OnLevelLoaded()
+	virtual public void OnLevelLoaded()
 	{
 	}
 	
-	override public void OnGamePause()
+	virtual public void OnGamePause()
 	{
 		this.isPause = true;
 		// Passing true includes inactive children, so animations on hidden sprites also pause and
@@ -219,7 +219,7 @@ public class SceneObjectScript : Object2DScript
 		}
 	}
 	
-	override public void OnGameResume()
+	virtual public void OnGameResume()
 	{
 		this.isPause = false;
 		UnityEngine.Component[] components = this.gameObject.GetComponentsInChildren(typeof(AnimSpriteScript), true);
@@ -231,25 +231,25 @@ public class SceneObjectScript : Object2DScript
 		}
 	}
 	
-	override public void OnGameStart()
+	virtual public void OnGameStart()
 	{
 		this.sceneObjectState = SceneObjectState.Update;
 	}
 	
-	override public void OnCatchFly()
+	virtual public void OnCatchFly()
 	{
 	}
 	
-	override public void OnGameEnd()
+	virtual public void OnGameEnd()
 	{
 		this.sceneObjectState = SceneObjectState.End;
 	}
 	
-	override public void OnTouchBegan(UnityEngine.Vector2 worldPosition)
+	virtual public void OnTouchBegan(UnityEngine.Vector2 worldPosition)
 	{
 	}
 	
-	override public void OnTouchEnd(UnityEngine.Vector2 worldPosition)
+	virtual public void OnTouchEnd(UnityEngine.Vector2 worldPosition)
 	{
 	}
 	

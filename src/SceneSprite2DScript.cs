@@ -21,7 +21,7 @@ public class SceneSprite2DScript : SceneObjectScript
 			sprite.SetContentSize( contentWidth, contentHeight, screenSize, orthoSize, screenRatio );
 	}
 
-	public override void SetColor( Color spriteColor )
+	public virtual void SetColor( Color spriteColor )
 	{
 		// Colour goes only to the inner sprite.
 		sprite.SetColor(spriteColor);

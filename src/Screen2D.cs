@@ -184,7 +184,7 @@ public class Screen2D : UnityEngine.MonoBehaviour
 		return screenSize * (Screen2D.orthographicSize * 2 / (float)UnityEngine.Screen.height);
 	}
 	
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

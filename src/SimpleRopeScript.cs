@@ -51,12 +51,12 @@ public class SimpleRopeScript : PhysicalObject2DScript {
         lineRenderer.enabled = value;
     }
 
-    public override void UpdateSegmentLength() {
+    public virtual void UpdateSegmentLength() {
         segmentLength = chainWidth + (jointDistance * 2);
         worldSegmentLength = Screen2D.OriginScreenToWorld(segmentLength);
     }
 
-    public override void OnChangeLength(int newChainCount) {
+    public virtual void OnChangeLength(int newChainCount) {
         chainCount = newChainCount;
         if(newChainCount > 0) {
             // One vertex for this object's origin plus one per chain.
@@ -66,7 +66,7 @@ public class SimpleRopeScript : PhysicalObject2DScript {
         }
     }
 
-    public override void SetRopeLength(float value) {
+    public virtual void SetRopeLength(float value) {
         ropeLength = value;
         
         // Chain count is the floor of length over segment length but never below 1. With the
@@ -96,7 +96,7 @@ public class SimpleRopeScript : PhysicalObject2DScript {
         }
     }
 
-    public override void LocateRope(Vector2 worldStart, Vector2 worldFinish) {
+    public virtual void LocateRope(Vector2 worldStart, Vector2 worldFinish) {
         Vector2 next = worldStart;
         // This vector is half a segment in world units, pointing from start to finish.
         Vector2 normalizedDelta = (worldFinish - worldStart).normalized * (worldSegmentLength * 0.5f );
@@ -133,7 +133,7 @@ public class SimpleRopeScript : PhysicalObject2DScript {
         chains[0].thisHingeJoint.connectedBody = this.thisRigidbody;
     }
 
-    public override void Update() {
+    public virtual void Update() {
         if(chainCount > 0) {
             // Vertex 0 is this object's local origin, because the line is drawn in local space.
             lineRenderer.SetPosition(0, Vector3.zero);
@@ -143,7 +143,7 @@ public class SimpleRopeScript : PhysicalObject2DScript {
         }
     }
 
-    public override ChainScript GetLastChain() {
+    public virtual ChainScript GetLastChain() {
         // Callers get null when the rope has no chains.
         if (chainCount <= 0)
             return null;

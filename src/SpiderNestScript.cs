@@ -26,7 +26,7 @@ public class SpiderNestScript : SceneObjectScript
 			nestSprite.SetContentSize2D( contentWidth, contentHeight );
 	}
 
-	public override void Hide(float hideTime)
+	public virtual void Hide(float hideTime)
 	{
 		timerEnable = true;
 		lifeTime = hideTime;
@@ -46,7 +46,7 @@ public class SpiderNestScript : SceneObjectScript
 		nestSprite.SetColor( new Color(1,1,1,1) );
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if(enable && timerEnable && sceneObjectState == SceneObjectState.Update)
 		{

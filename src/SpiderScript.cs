@@ -162,14 +162,14 @@ public class SpiderScript : PhysicalObject2DScript {
 		SetFaceAnimation(SpiderFaceAnimation.Idle, false);
 	}
 	// FreeAudioSource()
-	public override void FreeAudioSource () {
+	public virtual void FreeAudioSource () {
 		if (soundSource != null) {
 			soundManager.FreeSource(soundSource);
 			soundSource = null;
 		}
 	}
 	// FreeAudioSource2()
-	public override void FreeAudioSource2 () {
+	public virtual void FreeAudioSource2 () {
 		if (soundSource2 != null) {
 			soundManager.FreeSource(soundSource2);
 			soundSource2 = null;
@@ -238,7 +238,7 @@ public class SpiderScript : PhysicalObject2DScript {
 		if (soundSource2 != null) { soundManager.PlaySource(soundSource2); }
 	}
 	// SetAlpha()
-	public override void SetAlpha (float alpha) {
+	public virtual void SetAlpha (float alpha) {
 		Color color = new Color(1.0f, 1.0f, 1.0f, alpha);
 		//
 		bodySprite.SetColor(color);
@@ -283,7 +283,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 
 	//
-	public override void SetBodyAnimation (SpiderBodyAnimation value) {
+	public virtual void SetBodyAnimation (SpiderBodyAnimation value) {
 		bodyAnimation = value;
 		//
 		Vector2 temp = contentSize;
@@ -322,7 +322,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 
 	//
-	public override void SetFaceAnimation (SpiderFaceAnimation value, bool playOnce) {
+	public virtual void SetFaceAnimation (SpiderFaceAnimation value, bool playOnce) {
 		faceAnimation = value;
 		//
 		string faceTexture = null;
@@ -476,7 +476,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void SetStartLegPosition (SpiderLegScript leg, float ang, float shift, SpiderLegSideType sideType) {
+	public virtual void SetStartLegPosition (SpiderLegScript leg, float ang, float shift, SpiderLegSideType sideType) {
 		leg.originLocalPosition = GFunc.AngleToVector2(ang) * shift;
 		leg.MoveToOriginPosition();
 		//
@@ -485,13 +485,13 @@ public class SpiderScript : PhysicalObject2DScript {
 		leg.SetSide(sideType);
 	}
 	
-	public override void SetElectricShockLegs (SpiderLegScript leg, float ang) {
+	public virtual void SetElectricShockLegs (SpiderLegScript leg, float ang) {
 		leg.MoveToOriginPosition();
 		leg.SetRotation2D(ang + UnityEngine.Random.Range(-5.0f, 5.0f));
 		leg.secondPart.SetRotation2D(UnityEngine.Random.Range(-5.0f, 5.0f));
 	}
 	
-	public override void SetElectricShockForce () {
+	public virtual void SetElectricShockForce () {
 		float forceBase = 0.01f;
 		//
 		for (int i=0; i<legCount; i++) {
@@ -515,7 +515,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void SetLegKinematic (SpiderLegScript leg, bool value) {
+	public virtual void SetLegKinematic (SpiderLegScript leg, bool value) {
 		leg.SetPhysicalActive(!value);
 		//
 		if (value) {
@@ -527,7 +527,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void SetLegsKinematic (bool value) {
+	public virtual void SetLegsKinematic (bool value) {
 		legsIsKinematic = value;
 		//
 		int shift = 0;
@@ -541,7 +541,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void SetInsideBubble (BubbleScript newBubble) {
+	public virtual void SetInsideBubble (BubbleScript newBubble) {
 		inBubble = (newBubble != null);
 		bubble = newBubble;
 		//
@@ -560,7 +560,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 
 	//
-	public override void DestroyRope (float destroyTime) {
+	public virtual void DestroyRope (float destroyTime) {
 		if (rope) {
 			DetachFromChain();
 
@@ -592,7 +592,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void SetBottomLegKinematic () {
+	public virtual void SetBottomLegKinematic () {
 		int shift = 0;
 		//
 		if (activeSide == SpiderActiveSide.Top) { shift = 4; }
@@ -601,7 +601,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void ScaleUp (float sTime) {
+	public virtual void ScaleUp (float sTime) {
 		scalePhase = 2;
 		//
 		scaleTime = sTime;
@@ -612,7 +612,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void ScaleDown (float sTime) {
+	public virtual void ScaleDown (float sTime) {
 		scalePhase = 1;
 		//
 		scaleTime = sTime;
@@ -623,7 +623,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void SetRope (RopeScript newRope, NailScript newNail) {
+	public virtual void SetRope (RopeScript newRope, NailScript newNail) {
 		if (newRope) {
 			// A previous rope is cut and destroyed over 1 s before the new one is taken, so the
 			// spider is never held by two ropes.
@@ -667,13 +667,13 @@ public class SpiderScript : PhysicalObject2DScript {
 		}
 	}
 	//
-	public override void DetachFromChain () {
+	public virtual void DetachFromChain () {
 		Destroy(thisConfigurableJoint);
 		thisConfigurableJoint = null;
 	}
 	
 	//
-	public override void AttachToChain (ChainScript chain) {
+	public virtual void AttachToChain (ChainScript chain) {
 		if (!thisConfigurableJoint) {
 			thisConfigurableJoint = gameObject.AddComponent(typeof(ConfigurableJoint)) as ConfigurableJoint;
 			//
@@ -703,7 +703,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void ChangeState (SpiderState newState) {
+	public virtual void ChangeState (SpiderState newState) {
 		// Looping sounds from the previous state are always freed on any state change, and the
 		// body offset left by the climbing bob is reset.
 		state = newState;
@@ -818,7 +818,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void HangRope (float stretchFactor) {
+	public virtual void HangRope (float stretchFactor) {
 		ChangeState(SpiderState.Hang);
 		//
 		legs[legsSide+0].HangRope(0.1f, stretchFactor - 0);
@@ -828,7 +828,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void MoveLegsToBasePosition (bool topLegs) {
+	public virtual void MoveLegsToBasePosition (bool topLegs) {
 		float enableScale = 1.0f;
 		int start = 0;
 		SpiderLegSideType   mainSide = SpiderLegSideType.Left;
@@ -863,7 +863,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void OrientateFace (SpiderFaceOrientation newOrientation, float rotationTime) {
+	public virtual void OrientateFace (SpiderFaceOrientation newOrientation, float rotationTime) {
 		// Down and ToFly use world angles so the face stays screen-aligned as the body rotates;
 		// the rope orientations use local angles that follow the body.
 		if (newOrientation == SpiderFaceOrientation.Down || newOrientation == SpiderFaceOrientation.ToFly) {
@@ -898,7 +898,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void DirectingAlongChain () {
+	public virtual void DirectingAlongChain () {
 		if (chain) {
 			float activeSideShift = 0;
 			if (activeSide == SpiderActiveSide.Bottom) activeSideShift = 180.0f;
@@ -914,7 +914,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 
 	//
-	public override void MoveToPoint (Vector2 worldPosition, float moveTime) {
+	public virtual void MoveToPoint (Vector2 worldPosition, float moveTime) {
 		updateTime = moveTime;
 		//
 		currentUpdateTime = 0;
@@ -926,7 +926,7 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 
 	//
-	public override void RemoveAdvanceObjects () {
+	public virtual void RemoveAdvanceObjects () {
 		if (bubble) {
 			bubble.Burst(false);
 			bubble = null;
@@ -952,10 +952,10 @@ public class SpiderScript : PhysicalObject2DScript {
 		}
 	}
 	//
-	public override void OnLeaveLevelArea () {}
+	public virtual void OnLeaveLevelArea () {}
 	
 	//
-	public override void OnTeleportEnter () {
+	public virtual void OnTeleportEnter () {
 		// Extra hinge joints are removed and the rope is marked cut, so the spider can be moved
 		// through the teleport without being held.
 		inTeleport = true;
@@ -976,19 +976,19 @@ public class SpiderScript : PhysicalObject2DScript {
 	}
 	
 	//
-	public override void OnTeleportLeave () {
+	public virtual void OnTeleportLeave () {
 		inTeleport = false;
 	}
 	
 	//
-	public override void FixedUpdate () {
+	public virtual void FixedUpdate () {
 		// Keeps the two most recent physics-step positions; SetWorldPosition2D sets both so a
 		// teleport does not show up as a large movement.
 		prevPosition = lastPosition;
 		lastPosition = thisTransform.position;
 	}
 
-	public override void Update () {
+	public virtual void Update () {
 		if (isPause) return;
 		//
 		float prog = 0;

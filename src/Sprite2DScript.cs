@@ -50,7 +50,7 @@ public class Sprite2DScript : GUIObjectScript
 		this.thisMeshRenderer.enabled = value;
 	}
 	
-	override public void SetTransparent(bool value)
+	virtual public void SetTransparent(bool value)
 	{
 		// Guarded by the flag, so calling it with the current state never reloads the shader; a
 		// missing shader leaves the old one in place.
@@ -76,7 +76,7 @@ public class Sprite2DScript : GUIObjectScript
 		}
 	}
 	
-	override public void SetTexCoord(float left, float bottom, float right, float top)
+	virtual public void SetTexCoord(float left, float bottom, float right, float top)
 	{
 		this.useTexCoord = true;
 		this.textCoord = new UnityEngine.Vector4(left, bottom, right, top);
@@ -87,7 +87,7 @@ public class Sprite2DScript : GUIObjectScript
 	/// Explicit tex coords take precedence over tiling; tile values above 1 repeat the texture only
 	/// if its wrap mode is Repeat.
 	/// </summary>
-	override public void UpdateTextureCoords()
+	virtual public void UpdateTextureCoords()
 	{
 		float left = 0.0f;
 		float right = 1f * this.tile.x;
@@ -118,7 +118,7 @@ public class Sprite2DScript : GUIObjectScript
 		this.thisMeshFilter.mesh.uv = new UnityEngine.Vector2[] { new UnityEngine.Vector2(left, bottom), new UnityEngine.Vector2(left, top), new UnityEngine.Vector2(right, top), new UnityEngine.Vector2(right, bottom) };
 	}
 	
-	override public void SetFlipX(bool value)
+	virtual public void SetFlipX(bool value)
 	{
 		if (this.flipX != value)
 		{
@@ -127,7 +127,7 @@ public class Sprite2DScript : GUIObjectScript
 		}
 	}
 	
-	override public void SetFlipY(bool value)
+	virtual public void SetFlipY(bool value)
 	{
 		if (this.flipY != value)
 		{
@@ -136,12 +136,12 @@ public class Sprite2DScript : GUIObjectScript
 		}
 	}
 	
-	override public void CreateMaterial()
+	virtual public void CreateMaterial()
 	{
 		this.thisMeshRenderer.material = new UnityEngine.Material(UnityEngine.Shader.Find("TextureOnly"));
 	}
 	
-	override public void SetAlpha(float value)
+	virtual public void SetAlpha(float value)
 	{
 		// Has no effect on opaque sprites, since their shader may not blend alpha.
 		if (this.isTransparent)
@@ -152,12 +152,12 @@ public class Sprite2DScript : GUIObjectScript
 		}
 	}
 	
-	override public void SetColor(UnityEngine.Color spriteColor)
+	virtual public void SetColor(UnityEngine.Color spriteColor)
 	{
 		this.thisMeshRenderer.material.SetColor("_Color", spriteColor);
 	}
 	
-	override public void SetTile(float tileX, float tileY)
+	virtual public void SetTile(float tileX, float tileY)
 	{
 		// Switching to tiling drops any sub-rect set by SetTexCoord.
 		this.useTexCoord = false;
@@ -183,7 +183,7 @@ public class Sprite2DScript : GUIObjectScript
 		this.thisMeshFilter.mesh.RecalculateBounds();
 	}
 	
-	override public void SetNormalizeContentSizeFromTexture(float screenNormalizeValue)
+	virtual public void SetNormalizeContentSizeFromTexture(float screenNormalizeValue)
 	{
 		if ((bool)this.thisMeshRenderer.material && (bool)this.thisMeshRenderer.material.mainTexture)
 		{
@@ -228,7 +228,7 @@ public class Sprite2DScript : GUIObjectScript
 		}
 	}
 	
-	override public void SetTexture(UnityEngine.Texture2D tex)
+	virtual public void SetTexture(UnityEngine.Texture2D tex)
 	{
 		if ((bool)tex && (bool)this.thisMeshRenderer.material)
 		{
@@ -236,12 +236,12 @@ public class Sprite2DScript : GUIObjectScript
 		}
 	}
 	
-	override public void SetTexture(System.String texName, System.String resourcePath)
+	virtual public void SetTexture(System.String texName, System.String resourcePath)
 	{
 		this.SetTexture(this.textureFactory.FindOrCreateTexture(texName, resourcePath));
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		// UVs are rebuilt every frame even when nothing has changed.
 		this.UpdateTextureCoords();

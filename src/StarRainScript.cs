@@ -107,7 +107,7 @@ public class StarRainScript : Object2DScript
 		star.thisTransform.localScale = starScale;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if(visible)
 		for(int i=0; i < starCount; i++)

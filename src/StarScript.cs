@@ -35,7 +35,7 @@ public class StarScript : SceneObjectScript
 		}
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if(enable && gameManager && (sceneObjectState == SceneObjectState.Update))
 		{

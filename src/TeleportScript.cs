@@ -90,7 +90,7 @@ public class TeleportScript : SceneObjectScript
 		OnGameReset();
 	}
 
-	public override void SetIndex( int value )
+	public virtual void SetIndex( int value )
 	{
 		index = value;
 		// The frame row follows the index, so paired teleports share the same look.
@@ -172,7 +172,7 @@ public class TeleportScript : SceneObjectScript
 			);
 	}
 
-	public override void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 		if(enable && gameManager && (sceneObjectState == SceneObjectState.Update))
 		{

@@ -12,7 +12,7 @@ public class TileLabelButtonScript : LabelButtonScript
 	{
 	}
 
-	public override void SetTexTileY(float value)
+	public virtual void SetTexTileY(float value)
 	{
 		texTileY = value;
 	}
@@ -21,7 +21,7 @@ public class TileLabelButtonScript : LabelButtonScript
 	/// Same tile selection as the star panel; ids out of range leave the texture coordinates
 	/// unchanged.
 	/// </summary>
-	public override void SetTileForButton(int buttonId)
+	public virtual void SetTileForButton(int buttonId)
 	{
 		if (buttonId > 0 && !(buttonId * texTileY > (float)1))
 		{

@@ -56,7 +56,7 @@ public class TimeStarScript : StarScript
 		}
 	}
 
-	public override void SetLifeTime( float value )
+	public virtual void SetLifeTime( float value )
 	{
 		lifeTime = value;
 		currentLifeTime = 0;

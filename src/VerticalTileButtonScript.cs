@@ -7,12 +7,12 @@ public class VerticalTileButtonScript : LabelButtonScript
 {
     private float texTileY;
     
-    public override void SetTexTileY(float value)
+    public virtual void SetTexTileY(float value)
     {
         this.texTileY = value;
     }
 
-    public override void SetTileForButton(int buttonId)
+    public virtual void SetTileForButton(int buttonId)
     {
         // buttonId is 1-based, counted from the top. Example: texTileY 0.25 and id 2 give v from
         // 0.5 to 0.75.

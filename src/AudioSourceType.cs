@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum AudioSourceType
+{
+	None,
+	Sound,
+	Music
+}

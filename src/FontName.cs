@@ -1,0 +1,12 @@
+[System.Serializable]
+public enum FontName
+{
+	SymbolNormal,
+	SymbolSmall,
+	FigureNormal,
+	FigureSmall,
+	FigureBrown,
+	FigureKafel,
+	FigureGray,
+	FigureRed
+}

@@ -1,0 +1,10 @@
+[System.Serializable]
+public enum GameState
+{
+	Init,
+	Zoom,
+	Play,
+	Anim,
+	Result,
+	WaitForRestart
+}

@@ -1,0 +1,14 @@
+[System.Serializable]
+public enum LocalizationLang
+{
+	None,
+	EN,
+	RU,
+	DE,
+	FR,
+	ES,
+	IT,
+	KO,
+	JA,
+	ZH
+}

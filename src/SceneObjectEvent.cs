@@ -1,0 +1,11 @@
+[System.Serializable]
+public enum SceneObjectEvent
+{
+	LevelLoaded,
+	GameStart,
+	GameReset,
+	GamePause,
+	GameResume,
+	CatchFly,
+	GameEnd
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum SceneObjectState
+{
+	Init,
+	Update,
+	End
+}

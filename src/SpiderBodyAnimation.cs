@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum SpiderBodyAnimation
+{
+	Idle,
+	Burn,
+	ElectricShock
+}

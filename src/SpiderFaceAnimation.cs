@@ -1,0 +1,23 @@
+[System.Serializable]
+public enum SpiderFaceAnimation
+{
+	Idle,
+	Climb,
+	ElectricShock,
+	Burn,
+	Happy,
+	LookAround,
+	Slob,
+	Blink,
+	CalmMove,
+	CalmClimb,
+	Fool,
+	Bubble,
+	Attack,
+	Fall,
+	Flying,
+	StartSleep,
+	Sleep,
+	Yawn,
+	End
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum SpiderFaceOrientation
+{
+	ToRope,
+	FromRope,
+	Down,
+	ToFly
+}

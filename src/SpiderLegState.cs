@@ -1,0 +1,5 @@
+[System.Serializable]
+public enum SpiderLegState
+{
+	Default
+}

@@ -1,0 +1,11 @@
+[System.Serializable]
+public enum SpiderState
+{
+	Idle,
+	Fall,
+	Climb,
+	Hang,
+	Sleep,
+	ElectricShock,
+	MoveToPoint
+}

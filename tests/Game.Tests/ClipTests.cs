@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+public class ClipTests
+{
+	static GameManagerScript LoadLevel(GameHost host, int room, int level)
+	{
+		Global.lastLevelsId = room;
+		Global.lastLevelId = level;
+		host.Load(ScenesList.GameScene);
+		return TestHost.Find<GameManagerScript>();
+	}
+
+	[Fact]
+	public void IntroPlaysThenEndsByItself()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = LoadLevel(host, 1, 1);
+		Assert.True(TestHost.Find<FirstLevelClipScript>().isPlaying);
+		Assert.Contains("intro_bell_back", host.Screen());
+		Assert.Equal(GameState.Init, gm.gameState);
+		host.Wait(3);
+		Assert.NotNull(TestHost.Find<FirstLevelClipScript>());
+		host.Wait(2);
+		Assert.Null(TestHost.Find<FirstLevelClipScript>());
+		Assert.DoesNotContain("intro_", host.Screen());
+		Assert.Equal(GameState.Zoom, gm.gameState);
+	}
+
+	[Fact]
+	public void TapSkipsIntro()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = LoadLevel(host, 1, 1);
+		host.Wait(1);
+		host.Tap(160, 240);
+		Assert.Null(TestHost.Find<FirstLevelClipScript>());
+		Assert.Equal(GameState.Zoom, gm.gameState);
+		host.Wait(2.5f);
+		Assert.Equal(GameState.Play, gm.gameState);
+	}
+
+	[Fact]
+	public void ResultWaitsForCatchClip()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = LoadLevel(host, 1, 2);
+		host.Wait(3);
+		Assert.Equal(GameState.Play, gm.gameState);
+		CatchFlyClipScript clip = TestHost.Find<CatchFlyClipScript>();
+		// The absent physics engine would carry the spider to the fly.
+		gm.spider.SetWorldPosition2D(gm.fly.thisTransform.position);
+		while (!clip.playing && gm.gameState == GameState.Anim || gm.gameState == GameState.Play) host.Frame();
+		Assert.True(clip.playing);
+		Assert.Contains("intro_fly_smoke", host.Screen());
+		while (clip.playing)
+		{
+			Assert.Equal(GameState.Anim, gm.gameState);
+			host.Frame();
+		}
+		host.Frame();
+		Assert.Equal(GameState.Result, gm.gameState);
+		Assert.DoesNotContain("intro_fly_smoke", host.Screen());
+	}
+}
