@@ -99,7 +99,8 @@ namespace UnityEngine
 				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}
 		}
-		static float Deg(float rad) { float d = rad * Mathf.Rad2Deg % 360; return d < 0 ? d + 360 : d; }
+		// In [0, 360).
+		static float Deg(float rad) { float d = rad * Mathf.Rad2Deg % 360 + 0f; if (d < 0) d += 360; return d >= 360 ? 0 : d; }
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{

@@ -50,7 +50,7 @@ public class ClipTests
 		CatchFlyClipScript clip = TestHost.Find<CatchFlyClipScript>();
 		// The absent physics engine would carry the spider to the fly.
 		gm.spider.SetWorldPosition2D(gm.fly.thisTransform.position);
-		while (!clip.playing && gm.gameState == GameState.Anim || gm.gameState == GameState.Play) host.Frame();
+		for (int i = 0; i < 100 && !clip.playing; i++) host.Frame();
 		Assert.True(clip.playing);
 		Assert.Contains("intro_fly_smoke", host.Screen());
 		while (clip.playing)

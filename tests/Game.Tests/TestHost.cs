@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 using Xunit;
@@ -10,17 +13,18 @@ using Xunit;
 /// <summary>Starts each test as a new run of the program: a fresh engine world, the game's static state as at start, no save files.</summary>
 public static class TestHost
 {
+	/// <summary>The game's static fields as the program starts, taken before any test runs the game.</summary>
+	static readonly Dictionary<FieldInfo, object> StartValues = typeof(Global).Assembly.GetTypes()
+		.SelectMany(type => { RuntimeHelpers.RunClassConstructor(type.TypeHandle); return type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic); })
+		.Where(field => !field.IsLiteral && !field.IsInitOnly).ToDictionary(field => field, field => field.GetValue(null));
+
 	public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
-	public static GameHost New()
+	/// <summary>keepSaves starts again on the save files that the last run left.</summary>
+	public static GameHost New(bool keepSaves = false)
 	{
-		foreach (Type type in typeof(Global).Assembly.GetTypes())
-		{
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
-			type.TypeInitializer?.Invoke(null, null);
-		}
-		if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+		foreach (KeyValuePair<FieldInfo, object> field in StartValues) field.Key.SetValue(null, field.Value);
+		if (!keepSaves && Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
 		GameHost host = new GameHost(DataPath);
 		Engine.onException = e => ExceptionDispatchInfo.Capture(e).Throw();
 		return host;

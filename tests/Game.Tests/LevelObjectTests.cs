@@ -1,0 +1,138 @@
+using UnityEngine;
+using Xunit;
+
+public class LevelObjectTests
+{
+	static GameManagerScript Play(GameHost host, int room, int level)
+	{
+		Global.lastLevelsId = room;
+		Global.lastLevelId = level;
+		host.Load(ScenesList.GameScene);
+		GameManagerScript gm = TestHost.Find<GameManagerScript>();
+		WaitForPlay(host, gm);
+		return gm;
+	}
+
+	static void WaitForPlay(GameHost host, GameManagerScript gm)
+	{
+		for (int i = 0; i < 200 && gm.gameState != GameState.Play; i++) host.Frame();
+		Assert.Equal(GameState.Play, gm.gameState);
+	}
+
+	static T Find<T>(GameManagerScript gm) where T : SceneObjectScript
+	{
+		for (int i = 0; i < gm.commonObjects.count; i++)
+			if (gm.commonObjects.GetObject(i) is T found) return found;
+		return null;
+	}
+
+	static void TapAt(GameHost host, Vector3 world)
+	{
+		Vector2 p = Screen2D.WorldToScreenFromCam(world);
+		host.Tap(p.x, p.y);
+	}
+
+	[Fact]
+	public void TappedNailThrowsRopeAndSpiderClimbs()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = Play(host, 1, 2);
+		NailScript nail = Find<NailScript>(gm);
+		TapAt(host, nail.thisTransform.position);
+		Assert.Equal(SpiderState.Climb, gm.spider.state);
+		Assert.Same(nail, gm.spider.nail);
+		Assert.NotNull(gm.spider.rope);
+	}
+
+	[Fact]
+	public void SpiderAtFlyEndsLevelWithScoreSaved()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = Play(host, 1, 2);
+		// The absent physics engine would carry the spider to the fly.
+		gm.spider.SetWorldPosition2D(gm.fly.thisTransform.position);
+		host.Frame();
+		Assert.False(gm.fly.enable);
+		for (int i = 0; i < 500 && gm.gameState != GameState.Result; i++) host.Frame();
+		Assert.Equal(GameState.Result, gm.gameState);
+		GameStatistic statistic = GameStatistic.GetInstance();
+		int score = statistic.rooms[0].levels[1].score;
+		Assert.True(score >= 1000);
+		statistic.rooms[0].levels[1].score = 0;
+		statistic.LoadStatistic();
+		Assert.Equal(score, statistic.rooms[0].levels[1].score);
+	}
+
+	[Fact]
+	public void BubbleHoldsSpiderAndBurstsWhenTappedOrOutOfLevel()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = Play(host, 1, 6);
+		BubbleScript bubble = Find<BubbleScript>(gm);
+		Vector3 start = bubble.thisTransform.position;
+		gm.spider.SetWorldPosition2D(start);
+		host.Frame();
+		Assert.True(gm.spider.inBubble);
+		Assert.True(gm.spider.thisRigidbody.velocity.y > 0);
+		// It keeps around the spider that it lifts.
+		gm.spider.SetWorldPosition2D(start + Vector3.up);
+		host.Frame();
+		Assert.Equal(start.y + 1, bubble.thisTransform.position.y, 3);
+		TapAt(host, bubble.thisTransform.position);
+		Assert.False(gm.spider.inBubble);
+		host.Wait(0.5f);
+		Assert.False(bubble.enable);
+
+		gm.ResetCurrentLevel();
+		WaitForPlay(host, gm);
+		Assert.True(bubble.enable);
+		gm.spider.SetWorldPosition2D(start);
+		host.Frame();
+		Assert.True(gm.spider.inBubble);
+		gm.spider.SetWorldPosition2D(new Vector2(start.x, gm.worldLevelEdge.z + 0.1f));
+		host.Frame();
+		host.Frame();
+		Assert.False(gm.spider.inBubble);
+	}
+
+	[Fact]
+	public void PanelShocksSpiderOnlyWhileOn()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = Play(host, 1, 7);
+		ElectricalPanelScript panel = Find<ElectricalPanelScript>(gm);
+		panel.onTime = 0.5f;
+		panel.offTime = 100;
+		gm.ResetCurrentLevel();
+		WaitForPlay(host, gm);
+		host.Wait(0.6f);
+		gm.spider.SetWorldPosition2D(panel.thisTransform.position);
+		host.Wait(0.5f);
+		Assert.NotEqual(SpiderState.ElectricShock, gm.spider.state);
+
+		gm.ResetCurrentLevel();
+		WaitForPlay(host, gm);
+		gm.spider.SetWorldPosition2D(panel.thisTransform.position);
+		host.Frame();
+		Assert.Equal(SpiderState.ElectricShock, gm.spider.state);
+	}
+
+	[Fact]
+	public void HairdryerPushesSpiderOnlyWhileOn()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = Play(host, 1, 5);
+		HairdryerScript hairdryer = Find<HairdryerScript>(gm);
+		Assert.True(hairdryer.isOn);
+		Vector2 along = GFunc.AngleToVector2(hairdryer.rotation2D);
+		gm.spider.SetWorldPosition2D((Vector2)hairdryer.thisTransform.position + along * (hairdryer.worldContentSize.x * 0.5f + 0.2f));
+		gm.spider.thisRigidbody.velocity = Vector3.zero;
+		host.Frame();
+		Assert.True(Vector2.Dot(gm.spider.thisRigidbody.velocity, along) > 0);
+
+		hairdryer.isOn = false;
+		gm.spider.thisRigidbody.velocity = Vector3.zero;
+		host.Frame();
+		Assert.Equal(Vector3.zero, gm.spider.thisRigidbody.velocity);
+	}
+}
