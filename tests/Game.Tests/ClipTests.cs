@@ -53,11 +53,14 @@ public class ClipTests
 		for (int i = 0; i < 100 && !clip.playing; i++) host.Frame();
 		Assert.True(clip.playing);
 		Assert.Contains("intro_fly_smoke", host.Screen());
-		while (clip.playing)
+		int frames = 0;
+		for (; frames < 200 && clip.playing; frames++)
 		{
 			Assert.Equal(GameState.Anim, gm.gameState);
 			host.Frame();
 		}
+		// The clip (two loops of 0.75 s) ran its whole length before the result.
+		Assert.True(frames * GameHost.Step >= 1.4f);
 		host.Frame();
 		Assert.Equal(GameState.Result, gm.gameState);
 		Assert.DoesNotContain("intro_fly_smoke", host.Screen());

@@ -73,10 +73,10 @@ public class LevelObjectTests
 		gm.spider.SetWorldPosition2D(start);
 		host.Frame();
 		Assert.True(gm.spider.inBubble);
-		Assert.True(gm.spider.thisRigidbody.velocity.y > 0);
-		// It keeps around the spider that it lifts.
+		// It lifts the spider and keeps around it.
 		gm.spider.SetWorldPosition2D(start + Vector3.up);
 		host.Frame();
+		Assert.True(gm.spider.thisRigidbody.velocity.y > 0);
 		Assert.Equal(start.y + 1, bubble.thisTransform.position.y, 3);
 		TapAt(host, bubble.thisTransform.position);
 		Assert.False(gm.spider.inBubble);

@@ -34,4 +34,18 @@ public static class TestHost
 	{
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
+
+	/// <summary>Taps the middle of an object where the screen shows it.</summary>
+	public static void TapOn(this GameHost host, Object2DScript target)
+	{
+		Rect rect = target.GetWorldRect();
+		Vector2 point = Screen2D.WorldToScreenFromCam(new Vector2(rect.x + rect.width / 2, rect.y + rect.height / 2));
+		host.Tap(point.x, point.y);
+	}
+
+	/// <summary>A private field of the game's object, as the editor's inspector would show it.</summary>
+	public static T Field<T>(object owner, string name)
+	{
+		return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+	}
 }

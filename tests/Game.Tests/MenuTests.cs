@@ -1,0 +1,123 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	static MainMenuSceneManagerScript Menu(GameHost host)
+	{
+		host.Start();
+		host.Wait(5);
+		return TestHost.Find<MainMenuSceneManagerScript>();
+	}
+
+	static LabelButtonScript Button(string caption)
+	{
+		return Object.FindObjectsOfType(typeof(LabelButtonScript)).Cast<LabelButtonScript>().First(b => b.caption.labelScript.text == caption && b.visible);
+	}
+
+	static DoorwayScript[] Doors()
+	{
+		return Object.FindObjectsOfType(typeof(DoorwayScript)).Cast<DoorwayScript>().ToArray();
+	}
+
+	[Fact]
+	public void WallMovesBetweenSectionsAndTheBackKeyQuitsOnTheTitle()
+	{
+		GameHost host = TestHost.New();
+		MainMenuSceneManagerScript menu = Menu(host);
+		host.TapOn(Button("play game"));
+		host.Wait(1.5f);
+		Assert.Equal(1, menu.GetNearSectionId());
+		host.Drag(280, 60, 40, 60);
+		host.Wait(1.5f);
+		Assert.Equal(2, menu.GetNearSectionId());
+		host.TapOn(TestHost.Field<LabelButtonScript>(menu, "backButton"));
+		host.Wait(1);
+		Assert.Equal(0, menu.GetNearSectionId());
+		host.Drag(280, 60, 40, 60);
+		host.Wait(1.5f);
+		Assert.Equal(1, menu.GetNearSectionId());
+		host.Back();
+		host.Wait(1);
+		Assert.Equal(0, menu.GetNearSectionId());
+		Assert.False(host.Quit);
+		host.Back();
+		Assert.True(host.Quit);
+	}
+
+	[Fact]
+	public void AnEnabledRoomOpensItsDoorOnceAndAClosedDoorWigglesItsHandle()
+	{
+		GameHost host = TestHost.New();
+		MainMenuSceneManagerScript menu = Menu(host);
+		DoorwayScript[] doors = Doors();
+		host.TapOn(Button("play game"));
+		host.Wait(0.6f);
+		Assert.True(doors[0].pullHandle);
+		host.Wait(1);
+		Assert.True(doors[0].open);
+		Assert.True(GameStatistic.GetInstance().rooms[0].opened);
+
+		host.TapOn(TestHost.Field<LabelButtonScript>(menu, "backButton"));
+		host.Wait(1);
+		host.TapOn(Button("play game"));
+		host.Wait(0.6f);
+		Assert.False(doors[0].pullHandle);
+
+		host.TapOn(doors[1]);
+		Assert.True(doors[1].pullHandle);
+		Assert.False(doors[1].open);
+		Assert.True(SoundManagerScript.GetInstance().Playing("door_closed"));
+		host.Wait(1);
+		Assert.False(doors[1].pullHandle);
+
+		host.TapOn(doors[0]);
+		host.Wait(0.5f);
+		Assert.Equal(4, menu.phase);
+		Assert.Contains("sprite: lev_sel x25", host.Screen());
+	}
+
+	[Fact]
+	public void LevelPanelFollowsTheStatisticAndLoadsOnlyUnlockedLevels()
+	{
+		GameHost host = TestHost.New();
+		Menu(host);
+		GameStatistic statistic = GameStatistic.GetInstance();
+		statistic.SetLevelAsPassed(0, 0, 2, 2, 0.5f, 4000);
+		statistic.SetLevelEnable(0, 1);
+		host.TapOn(Button("play game"));
+		host.Wait(2);
+		host.TapOn(Doors()[0]);
+		host.Wait(0.5f);
+		string screen = host.Screen();
+		Assert.Contains("sprite: open_star x2", screen);
+		Assert.Contains("sprite: lev_sel_lock x23", screen);
+
+		LevelPanelScript panel = TestHost.Find<LevelPanelScript>();
+		host.TapOn(panel.items[2]);
+		host.Frame();
+		Assert.Null(TestHost.Find<GameManagerScript>());
+		host.TapOn(panel.items[1]);
+		host.Frame();
+		Assert.NotNull(TestHost.Find<GameManagerScript>());
+		Assert.Equal(1, Global.lastLevelsId);
+		Assert.Equal(2, Global.lastLevelId);
+	}
+
+	[Fact]
+	public void ResetGameClearsTheProgressThroughTheDialog()
+	{
+		GameHost host = TestHost.New();
+		Menu(host);
+		GameStatistic.GetInstance().SetLevelAsPassed(0, 0, 3, 3, 0.5f, 5000);
+		host.TapOn(Button("options"));
+		host.Wait(0.5f);
+		host.TapOn(Button("reset game"));
+		host.Frame();
+		Assert.Equal(0, GameStatistic.GetInstance().GetTotalStarCount());
+
+		Menu(TestHost.New(keepSaves: true));
+		Assert.Equal(0, GameStatistic.GetInstance().rooms[0].levels[0].score);
+	}
+}
