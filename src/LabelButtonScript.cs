@@ -86,7 +86,7 @@ public class LabelButtonScript : GameButtonScript
 		// A Unity font keeps its text colour while pressed instead of being dimmed.
 		if (caption.labelScript.useUnityFont)
 		{
-			caption.labelScript.thisMeshRenderer.material.SetColor("_Color", caption.labelScript.textColor);
+			caption.labelScript.meshRendererForTextMesh.material.SetColor("_Color", caption.labelScript.textColor);
 		}
 		else
 		{
@@ -100,7 +100,7 @@ public class LabelButtonScript : GameButtonScript
 		base.OnTouchEnded();
 		if ((caption.labelScript.useUnityFont && caption.labelScript.unityFont))
 		{
-			caption.labelScript.thisMeshRenderer.material.SetColor("_Color", caption.labelScript.textColor);
+			caption.labelScript.meshRendererForTextMesh.material.SetColor("_Color", caption.labelScript.textColor);
 		}
 		else
 		{
