@@ -3,42 +3,13 @@ using Xunit;
 
 public class LevelObjectTests
 {
-	static GameManagerScript Play(GameHost host, int room, int level)
-	{
-		Global.lastLevelsId = room;
-		Global.lastLevelId = level;
-		host.Load(ScenesList.GameScene);
-		GameManagerScript gm = TestHost.Find<GameManagerScript>();
-		WaitForPlay(host, gm);
-		return gm;
-	}
-
-	static void WaitForPlay(GameHost host, GameManagerScript gm)
-	{
-		for (int i = 0; i < 200 && gm.gameState != GameState.Play; i++) host.Frame();
-		Assert.Equal(GameState.Play, gm.gameState);
-	}
-
-	static T Find<T>(GameManagerScript gm) where T : SceneObjectScript
-	{
-		for (int i = 0; i < gm.commonObjects.count; i++)
-			if (gm.commonObjects.GetObject(i) is T found) return found;
-		return null;
-	}
-
-	static void TapAt(GameHost host, Vector3 world)
-	{
-		Vector2 p = Screen2D.WorldToScreenFromCam(world);
-		host.Tap(p.x, p.y);
-	}
-
 	[Fact]
 	public void TappedNailThrowsRopeAndSpiderClimbs()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = Play(host, 1, 2);
-		NailScript nail = Find<NailScript>(gm);
-		TapAt(host, nail.thisTransform.position);
+		GameManagerScript gm = host.Play(1, 2);
+		NailScript nail = TestHost.Find<NailScript>(gm);
+		host.TapAt(nail.thisTransform.position);
 		Assert.Equal(SpiderState.Climb, gm.spider.state);
 		Assert.Same(nail, gm.spider.nail);
 		Assert.NotNull(gm.spider.rope);
@@ -48,7 +19,7 @@ public class LevelObjectTests
 	public void SpiderAtFlyEndsLevelWithScoreSaved()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = Play(host, 1, 2);
+		GameManagerScript gm = host.Play(1, 2);
 		// The absent physics engine would carry the spider to the fly.
 		gm.spider.SetWorldPosition2D(gm.fly.thisTransform.position);
 		host.Frame();
@@ -67,8 +38,8 @@ public class LevelObjectTests
 	public void BubbleHoldsSpiderAndBurstsWhenTappedOrOutOfLevel()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = Play(host, 1, 6);
-		BubbleScript bubble = Find<BubbleScript>(gm);
+		GameManagerScript gm = host.Play(1, 6);
+		BubbleScript bubble = TestHost.Find<BubbleScript>(gm);
 		Vector3 start = bubble.thisTransform.position;
 		gm.spider.SetWorldPosition2D(start);
 		host.Frame();
@@ -78,13 +49,13 @@ public class LevelObjectTests
 		host.Frame();
 		Assert.True(gm.spider.thisRigidbody.velocity.y > 0);
 		Assert.Equal(start.y + 1, bubble.thisTransform.position.y, 3);
-		TapAt(host, bubble.thisTransform.position);
+		host.TapAt(bubble.thisTransform.position);
 		Assert.False(gm.spider.inBubble);
 		host.Wait(0.5f);
 		Assert.False(bubble.enable);
 
 		gm.ResetCurrentLevel();
-		WaitForPlay(host, gm);
+		host.WaitForPlay(gm);
 		Assert.True(bubble.enable);
 		gm.spider.SetWorldPosition2D(start);
 		host.Frame();
@@ -99,19 +70,19 @@ public class LevelObjectTests
 	public void PanelShocksSpiderOnlyWhileOn()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = Play(host, 1, 7);
-		ElectricalPanelScript panel = Find<ElectricalPanelScript>(gm);
+		GameManagerScript gm = host.Play(1, 7);
+		ElectricalPanelScript panel = TestHost.Find<ElectricalPanelScript>(gm);
 		panel.onTime = 0.5f;
 		panel.offTime = 100;
 		gm.ResetCurrentLevel();
-		WaitForPlay(host, gm);
+		host.WaitForPlay(gm);
 		host.Wait(0.6f);
 		gm.spider.SetWorldPosition2D(panel.thisTransform.position);
 		host.Wait(0.5f);
 		Assert.NotEqual(SpiderState.ElectricShock, gm.spider.state);
 
 		gm.ResetCurrentLevel();
-		WaitForPlay(host, gm);
+		host.WaitForPlay(gm);
 		gm.spider.SetWorldPosition2D(panel.thisTransform.position);
 		host.Frame();
 		Assert.Equal(SpiderState.ElectricShock, gm.spider.state);
@@ -121,8 +92,8 @@ public class LevelObjectTests
 	public void HairdryerPushesSpiderOnlyWhileOn()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = Play(host, 1, 5);
-		HairdryerScript hairdryer = Find<HairdryerScript>(gm);
+		GameManagerScript gm = host.Play(1, 5);
+		HairdryerScript hairdryer = TestHost.Find<HairdryerScript>(gm);
 		Assert.True(hairdryer.isOn);
 		Vector2 along = GFunc.AngleToVector2(hairdryer.rotation2D);
 		gm.spider.SetWorldPosition2D((Vector2)hairdryer.thisTransform.position + along * (hairdryer.worldContentSize.x * 0.5f + 0.2f));

@@ -11,11 +11,6 @@ public class MenuTests
 		return TestHost.Find<MainMenuSceneManagerScript>();
 	}
 
-	static LabelButtonScript Button(string caption)
-	{
-		return Object.FindObjectsOfType(typeof(LabelButtonScript)).Cast<LabelButtonScript>().First(b => b.caption.labelScript.text == caption && b.visible);
-	}
-
 	static DoorwayScript[] Doors()
 	{
 		return Object.FindObjectsOfType(typeof(DoorwayScript)).Cast<DoorwayScript>().ToArray();
@@ -26,7 +21,7 @@ public class MenuTests
 	{
 		GameHost host = TestHost.New();
 		MainMenuSceneManagerScript menu = Menu(host);
-		host.TapOn(Button("play game"));
+		host.TapOn(TestHost.Button("play game"));
 		host.Wait(1.5f);
 		Assert.Equal(1, menu.GetNearSectionId());
 		host.Drag(280, 60, 40, 60);
@@ -52,7 +47,7 @@ public class MenuTests
 		GameHost host = TestHost.New();
 		MainMenuSceneManagerScript menu = Menu(host);
 		DoorwayScript[] doors = Doors();
-		host.TapOn(Button("play game"));
+		host.TapOn(TestHost.Button("play game"));
 		host.Wait(0.6f);
 		Assert.True(doors[0].pullHandle);
 		host.Wait(1);
@@ -61,7 +56,7 @@ public class MenuTests
 
 		host.TapOn(TestHost.Field<LabelButtonScript>(menu, "backButton"));
 		host.Wait(1);
-		host.TapOn(Button("play game"));
+		host.TapOn(TestHost.Button("play game"));
 		host.Wait(0.6f);
 		Assert.False(doors[0].pullHandle);
 
@@ -86,7 +81,7 @@ public class MenuTests
 		GameStatistic statistic = GameStatistic.GetInstance();
 		statistic.SetLevelAsPassed(0, 0, 2, 2, 0.5f, 4000);
 		statistic.SetLevelEnable(0, 1);
-		host.TapOn(Button("play game"));
+		host.TapOn(TestHost.Button("play game"));
 		host.Wait(2);
 		host.TapOn(Doors()[0]);
 		host.Wait(0.5f);
@@ -111,9 +106,9 @@ public class MenuTests
 		GameHost host = TestHost.New();
 		Menu(host);
 		GameStatistic.GetInstance().SetLevelAsPassed(0, 0, 3, 3, 0.5f, 5000);
-		host.TapOn(Button("options"));
+		host.TapOn(TestHost.Button("options"));
 		host.Wait(0.5f);
-		host.TapOn(Button("reset game"));
+		host.TapOn(TestHost.Button("reset game"));
 		host.Frame();
 		Assert.Equal(0, GameStatistic.GetInstance().GetTotalStarCount());
 

@@ -27,6 +27,7 @@ public static class TestHost
 		if (!keepSaves && Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
 		GameHost host = new GameHost(DataPath);
 		Engine.onException = e => ExceptionDispatchInfo.Capture(e).Throw();
+		BurstlySDK.shownViews.Clear();
 		return host;
 	}
 
@@ -47,5 +48,42 @@ public static class TestHost
 	public static T Field<T>(object owner, string name)
 	{
 		return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+	}
+
+	/// <summary>Loads a level the way the level panel does and runs it up to Play.</summary>
+	public static GameManagerScript Play(this GameHost host, int room, int level)
+	{
+		Global.lastLevelsId = room;
+		Global.lastLevelId = level;
+		host.Load(ScenesList.GameScene);
+		GameManagerScript gm = Find<GameManagerScript>();
+		host.WaitForPlay(gm);
+		return gm;
+	}
+
+	public static void WaitForPlay(this GameHost host, GameManagerScript gm)
+	{
+		for (int i = 0; i < 200 && gm.gameState != GameState.Play; i++) host.Frame();
+		Assert.Equal(GameState.Play, gm.gameState);
+	}
+
+	/// <summary>The first object of that kind in the level.</summary>
+	public static T Find<T>(GameManagerScript gm) where T : SceneObjectScript
+	{
+		for (int i = 0; i < gm.commonObjects.count; i++)
+			if (gm.commonObjects.GetObject(i) is T found) return found;
+		return null;
+	}
+
+	public static void TapAt(this GameHost host, Vector3 world)
+	{
+		Vector2 p = Screen2D.WorldToScreenFromCam(world);
+		host.Tap(p.x, p.y);
+	}
+
+	/// <summary>The shown button with that caption.</summary>
+	public static LabelButtonScript Button(string caption)
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(LabelButtonScript)).Cast<LabelButtonScript>().First(b => b.caption.labelScript.text == caption && b.visible);
 	}
 }
