@@ -109,21 +109,18 @@ public class SoundManagerScript : MonoBehaviour
 		return sources.Exists(s => s.audioSource.isPlaying && s.audioSource.clip.name == soundName);
 	}
 
-	/// <summary>
-	/// Muted music still plays.
-	/// </summary>
 	public virtual bool PlayingMusic()
 	{
 		return music != null && music.audioSource.isPlaying;
 	}
 
 	/// <summary>
-	/// Keeps a track that is already playing; otherwise the new one fades in over fadeSeconds
-	/// while the old one fades out (0 switches at once).
+	/// Keeps a track that is already playing, and plays none while music is off; otherwise the
+	/// new one fades in over fadeSeconds while the old one fades out (0 switches at once).
 	/// </summary>
 	public virtual void ChangeMusicTo(string musicName, float fadeSeconds)
 	{
-		if (PlayingMusic() && music.audioSource.clip.name == musicName) return;
+		if (!Global.musicGain || PlayingMusic() && music.audioSource.clip.name == musicName) return;
 		musicFade = fadeSeconds;
 		music = PlaySound(musicName, AudioSourceType.Music, fadeSeconds > 0 ? 0f : 1f, true);
 		music.busy = true;
@@ -138,8 +135,13 @@ public class SoundManagerScript : MonoBehaviour
 		music = null;
 	}
 
+	/// <summary>
+	/// Muted music stops, and the menu starts it again when music is turned back on; muted sounds
+	/// play silently.
+	/// </summary>
 	public virtual void SetMute(bool mute, AudioSourceType type)
 	{
+		if (mute && type == AudioSourceType.Music) StopMusic();
 		foreach (SMAudioSource source in sources)
 		{
 			if (source.sourceType == type) source.audioSource.mute = mute;

@@ -11,9 +11,15 @@ public class SoundOptionsTests
 		return TestHost.Find<MainMenuSceneManagerScript>();
 	}
 
-	static AudioSource Playing(string clip)
+	static AudioSource[] Playing(string clip)
 	{
-		return Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Single(s => s.isPlaying && s.clip.name == clip);
+		return Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.isPlaying && s.clip.name == clip).ToArray();
+	}
+
+	static bool ClicksMuted()
+	{
+		AudioSource[] clicks = Playing("menu_item");
+		return clicks.Length > 0 && clicks.All(s => s.mute);
 	}
 
 	static LabelButtonScript Button(MainMenuSceneManagerScript menu, string name)
@@ -27,23 +33,25 @@ public class SoundOptionsTests
 		GameHost host = TestHost.New();
 		MainMenuSceneManagerScript menu = Menu(host);
 		host.TapOn(Button(menu, "optionButton"));
-		Assert.False(Playing("menu_music").mute);
+		host.Wait(0.5f);
+		Assert.False(Playing("menu_music").Single().mute);
 		host.TapOn(Button(menu, "musicButton"));
-		Assert.True(Playing("menu_music").mute);
+		Assert.Empty(Playing("menu_music"));
 		host.TapOn(Button(menu, "soundButton"));
-		// The click played before the toggle is muted with it.
-		Assert.True(Playing("menu_item").mute);
+		// The clicks played before the toggle are muted with it.
+		Assert.True(ClicksMuted());
 		Assert.Equal("sound off", Button(menu, "soundButton").caption.labelScript.text);
 
-		// A new run reads setting.bin: new music and clicks start muted, and music on unmutes the track.
+		// A new run reads setting.bin: no music plays, clicks start muted, and music on starts the track.
 		host = TestHost.New(true);
 		menu = Menu(host);
 		Assert.Equal("music off", Button(menu, "musicButton").caption.labelScript.text);
-		Assert.True(Playing("menu_music").mute);
+		Assert.Empty(Playing("menu_music"));
 		host.TapOn(Button(menu, "optionButton"));
-		Assert.True(Playing("menu_item").mute);
+		Assert.True(ClicksMuted());
+		host.Wait(0.5f);
 		host.TapOn(Button(menu, "musicButton"));
-		Assert.False(Playing("menu_music").mute);
+		Assert.False(Playing("menu_music").Single().mute);
 		Assert.Equal("music on", Button(menu, "musicButton").caption.labelScript.text);
 	}
 }
