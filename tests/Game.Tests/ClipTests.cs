@@ -44,9 +44,7 @@ public class ClipTests
 	public void ResultWaitsForCatchClip()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = LoadLevel(host, 1, 2);
-		host.Wait(3);
-		Assert.Equal(GameState.Play, gm.gameState);
+		GameManagerScript gm = host.Play(1, 2);
 		CatchFlyClipScript clip = TestHost.Find<CatchFlyClipScript>();
 		// The absent physics engine would carry the spider to the fly.
 		gm.spider.SetWorldPosition2D(gm.fly.thisTransform.position);

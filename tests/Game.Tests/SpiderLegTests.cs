@@ -8,11 +8,7 @@ public class SpiderLegTests
 	public void LegsTakeTurnsUpTheRopeToHangAndGoBackOnTheBodyAfterShockAndReset()
 	{
 		GameHost host = TestHost.New();
-		Global.lastLevelsId = 1;
-		Global.lastLevelId = 2;
-		host.Load(ScenesList.GameScene);
-		GameManagerScript gm = TestHost.Find<GameManagerScript>();
-		for (int i = 0; i < 200 && gm.gameState != GameState.Play; i++) host.Frame();
+		GameManagerScript gm = host.Play(1, 2);
 		SpiderScript spider = gm.spider;
 		host.Wait(1);
 		gm.CreateRopeForSpider(TestHost.Find<NailScript>());

@@ -5,16 +5,6 @@ using Xunit;
 
 public class StarPanelTests
 {
-	static GameManagerScript Play(GameHost host)
-	{
-		Global.lastLevelsId = 1;
-		Global.lastLevelId = 2;
-		host.Load(ScenesList.GameScene);
-		GameManagerScript gm = TestHost.Find<GameManagerScript>();
-		for (int i = 0; i < 300 && gm.gameState != GameState.Play; i++) host.Frame();
-		return gm;
-	}
-
 	// How many visible sprites the screen shows with this texture.
 	static int Shown(GameHost host, string texture)
 	{
@@ -36,7 +26,7 @@ public class StarPanelTests
 	public void CaughtStarLightsOneMoreStarOfTheBar()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = Play(host);
+		GameManagerScript gm = host.Play(1, 2);
 		Assert.Equal(3, Shown(host, "bonus_star_im_fd"));
 		Assert.Equal(0, Shown(host, "bonus_star_im"));
 		StarScript star = (StarScript)Object.FindObjectOfType(typeof(StarScript));
@@ -60,7 +50,7 @@ public class StarPanelTests
 	public void ResultPanelShowsEarnedStarsOneByOneAndCountsScores()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = Play(host);
+		GameManagerScript gm = host.Play(1, 2);
 		CatchStars(host, gm);
 		host.Wait(5);
 		gm.spider.SetWorldPosition2D(gm.fly.thisTransform.position);
