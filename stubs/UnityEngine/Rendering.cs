@@ -61,10 +61,9 @@ namespace UnityEngine
 	{
 		Vector3[] positions = new Vector3[0];
 		public bool useWorldSpace = true;
-		public float startWidth = 1, endWidth = 1;
+		float startWidth = 1, endWidth = 1;
 		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) { return positions[index]; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
 
