@@ -39,6 +39,7 @@ public class MenuTests
 		Assert.False(host.Quit);
 		host.Back();
 		Assert.True(host.Quit);
+		Assert.Equal(new[] { BurstlyZoneId.BurstlyMainMenuBannerNoAnimation, BurstlyZoneId.BurstlyMainMenuBanner, BurstlyZoneId.BurstlyMainMenuBannerNoAnimation }, BurstlySDK.shownViews.Take(3));
 	}
 
 	[Fact]
@@ -98,6 +99,9 @@ public class MenuTests
 		Assert.NotNull(TestHost.Find<GameManagerScript>());
 		Assert.Equal(1, Global.lastLevelsId);
 		Assert.Equal(2, Global.lastLevelId);
+		// The first five levels of the first room start without an interstitial.
+		Assert.Contains(BurstlyZoneId.BurstlyLevelSelectionBanner, BurstlySDK.shownViews);
+		Assert.DoesNotContain(BurstlyZoneId.BurstlyGameBeginIntersticial, BurstlySDK.shownViews);
 	}
 
 	[Fact]
