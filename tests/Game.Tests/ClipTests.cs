@@ -3,19 +3,11 @@ using Xunit;
 
 public class ClipTests
 {
-	static GameManagerScript LoadLevel(GameHost host, int room, int level)
-	{
-		Global.lastLevelsId = room;
-		Global.lastLevelId = level;
-		host.Load(ScenesList.GameScene);
-		return TestHost.Find<GameManagerScript>();
-	}
-
 	[Fact]
 	public void IntroPlaysThenEndsByItself()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = LoadLevel(host, 1, 1);
+		GameManagerScript gm = host.LoadLevel(1, 1);
 		Assert.True(TestHost.Find<FirstLevelClipScript>().isPlaying);
 		Assert.Contains("intro_bell_back", host.Screen());
 		Assert.Equal(GameState.Init, gm.gameState);
@@ -31,7 +23,7 @@ public class ClipTests
 	public void TapSkipsIntro()
 	{
 		GameHost host = TestHost.New();
-		GameManagerScript gm = LoadLevel(host, 1, 1);
+		GameManagerScript gm = host.LoadLevel(1, 1);
 		host.Wait(1);
 		host.Tap(160, 240);
 		Assert.Null(TestHost.Find<FirstLevelClipScript>());

@@ -4,13 +4,6 @@ using Xunit;
 
 public class MenuTests
 {
-	static MainMenuSceneManagerScript Menu(GameHost host)
-	{
-		host.Start();
-		host.Wait(5);
-		return TestHost.Find<MainMenuSceneManagerScript>();
-	}
-
 	static DoorwayScript[] Doors()
 	{
 		return Object.FindObjectsOfType(typeof(DoorwayScript)).Cast<DoorwayScript>().ToArray();
@@ -20,7 +13,7 @@ public class MenuTests
 	public void WallMovesBetweenSectionsAndTheBackKeyQuitsOnTheTitle()
 	{
 		GameHost host = TestHost.New();
-		MainMenuSceneManagerScript menu = Menu(host);
+		MainMenuSceneManagerScript menu = TestHost.Menu(host);
 		host.TapOn(TestHost.Button("play game"));
 		host.Wait(1.5f);
 		Assert.Equal(1, menu.GetNearSectionId());
@@ -46,7 +39,7 @@ public class MenuTests
 	public void AnEnabledRoomOpensItsDoorOnceAndAClosedDoorWigglesItsHandle()
 	{
 		GameHost host = TestHost.New();
-		MainMenuSceneManagerScript menu = Menu(host);
+		MainMenuSceneManagerScript menu = TestHost.Menu(host);
 		DoorwayScript[] doors = Doors();
 		host.TapOn(TestHost.Button("play game"));
 		host.Wait(0.6f);
@@ -78,7 +71,7 @@ public class MenuTests
 	public void LevelPanelFollowsTheStatisticAndLoadsOnlyUnlockedLevels()
 	{
 		GameHost host = TestHost.New();
-		Menu(host);
+		TestHost.Menu(host);
 		GameStatistic statistic = GameStatistic.GetInstance();
 		statistic.SetLevelAsPassed(0, 0, 2, 2, 0.5f, 4000);
 		statistic.SetLevelEnable(0, 1);
@@ -108,7 +101,7 @@ public class MenuTests
 	public void ResetGameClearsTheProgressThroughTheDialog()
 	{
 		GameHost host = TestHost.New();
-		Menu(host);
+		TestHost.Menu(host);
 		GameStatistic.GetInstance().SetLevelAsPassed(0, 0, 3, 3, 0.5f, 5000);
 		host.TapOn(TestHost.Button("options"));
 		host.Wait(0.5f);
@@ -116,7 +109,7 @@ public class MenuTests
 		host.Frame();
 		Assert.Equal(0, GameStatistic.GetInstance().GetTotalStarCount());
 
-		Menu(TestHost.New(keepSaves: true));
+		TestHost.Menu(TestHost.New(keepSaves: true));
 		Assert.Equal(0, GameStatistic.GetInstance().rooms[0].levels[0].score);
 	}
 }

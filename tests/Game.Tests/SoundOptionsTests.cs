@@ -4,13 +4,6 @@ using Xunit;
 
 public class SoundOptionsTests
 {
-	static MainMenuSceneManagerScript Menu(GameHost host)
-	{
-		host.Start();
-		host.Wait(5);
-		return TestHost.Find<MainMenuSceneManagerScript>();
-	}
-
 	static AudioSource[] Playing(string clip)
 	{
 		return Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.isPlaying && s.clip.name == clip).ToArray();
@@ -31,7 +24,7 @@ public class SoundOptionsTests
 	public void OptionsMuteMusicAndSoundAndANewRunKeepsTheChoice()
 	{
 		GameHost host = TestHost.New();
-		MainMenuSceneManagerScript menu = Menu(host);
+		MainMenuSceneManagerScript menu = TestHost.Menu(host);
 		host.TapOn(Button(menu, "optionButton"));
 		host.Wait(0.5f);
 		Assert.False(Playing("menu_music").Single().mute);
@@ -44,7 +37,7 @@ public class SoundOptionsTests
 
 		// A new run reads setting.bin: no music plays, clicks start muted, and music on starts the track.
 		host = TestHost.New(true);
-		menu = Menu(host);
+		menu = TestHost.Menu(host);
 		Assert.Equal("music off", Button(menu, "musicButton").caption.labelScript.text);
 		Assert.Empty(Playing("menu_music"));
 		host.TapOn(Button(menu, "optionButton"));

@@ -50,13 +50,27 @@ public static class TestHost
 		return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
 	}
 
-	/// <summary>Loads a level the way the level panel does and runs it up to Play.</summary>
-	public static GameManagerScript Play(this GameHost host, int room, int level)
+	/// <summary>Starts the program and waits out the splash logos.</summary>
+	public static MainMenuSceneManagerScript Menu(GameHost host)
+	{
+		host.Start();
+		host.Wait(5);
+		return Find<MainMenuSceneManagerScript>();
+	}
+
+	/// <summary>Loads a level the way the level panel does.</summary>
+	public static GameManagerScript LoadLevel(this GameHost host, int room, int level)
 	{
 		Global.lastLevelsId = room;
 		Global.lastLevelId = level;
 		host.Load(ScenesList.GameScene);
-		GameManagerScript gm = Find<GameManagerScript>();
+		return Find<GameManagerScript>();
+	}
+
+	/// <summary>Loads a level and runs it up to Play.</summary>
+	public static GameManagerScript Play(this GameHost host, int room, int level)
+	{
+		GameManagerScript gm = host.LoadLevel(room, level);
 		host.WaitForPlay(gm);
 		return gm;
 	}
