@@ -153,10 +153,10 @@ public class AnimSpriteScript : Sprite2DScript
 		{
 			float x = (Single)(currentFrameWithStep % framesInRow);
 			float y = (Single)(currentFrameWithStep / framesInRow);
-			x = x / framesInRow;
+			x = x * texCoordWidth;
 			// Cell rows count down from the top of the texture while UV y grows upward; e.g. with
 			// 2 rows, cell row 0 gives y = 1 - 0 - 0.5 = 0.5.
-			y = (1 - (y / framesInCol)) - texCoordHeight;
+			y = (1 - (y * texCoordHeight)) - texCoordHeight;
 			SetTexCoord(x, y, x + texCoordWidth, y + texCoordHeight);
 		}
 		return;

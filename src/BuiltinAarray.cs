@@ -43,7 +43,7 @@ public class BuiltinAarray : AbstractArray
 
     public override void InsertObject(int index, object @object)
     {
-        if ((index >= 0) && (index <= this.count))
+        if ((index >= 0) && (index <= this.count) && (index < this.capacity))
         {
             // When full, count stays the same and the shift pushes the last element off the end.
             if (this.count < this.capacity)

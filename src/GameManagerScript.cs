@@ -1290,14 +1290,14 @@ public class GameManagerScript : GameInterfaceScript
 				// The zoom waits zoomDelay (0.7 s), then interpolates the ortho size from
 				// originOrthographicSize * initialCameraZoom to originOrthoSize, and the position
 				// from the initial to the final camera point, over zoomTime. On the frame the time
-				// is passed, the step is forced to 1 and Play starts.
+				// is reached, the step is forced to 1 and Play starts.
 				if (this.zoomDelay > 0) this.zoomDelay -= Time.deltaTime; else
 				{
 					if (this.currentZoomTime < this.zoomTime)
 					{
 						this.currentZoomTime += Time.deltaTime;
 						float zoomStep = this.currentZoomTime / this.zoomTime;
-						if (this.currentZoomTime > this.zoomTime)
+						if (this.currentZoomTime >= this.zoomTime)
 						{
 							zoomStep = 1;
 							this.ChangeGameState(GameState.Play);

@@ -124,18 +124,23 @@ public class GameStatistic : MonoBehaviour
 			
 			BinaryReader reader = new BinaryReader(statisticFile);
 			
-			int size = reader.ReadInt32();
-			
-			// A different saved count rebuilds rooms, dropping the starForOpen defaults before
-			// reading.
-			if(size != roomCount)
-				SetRoomCount(size);
+			try
+			{
+				int size = reader.ReadInt32();
+				
+				// A different saved count rebuilds rooms, dropping the starForOpen defaults before
+				// reading.
+				if(size != roomCount)
+					SetRoomCount(size);
 
-			for(int i=0; i < roomCount; i++)
-				rooms[i].Read(reader);
-
-			reader.Close();
-			statisticFile.Close();
+				for(int i=0; i < roomCount; i++)
+					rooms[i].Read(reader);
+			}
+			finally
+			{
+				reader.Close();
+				statisticFile.Close();
+			}
 		}
 	}
 

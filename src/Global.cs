@@ -51,10 +51,13 @@ public partial class Global : MonoBehaviour {
         if( File.Exists( GetDocumentsPath() + settingFile ) ){
             FileStream fileStream = new FileStream( GetDocumentsPath() + settingFile, FileMode.Open );
             BinaryReader reader = new BinaryReader( fileStream );
-            musicGain = reader.ReadBoolean();
-            sfxGain = reader.ReadBoolean();
-            reader.Close();
-            fileStream.Close();
+            try{
+                musicGain = reader.ReadBoolean();
+                sfxGain = reader.ReadBoolean();
+            }finally{
+                reader.Close();
+                fileStream.Close();
+            }
         }
     }
 }

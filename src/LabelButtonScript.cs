@@ -42,9 +42,7 @@ public class LabelButtonScript : GameButtonScript
 		caption.SetNormalizeLocalPosition2D(lpx, lpy);
 		caption.SetLocalizationText(text);
 		caption.SetFontSizeFactor(fontSize);
-		// This turns centring back on at once, so the lpx/lpy position set above is overwritten by
-		// the next layout.
-		ReplaceCaptionInCenter();
+		OnChangeScreenSize();
 		return;
 	}
 

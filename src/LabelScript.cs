@@ -73,7 +73,7 @@ public class LabelScript : GameEntityScript
         // MeshRenderer stays free for the bitmap-font mesh.
         UnityEngine.GameObject newGameObject = new UnityEngine.GameObject();
         newGameObject.transform.parent = this.thisTransform;
-        newGameObject.transform.position = UnityEngine.Vector3.zero;
+        newGameObject.transform.localPosition = UnityEngine.Vector3.zero;
         this.thisTextMesh = ((UnityEngine.TextMesh)(newGameObject.AddComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh));
         this.meshRendererForTextMesh = ((UnityEngine.MeshRenderer)(newGameObject.AddComponent(typeof(UnityEngine.MeshRenderer)) as UnityEngine.MeshRenderer));
         this.meshRendererForTextMesh.castShadows = false;
@@ -118,7 +118,7 @@ public class LabelScript : GameEntityScript
             if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(newFont.GetType(), typeof(LocalizableFont)))
             {
                 LocalizableFont tmpFont = (newFont as LocalizableFont);
-                if ((tmpFont != null) && (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(tmpFont, this.font)))
+                if ((tmpFont != null) && (this.useUnityFont || !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(tmpFont, this.font)))
                 {
                     this.useUnityFont = false;
                     // Clearing first drops the previous path's material and text before the new
@@ -136,7 +136,7 @@ public class LabelScript : GameEntityScript
                 if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(newFont.GetType(), typeof(UnityEngine.Font)))
                 {
                     UnityEngine.Font tmpUnityFont = (newFont as UnityEngine.Font);
-                    if (((bool)(UnityEngine.Object)tmpUnityFont) && ((UnityEngine.Object)tmpUnityFont != (UnityEngine.Object)this.unityFont))
+                    if (((bool)(UnityEngine.Object)tmpUnityFont) && (!this.useUnityFont || (UnityEngine.Object)tmpUnityFont != (UnityEngine.Object)this.unityFont))
                     {
                         this.useUnityFont = true;
                         this.ClearLabel();

@@ -80,6 +80,8 @@ public class LevelItemScript : GameButtonScript {
             @lock.SetContentSize2D(contentSize.x*0.408f, contentSize.y* 0.477f);
             caption.SetLocalPosition2D( startPivotPoint.x + contentSize.x*0.5f, startPivotPoint.y + contentSize.y*0.4f);
         }
+        // Earned stars take their larger size again.
+        UpdateStarsTex();
     }
 
     //=====================================

@@ -1198,11 +1198,11 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 						{
 							// Clamps the drag so the wall never passes its left limit; the right
 							// limit is 0 (first section fully shown).
-							this.moved = (num2 - vector.x) / (float)Screen.width;
+							this.moved = num2 - vector.x;
 						}
 						if (vector.x + this.moved > num3)
 						{
-							this.moved = (num3 - vector.x) / (float)Screen.width;
+							this.moved = num3 - vector.x;
 						}
 						this.touchMoved += this.moved;
 						this.slideShift += this.moved;

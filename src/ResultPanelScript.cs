@@ -251,14 +251,15 @@ public class ResultPanelScript : StarPanelScript
 				// Star stepping handles its own advancing, so the generic phase advance at the end
 				// is blocked.
 				flag2 = false;
-				showStarCount = checked(showStarCount + 1);
-				SetActiveStarsCount(showStarCount);
-				if (audioSource != null)
+				if (showStarCount < starCount)
 				{
-					soundManager.PlaySound(RuntimeServices.op_Addition("Sound/star_", (object)showStarCount), audioSource, AudioSourceType.Sound, false);
+					showStarCount = checked(showStarCount + 1);
+					SetActiveStarsCount(showStarCount);
+					if (audioSource != null)
+					{
+						soundManager.PlaySound(RuntimeServices.op_Addition("Sound/star_", (object)showStarCount), audioSource, AudioSourceType.Sound, false);
+					}
 				}
-				// With starCount 0 the first star is still shown before moving on, since the count
-				// is raised before this test.
 				if (showStarCount >= starCount)
 				{
 					SetAnimPhase(1);

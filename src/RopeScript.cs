@@ -173,8 +173,11 @@ public class RopeScript : PhysicalObject2DScript
 	{
 		maxRopeLength = value;
 		
+		// The old pool's chains go, since the whole pool is rebuilt.
+		for(int i = 0; i < totalChainCount; ++i)
+			chains[i].Destroy();
 		// At least one segment is always pooled. The whole pool is rebuilt, so this runs again
-		// only when a longer rope is requested.
+		// only when a rope needs more segments than the pool holds.
 		totalChainCount = Mathf.Max(1, (int)((maxRopeLength)/segmentLength));
 		chains = new ChainScript[totalChainCount];
 		
@@ -196,7 +199,8 @@ public class RopeScript : PhysicalObject2DScript
 	{
 		currentRopeLength = value;
 		
-		if(currentRopeLength > maxRopeLength)
+		// A shorter segment set after the pool was built also needs more segments.
+		if(currentRopeLength > maxRopeLength || (int)(currentRopeLength/segmentLength) > totalChainCount)
 		{
 			SetMaxRopeLength(currentRopeLength);
 		}
@@ -314,6 +318,11 @@ public class RopeScript : PhysicalObject2DScript
 			chains[i].SetZOrder(255);
 		}
 
+		// The fade gave each renderer its own copy of the material, which goes with it.
+		if(lineRenderer1.sharedMaterial != ropeMaterial)
+			Destroy(lineRenderer1.sharedMaterial);
+		if(lineRenderer2.sharedMaterial != ropeMaterial)
+			Destroy(lineRenderer2.sharedMaterial);
 		lineRenderer1.material = ropeMaterial;
 		lineRenderer2.material = ropeMaterial;
 

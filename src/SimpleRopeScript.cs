@@ -69,6 +69,10 @@ public class SimpleRopeScript : PhysicalObject2DScript {
     public virtual void SetRopeLength(float value) {
         ropeLength = value;
         
+        // The chains of an earlier call are destroyed before the new ones are built.
+        for(int i=0; i<chainCount; i++) {
+            chains[i].Destroy();
+        }
         // Chain count is the floor of length over segment length but never below 1. With the
         // defaults a segment is 10 units, so length 45 gives 4 chains and length 5 gives 1.
         chainCount = (int) Mathf.Max(1, ropeLength / segmentLength);
@@ -102,7 +106,7 @@ public class SimpleRopeScript : PhysicalObject2DScript {
         Vector2 normalizedDelta = (worldFinish - worldStart).normalized * (worldSegmentLength * 0.5f );
         
         float length = Screen2D.OriginWorldToScreen(Vector2.Distance(worldStart, worldFinish));
-        // Every call builds a new chains array and new chain objects.
+        // Every call builds a new chains array and new chain objects in place of the old ones.
         SetRopeLength(length);
         
         SetWorldPosition2D(next.x, next.y);

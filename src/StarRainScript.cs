@@ -119,7 +119,7 @@ public class StarRainScript : Object2DScript
 				Vector3 starPos = stars[i].thisTransform.localPosition;
 				starPos.y = starPos.y - stars[i].vel*3*Time.deltaTime;
 				stars[i].thisTransform.localPosition = starPos;
-				stars[i].SetRotation2D(stars[i].rotation2D + 10*Time.deltaTime);
+				stars[i].SetRotation2D(stars[i].rotation2D + stars[i].angVel*10*Time.deltaTime);
 
 				// Life only counts down once the star has fallen below the threshold.
 				if(prevPos.y < -Screen2D.OriginScreenToWorld(160f))

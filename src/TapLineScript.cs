@@ -4,7 +4,7 @@ using UnityEngine;
 using SMEditorAttributes;
 
 /// <summary>
-/// Draws a fading finger trail as a mesh rebuilt each fixed step from up to maxDotCount recent
+/// Draws a fading finger trail as a mesh rebuilt each frame from up to maxDotCount recent
 /// touch points, newest first.
 /// </summary>
 [Serializable]
@@ -59,7 +59,7 @@ public class TapLineScript : MonoBehaviour
 		}
 	}
 
-	public virtual void FixedUpdate()
+	public virtual void Update()
 	{
 		if (!showTipLine)
 		{

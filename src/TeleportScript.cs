@@ -142,6 +142,9 @@ public class TeleportScript : SceneObjectScript
 		base.OnGameReset();
 		
 		isActive = true;
+		// A spider still inside is let go, so the reset does not send it on afterwards.
+		currentTeleportDelay = 0;
+		spider = null;
 		
 		SetRotation2D(initRotation);
 		

@@ -106,4 +106,44 @@ public class LevelObjectTests
 		host.Frame();
 		Assert.Equal(Vector3.zero, gm.spider.thisRigidbody.velocity);
 	}
+
+	[Fact]
+	public void TheFullObjectListDropsAnObjectInsertedAtItsEnd()
+	{
+		GameManagerScript gm = TestHost.New().Play(1, 2);
+		int count = gm.commonObjects.count;
+		object last = gm.commonObjects.GetObject(count - 1);
+		gm.commonObjects.InsertObject(count, gm.spider);
+		Assert.Equal(count, gm.commonObjects.count);
+		Assert.Same(last, gm.commonObjects.GetObject(count - 1));
+	}
+
+	[Fact]
+	public void RopesKeepOneChainForEachSegment()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = host.Play(1, 2);
+		RopeScript rope = gm.spider.rope;
+		Vector2 start = rope.thisTransform.position;
+		rope.SetChainLength(10);
+		rope.LocateRope(start, start - Screen2D.OriginScreenToWorld(new Vector2(0, 305)));
+		Assert.Equal(30, rope.chainCount);
+		SimpleRopeScript simple = (SimpleRopeScript)new GameObject().AddComponent(typeof(SimpleRopeScript));
+		simple.LocateRope(start, start + new Vector2(1, 0));
+		simple.LocateRope(start, start + new Vector2(1, 0));
+		host.Frame();
+		Assert.Equal(simple.chainCount, simple.GetComponentsInChildren(typeof(ChainScript)).Length);
+	}
+
+	[Fact]
+	public void AnimationFramesAreCutFromAPaddedSheet()
+	{
+		TestHost.New().Start();
+		AnimSpriteScript sprite = (AnimSpriteScript)new GameObject().AddComponent(typeof(AnimSpriteScript));
+		sprite.SetTexture(new Texture2D(256, 128));
+		sprite.SetAnimInfo(57, 58, 1, 8, 0.1f, 0);
+		// The sixth frame is the second cell of the second row of four.
+		sprite.SetFrame(6);
+		Assert.Equal(new Vector2(57 / 256f, 1 - 2 * 58 / 128f), sprite.thisMeshFilter.mesh.uv[0]);
+	}
 }

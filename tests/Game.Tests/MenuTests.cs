@@ -20,7 +20,10 @@ public class MenuTests
 		host.Drag(280, 60, 40, 60);
 		host.Wait(1.5f);
 		Assert.Equal(2, menu.GetNearSectionId());
-		host.TapOn(TestHost.Field<LabelButtonScript>(menu, "backButton"));
+		LabelButtonScript back = TestHost.Field<LabelButtonScript>(menu, "backButton");
+		// Its caption stands where it was set, right of the button's middle.
+		Assert.Equal(Screen2D.ScreenToWorld(0.04f * Screen.width), back.caption.thisTransform.localPosition.x, 3);
+		host.TapOn(back);
 		host.Wait(1);
 		Assert.Equal(0, menu.GetNearSectionId());
 		host.Drag(280, 60, 40, 60);
@@ -111,5 +114,29 @@ public class MenuTests
 
 		TestHost.Menu(TestHost.New(keepSaves: true));
 		Assert.Equal(0, GameStatistic.GetInstance().rooms[0].levels[0].score);
+	}
+
+	[Fact]
+	public void DraggingPastAnEndOfTheWallStopsAtThatEnd()
+	{
+		GameHost host = TestHost.New();
+		MainMenuSceneManagerScript menu = TestHost.Menu(host);
+		Transform wall = TestHost.Field<Transform>(menu, "wallTransform");
+		host.TapOn(TestHost.Button("play game"));
+		host.Wait(1.5f);
+		// A second swipe while the wall still glides would carry it past the title.
+		host.Drag(40, 60, 300, 60);
+		host.Drag(40, 60, 300, 60);
+		host.Wait(1.5f);
+		Assert.Equal(0, wall.localPosition.x);
+		for (int i = 0; i < 3; i++)
+		{
+			host.Drag(300, 60, 20, 60);
+			host.Wait(1.5f);
+		}
+		host.Drag(300, 60, 20, 60);
+		host.Drag(300, 60, 20, 60);
+		host.Wait(1.5f);
+		Assert.Equal(-TestHost.Field<float>(menu, "worldScreenWidth") - 3 * TestHost.Field<float>(menu, "worldSectionWidth"), wall.localPosition.x, 3);
 	}
 }

@@ -79,4 +79,15 @@ public class StarPanelTests
 		Assert.InRange(time, 1, 2999);
 		Assert.Equal(1, Shown(host, "mt_hiscore"));
 	}
+
+	[Fact]
+	public void AResultWithoutStarsShowsNone()
+	{
+		GameHost host = TestHost.New();
+		GameManagerScript gm = host.Play(1, 2);
+		gm.spider.SetWorldPosition2D(gm.fly.thisTransform.position);
+		host.Wait(10);
+		Assert.Equal(GameState.Result, gm.gameState);
+		Assert.Equal(0, Shown(host, "star_stay"));
+	}
 }

@@ -57,4 +57,23 @@ public class TextTests
 			Environment.SetEnvironmentVariable("LANG", lang);
 		}
 	}
+
+	[Fact]
+	public void ALabelShowsTheFontSetLastAndItsSystemTextSitsOnIt()
+	{
+		TestHost.New().Start();
+		LabelScript label = Label("play game");
+		object bitmap = label.font;
+		Font system = (Font)Resources.Load("Font/JapaneseNormal", typeof(Font));
+		label.SetFont(system);
+		label.SetFont(bitmap);
+		Assert.True(label.thisMeshRenderer.enabled);
+		label.SetFont(system);
+		Assert.True(label.meshRendererForTextMesh.enabled);
+
+		GameObject holder = new GameObject();
+		holder.transform.position = new Vector3(2, 1, 0);
+		LabelScript placed = (LabelScript)holder.AddComponent(typeof(LabelScript));
+		Assert.Equal(holder.transform.position, placed.thisTextMesh.transform.position);
+	}
 }
