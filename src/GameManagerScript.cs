@@ -169,11 +169,11 @@ public class GameManagerScript : GameInterfaceScript
 		this.sceneMenuButton = this.CreateTileLabelButton(1, 0.020f, 0.930f, 0.2100f, 0.05f, 28 * fontScale, 0.2f, 200, this.mgId, "menu_im", "menu");
 		this.sceneMenuButton.SetTileForButton(Global.lastLevelsId);
 		this.sceneMenuButton.SetAnchorPoint(0, 1);
-		this.sceneMenuButton.SetPosition2D(10, (int)(Screen.height - 10));
+		this.sceneMenuButton.SetPosition2D(10, Screen.height - 10);
 		this.sceneRestartButton = this.CreateTileLabelButton(2, 0.27f, 0.93f, 0.105f, 0.05f, 36, 0.2f, 200, this.mgId, "restart_im", string.Empty);
 		this.sceneRestartButton.SetTileForButton(Global.lastLevelsId);
 		this.sceneRestartButton.SetAnchorPoint(0, 1);
-		this.sceneRestartButton.SetPosition2D(10 + sceneMenuButton.contentSize.x + 10, (int)(Screen.height - 10));
+		this.sceneRestartButton.SetPosition2D(10 + sceneMenuButton.contentSize.x + 10, Screen.height - 10);
 		this.levelIdLabel = this.CreateGUIObject(typeof(Label2DScript), 0.1f, 0.07f, 0, 0, 0.5f, 0.5f, 0, 8, this.mgId) as Label2DScript;
 		this.levelIdLabel.labelScript.SetFont(FontName.FigureNormal);
 		this.levelIdLabel.SetFontSizeFactor(30);
@@ -183,7 +183,7 @@ public class GameManagerScript : GameInterfaceScript
 		this.starsPanel.SetStarItemTex("bonus_star_im", "bonus_star_im_fd", "Texture/Game/");
 		this.starsPanel.SetTexTileY(0.2f);
 		this.starsPanel.SetTexTile(Global.lastLevelsId);
-		this.starsPanel.SetPosition2D((int)(Screen.width - 10), (int)(Screen.height - 10));
+		this.starsPanel.SetPosition2D(Screen.width - 10, Screen.height - 10);
 		this.shadowSprite = this.CreateSprite(0, 0, 1, 1, 1, 1, 0, 0, 0, 254, 0, false, "black");
 		this.shadowSprite.SetTransparent(true);
 		this.shadowSprite.SetVisible(false);
@@ -668,7 +668,7 @@ public class GameManagerScript : GameInterfaceScript
 				else objectType = typeof(StarScript);
 				break;
 		}
-		if ((object)objectType != null)
+		if (objectType != null)
 		{
 			Vector2 size = new Vector2();
 			float zOrder = 255;
