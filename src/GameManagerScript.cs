@@ -792,7 +792,6 @@ public class GameManagerScript : GameInterfaceScript
 	/// </summary>
 	public virtual void LoadLevelByName(string mapFileName)
 	{
-		GameManagerScript manager = this;
 		this.levelIsLoad = false;
 		TextAsset mapAsset = Resources.Load(mapFileName) as TextAsset;
 		if (mapAsset)
@@ -858,7 +857,7 @@ public class GameManagerScript : GameInterfaceScript
 			this.commonObjects.SetCapacity(entities.Count);
 			foreach(XmlNode entity in entities)
 			{
-				manager.ParseObjectNode(entity);
+				this.ParseObjectNode(entity);
 			}
 			// The nest is created 36 origin units above the spider's map position, and the spider
 			// is parked on it, hidden and non-physical, until Play starts.
@@ -883,8 +882,7 @@ public class GameManagerScript : GameInterfaceScript
 	public override void OnClick(Button2DScript button)
 	{
 		this.soundManager.PlaySound("menu_item", AudioSourceType.Sound, false);
-		int buttonIndex = button.index;
-		switch (buttonIndex)
+		switch (button.index)
 		{
 			
 			case 1:
@@ -1237,14 +1235,12 @@ public class GameManagerScript : GameInterfaceScript
 				// 3 centres it on the spider. After that, cam_pos is clamped so the spider stays
 				// within 7%–93% of the width and 5%–95% of the height, and then within the level
 				// bounds.
-				int snapX = this.cameraSnapX;
-				int snapY = this.cameraSnapY;
 				float screenWidth = Screen2D.OriginScreenToWorld(Screen2D.originScreenSize.x);
 				float screenHeight = Screen2D.OriginScreenToWorld(Screen2D.originScreenSize.y);
-				if (snapX == 1 || snapX == 2) this.cam_pos.x = this.cam_spos.x;
-				else if (snapX == 3) this.cam_pos.x = -(spiderPosition.x - screenWidth / 2);
-				if (snapY == 1 || snapY == 2) this.cam_pos.y = this.cam_spos.y;
-				else if (snapY == 3) this.cam_pos.y = -(spiderPosition.y - screenHeight / 2);
+				if (this.cameraSnapX == 1 || this.cameraSnapX == 2) this.cam_pos.x = this.cam_spos.x;
+				else if (this.cameraSnapX == 3) this.cam_pos.x = -(spiderPosition.x - screenWidth / 2);
+				if (this.cameraSnapY == 1 || this.cameraSnapY == 2) this.cam_pos.y = this.cam_spos.y;
+				else if (this.cameraSnapY == 3) this.cam_pos.y = -(spiderPosition.y - screenHeight / 2);
 				if (spiderPosition.x + this.cam_pos.x > screenWidth * 0.93f) this.cam_pos.x = screenWidth * 0.93f - spiderPosition.x;
 				if (spiderPosition.x + this.cam_pos.x < screenWidth * 0.07f) this.cam_pos.x = screenWidth * 0.07f - spiderPosition.x;
 				if (spiderPosition.y + this.cam_pos.y > screenHeight * 0.95f) this.cam_pos.y = screenHeight * 0.95f - spiderPosition.y;
