@@ -225,7 +225,7 @@ public class SpiderScript : PhysicalObject2DScript {
 		if (state == SpiderState.ElectricShock) {
 			SetPhysicalActive(!electricDischarge);
 			//
-			for (int i=0; i<8; i++) {
+			for (int i=0; i<legCount; i++) {
 				SetLegKinematic(legs[i], electricDischarge);
 			}
 		} else {
@@ -1412,7 +1412,7 @@ public class SpiderScript : PhysicalObject2DScript {
 					//
 					SetPhysicalActive(!electricDischarge);
 					//
-					for (int i=0; i<8; i++) {
+					for (int i=0; i<legCount; i++) {
 						SetLegKinematic(legs[i], electricDischarge);
 					}
 					//
