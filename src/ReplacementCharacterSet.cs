@@ -15,14 +15,14 @@ public class ReplacementCharacterSet
     {
         // When lengths differ the set stays empty (charCount 0) and maps every character to
         // itself.
-        if (UnityScript.Lang.Extensions.get_length(fromChar) != UnityScript.Lang.Extensions.get_length(toChar))
+        if (fromChar.Length != toChar.Length)
         {
             UnityEngine.Debug.Log("Error: number of replacement characters is different");
         }
         else
         {
             this.lang = replaceLang;
-            this.charCount = UnityScript.Lang.Extensions.get_length(fromChar);
+            this.charCount = fromChar.Length;
             this.from = new char[this.charCount];
             this.to = new char[this.charCount];
             for (int i = 0; i < this.charCount; i++)
