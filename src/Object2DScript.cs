@@ -104,11 +104,9 @@ public class Object2DScript : GameEntityScript
 	public virtual void SetRotation2D(float newRotation2D)
 	{
 		rotation2D = newRotation2D;
-		float newAngle_can1 = newRotation2D;
 		Vector3 locAngle_can1 = thisTransform.localEulerAngles;
-		locAngle_can1.z = newAngle_can1;
-		Vector3 newAngle_can1_tmp_0 = locAngle_can1;
-		thisTransform.localEulerAngles = newAngle_can1_tmp_0;
+		locAngle_can1.z = newRotation2D;
+		thisTransform.localEulerAngles = locAngle_can1;
 		return;
 	}
 
@@ -122,16 +120,12 @@ public class Object2DScript : GameEntityScript
 
 	public virtual void SetWorldPosition2D(float positionX, float positionY)
 	{
-		float newPosX_can2 = positionX;
 		Vector3 pos_can2 = thisTransform.position;
-		pos_can2.x = newPosX_can2;
-		Vector3 newPosX_can2_tmp_0 = pos_can2;
-		thisTransform.position = newPosX_can2_tmp_0;
-		float newPosY_can3 = positionY;
+		pos_can2.x = positionX;
+		thisTransform.position = pos_can2;
 		Vector3 pos_can3 = thisTransform.position;
-		pos_can3.y = newPosY_can3;
-		Vector3 newPosY_can3_tmp_0 = pos_can3;
-		thisTransform.position = newPosY_can3_tmp_0;
+		pos_can3.y = positionY;
+		thisTransform.position = pos_can3;
 		return;
 	}
 
@@ -143,16 +137,12 @@ public class Object2DScript : GameEntityScript
 
 	public virtual void SetWorldLocalPosition2D(float positionX, float positionY)
 	{
-		float newPosX_can4 = positionX;
 		Vector3 pos_can4 = thisTransform.localPosition;
-		pos_can4.x = newPosX_can4;
-		Vector3 newPosX_can4_tmp_0 = pos_can4;
-		thisTransform.localPosition = newPosX_can4_tmp_0;
-		float newPosY_can5 = positionY;
+		pos_can4.x = positionX;
+		thisTransform.localPosition = pos_can4;
 		Vector3 pos_can5 = thisTransform.localPosition;
-		pos_can5.y = newPosY_can5;
-		Vector3 newPosY_can5_tmp_0 = pos_can5;
-		thisTransform.localPosition = newPosY_can5_tmp_0;
+		pos_can5.y = positionY;
+		thisTransform.localPosition = pos_can5;
 		return;
 	}
 
@@ -307,38 +297,30 @@ public class Object2DScript : GameEntityScript
 	public virtual void SetScale(float value)
 	{
 		contentScale = new Vector2(value, value);
-		float newSclX_can8 = value;
 		Vector3 sclV3_can8 = thisTransform.localScale;
-		sclV3_can8.x = newSclX_can8;
-		Vector3 newSclX_can8_tmp_0 = sclV3_can8;
-		thisTransform.localScale = newSclX_can8_tmp_0;
-		float newSclY_can9 = value;
+		sclV3_can8.x = value;
+		thisTransform.localScale = sclV3_can8;
 		Vector3 sclV3_can9 = thisTransform.localScale;
-		sclV3_can9.y = newSclY_can9;
-		Vector3 newSclY_can9_tmp_0 = sclV3_can9;
-		thisTransform.localScale = newSclY_can9_tmp_0;
+		sclV3_can9.y = value;
+		thisTransform.localScale = sclV3_can9;
 		return;
 	}
 
 	public virtual void SetScaleX(float value)
 	{
 		contentScale.x = value;
-		float newSclX_can10 = value;
 		Vector3 sclV3_can10 = thisTransform.localScale;
-		sclV3_can10.x = newSclX_can10;
-		Vector3 newSclX_can10_tmp_0 = sclV3_can10;
-		thisTransform.localScale = newSclX_can10_tmp_0;
+		sclV3_can10.x = value;
+		thisTransform.localScale = sclV3_can10;
 		return;
 	}
 
 	public virtual void SetScaleY(float value)
 	{
 		contentScale.y = value;
-		float newSclY_can11 = value;
 		Vector3 sclV3_can11 = thisTransform.localScale;
-		sclV3_can11.y = newSclY_can11;
-		Vector3 newSclY_can11_tmp_0 = sclV3_can11;
-		thisTransform.localScale = newSclY_can11_tmp_0;
+		sclV3_can11.y = value;
+		thisTransform.localScale = sclV3_can11;
 		return;
 	}
 
@@ -361,16 +343,14 @@ public class Object2DScript : GameEntityScript
 			float newPosZ_can13 = GetZFromByteForChild(value);
 			Vector3 pos_can13 = thisTransform.localPosition;
 			pos_can13.z = newPosZ_can13;
-			Vector3 newPosZ_can13_tmp_0 = pos_can13;
-			thisTransform.localPosition = newPosZ_can13_tmp_0;
+			thisTransform.localPosition = pos_can13;
 		}
 		else
 		{
 			float newPosZ_can14 = GetZFromByte(value);
 			Vector3 pos_can14 = thisTransform.localPosition;
 			pos_can14.z = newPosZ_can14;
-			Vector3 newPosZ_can14_tmp_0 = pos_can14;
-			thisTransform.localPosition = newPosZ_can14_tmp_0;
+			thisTransform.localPosition = pos_can14;
 		}
 		return;
 	}
