@@ -210,7 +210,7 @@ public class Object2DScript : GameEntityScript
 	{
 		if (isGUIObject)
 		{
-			SetPosition2D((Single)Screen.width * positionX, (Single)Screen.height * positionY);
+			SetPosition2D(Screen.width * positionX, Screen.height * positionY);
 		}
 		else
 		{
@@ -223,7 +223,7 @@ public class Object2DScript : GameEntityScript
 	{
 		if (isGUIObject)
 		{
-			SetLocalPosition2D((Single)Screen.width * positionX, (Single)Screen.height * positionY);
+			SetLocalPosition2D(Screen.width * positionX, Screen.height * positionY);
 		}
 		else
 		{
@@ -246,7 +246,7 @@ public class Object2DScript : GameEntityScript
 	{
 		if (isGUIObject)
 		{
-			SetContentSize(contentWidth, contentHeight, new Vector2((Single)Screen.width, (Single)Screen.height), Screen2D.orthographicSize, Screen2D.GetScreenRatio());
+			SetContentSize(contentWidth, contentHeight, new Vector2(Screen.width, Screen.height), Screen2D.orthographicSize, Screen2D.GetScreenRatio());
 		}
 		else
 		{
@@ -265,7 +265,7 @@ public class Object2DScript : GameEntityScript
 	{
 		if (isGUIObject)
 		{
-			SetContentSize2D((Single)Screen.width * contentWidth, (Single)Screen.height * contentHeight);
+			SetContentSize2D(Screen.width * contentWidth, Screen.height * contentHeight);
 		}
 		else
 		{
@@ -422,7 +422,7 @@ public class Object2DScript : GameEntityScript
 		o.group = group;
 		o.isGUIObject = isGUI;
 		// New children get the highest z order but one.
-		o.SetZOrder((byte)254);
+		o.SetZOrder(254);
 		return o;
 	}
 

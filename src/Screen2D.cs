@@ -89,8 +89,8 @@ public class Screen2D : UnityEngine.MonoBehaviour
 	
 	public static float GetScreenRatio()
 	{
-		float width = (float)UnityEngine.Screen.width;
-		float height = (float)UnityEngine.Screen.height;
+		float width = UnityEngine.Screen.width;
+		float height = UnityEngine.Screen.height;
 		return width / height;
 	}
 	
@@ -118,8 +118,8 @@ public class Screen2D : UnityEngine.MonoBehaviour
 	{
 		Screen2D.UpdateOrthographicSize();
 		float halfWidth = Screen2D.orthographicSize * Screen2D.GetScreenRatio();
-		float x = screenPosition.x / (float)UnityEngine.Screen.width * halfWidth * 2f;
-		float y = screenPosition.y / (float)UnityEngine.Screen.height * Screen2D.orthographicSize * 2f;
+		float x = screenPosition.x / UnityEngine.Screen.width * halfWidth * 2f;
+		float y = screenPosition.y / UnityEngine.Screen.height * Screen2D.orthographicSize * 2f;
 		return new UnityEngine.Vector2(x, y);
 	}
 	
@@ -154,12 +154,12 @@ public class Screen2D : UnityEngine.MonoBehaviour
 	
 	public static UnityEngine.Vector2 WorldToScreen(UnityEngine.Vector2 worldPosition)
 	{
-		return Screen2D.WorldToScreen(worldPosition, new UnityEngine.Vector2((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height), UnityEngine.Vector2.zero, Screen2D.GetScreenRatio());
+		return Screen2D.WorldToScreen(worldPosition, new UnityEngine.Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height), UnityEngine.Vector2.zero, Screen2D.GetScreenRatio());
 	}
 	
 	public static UnityEngine.Vector2 WorldToScreenFromCam(UnityEngine.Vector2 worldPosition)
 	{
-		return Screen2D.WorldToScreen(worldPosition, new UnityEngine.Vector2((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height), Screen2D.GetWorldPointOfScreenZero(), Screen2D.GetScreenRatio());
+		return Screen2D.WorldToScreen(worldPosition, new UnityEngine.Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height), Screen2D.GetWorldPointOfScreenZero(), Screen2D.GetScreenRatio());
 	}
 	
 	public static float OriginWorldToScreen(float worldSize)
@@ -176,12 +176,12 @@ public class Screen2D : UnityEngine.MonoBehaviour
 	
 	public static float WorldToScreen(float worldSize)
 	{
-		return (float)UnityEngine.Screen.height * (worldSize / (Screen2D.orthographicSize * 2));
+		return UnityEngine.Screen.height * (worldSize / (Screen2D.orthographicSize * 2));
 	}
 	
 	public static float ScreenToWorld(float screenSize)
 	{
-		return screenSize * (Screen2D.orthographicSize * 2 / (float)UnityEngine.Screen.height);
+		return screenSize * (Screen2D.orthographicSize * 2 / UnityEngine.Screen.height);
 	}
 	
 	public virtual void Main()

@@ -219,7 +219,7 @@ public class Sprite2DScript : GUIObjectScript
 			}
 			if (this.isGUIObject)
 			{
-				this.SetNormalizeRelativeContentSize2D(this.contentSize.y / (float)UnityEngine.Screen.height * aspect, this.contentSize.y / (float)UnityEngine.Screen.height);
+				this.SetNormalizeRelativeContentSize2D(this.contentSize.y / UnityEngine.Screen.height * aspect, this.contentSize.y / UnityEngine.Screen.height);
 			}
 			else
 			{
