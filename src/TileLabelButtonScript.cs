@@ -23,9 +23,9 @@ public class TileLabelButtonScript : LabelButtonScript
 	/// </summary>
 	public virtual void SetTileForButton(int buttonId)
 	{
-		if (buttonId > 0 && !(buttonId * texTileY > (float)1))
+		if (buttonId > 0 && !(buttonId * texTileY > 1f))
 		{
-			SetTexCoord((float)0, (float)1 - (float)buttonId * texTileY, (float)1, (float)1 - (float)checked(buttonId - 1) * texTileY);
+			SetTexCoord(0f, 1f - buttonId * texTileY, 1f, 1f - (buttonId - 1) * texTileY);
 			SetRelativeWidthFromTexture();
 		}
 	}

@@ -18,8 +18,8 @@ public class VerticalTileButtonScript : LabelButtonScript
         // 0.5 to 0.75.
         if ((buttonId > 0) && ((buttonId * this.texTileY) <= 1))
         {
-            ((Sprite2DScript)this).SetTexCoord(0, 1 - (buttonId * this.texTileY), 1, 1 - ((buttonId - 1) * this.texTileY));
-            ((Sprite2DScript)this).SetRelativeWidthFromTexture();
+            this.SetTexCoord(0, 1 - (buttonId * this.texTileY), 1, 1 - ((buttonId - 1) * this.texTileY));
+            this.SetRelativeWidthFromTexture();
         }
     }
 }
