@@ -104,9 +104,9 @@ public class Object2DScript : GameEntityScript
 	public virtual void SetRotation2D(float newRotation2D)
 	{
 		rotation2D = newRotation2D;
-		Vector3 locAngle_can1 = thisTransform.localEulerAngles;
-		locAngle_can1.z = newRotation2D;
-		thisTransform.localEulerAngles = locAngle_can1;
+		Vector3 localAngles = thisTransform.localEulerAngles;
+		localAngles.z = newRotation2D;
+		thisTransform.localEulerAngles = localAngles;
 		return;
 	}
 
@@ -120,12 +120,12 @@ public class Object2DScript : GameEntityScript
 
 	public virtual void SetWorldPosition2D(float positionX, float positionY)
 	{
-		Vector3 pos_can2 = thisTransform.position;
-		pos_can2.x = positionX;
-		thisTransform.position = pos_can2;
-		Vector3 pos_can3 = thisTransform.position;
-		pos_can3.y = positionY;
-		thisTransform.position = pos_can3;
+		Vector3 positionWithX = thisTransform.position;
+		positionWithX.x = positionX;
+		thisTransform.position = positionWithX;
+		Vector3 positionWithY = thisTransform.position;
+		positionWithY.y = positionY;
+		thisTransform.position = positionWithY;
 		return;
 	}
 
@@ -137,12 +137,12 @@ public class Object2DScript : GameEntityScript
 
 	public virtual void SetWorldLocalPosition2D(float positionX, float positionY)
 	{
-		Vector3 pos_can4 = thisTransform.localPosition;
-		pos_can4.x = positionX;
-		thisTransform.localPosition = pos_can4;
-		Vector3 pos_can5 = thisTransform.localPosition;
-		pos_can5.y = positionY;
-		thisTransform.localPosition = pos_can5;
+		Vector3 localPositionWithX = thisTransform.localPosition;
+		localPositionWithX.x = positionX;
+		thisTransform.localPosition = localPositionWithX;
+		Vector3 localPositionWithY = thisTransform.localPosition;
+		localPositionWithY.y = positionY;
+		thisTransform.localPosition = localPositionWithY;
 		return;
 	}
 
@@ -297,30 +297,30 @@ public class Object2DScript : GameEntityScript
 	public virtual void SetScale(float value)
 	{
 		contentScale = new Vector2(value, value);
-		Vector3 sclV3_can8 = thisTransform.localScale;
-		sclV3_can8.x = value;
-		thisTransform.localScale = sclV3_can8;
-		Vector3 sclV3_can9 = thisTransform.localScale;
-		sclV3_can9.y = value;
-		thisTransform.localScale = sclV3_can9;
+		Vector3 scaleWithX = thisTransform.localScale;
+		scaleWithX.x = value;
+		thisTransform.localScale = scaleWithX;
+		Vector3 scaleWithY = thisTransform.localScale;
+		scaleWithY.y = value;
+		thisTransform.localScale = scaleWithY;
 		return;
 	}
 
 	public virtual void SetScaleX(float value)
 	{
 		contentScale.x = value;
-		Vector3 sclV3_can10 = thisTransform.localScale;
-		sclV3_can10.x = value;
-		thisTransform.localScale = sclV3_can10;
+		Vector3 scale = thisTransform.localScale;
+		scale.x = value;
+		thisTransform.localScale = scale;
 		return;
 	}
 
 	public virtual void SetScaleY(float value)
 	{
 		contentScale.y = value;
-		Vector3 sclV3_can11 = thisTransform.localScale;
-		sclV3_can11.y = value;
-		thisTransform.localScale = sclV3_can11;
+		Vector3 scale = thisTransform.localScale;
+		scale.y = value;
+		thisTransform.localScale = scale;
 		return;
 	}
 
@@ -340,17 +340,17 @@ public class Object2DScript : GameEntityScript
 		zOrder = value;
 		if (thisTransform.parent)
 		{
-			float newPosZ_can13 = GetZFromByteForChild(value);
-			Vector3 pos_can13 = thisTransform.localPosition;
-			pos_can13.z = newPosZ_can13;
-			thisTransform.localPosition = pos_can13;
+			float z = GetZFromByteForChild(value);
+			Vector3 localPosition = thisTransform.localPosition;
+			localPosition.z = z;
+			thisTransform.localPosition = localPosition;
 		}
 		else
 		{
-			float newPosZ_can14 = GetZFromByte(value);
-			Vector3 pos_can14 = thisTransform.localPosition;
-			pos_can14.z = newPosZ_can14;
-			thisTransform.localPosition = pos_can14;
+			float z = GetZFromByte(value);
+			Vector3 localPosition = thisTransform.localPosition;
+			localPosition.z = z;
+			thisTransform.localPosition = localPosition;
 		}
 		return;
 	}
