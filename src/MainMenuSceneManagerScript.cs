@@ -13,18 +13,12 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 	{
 		// Visibility group ids used by SetVisibleGroup: main menu, level panel, game, options,
 		// splash and credits.
-		int num = 1;
-		this.mgId = num;
-		int num2 = 2;
-		this.lgId = num2;
-		int num3 = 3;
-		this.ggId1 = num3;
-		int num4 = 4;
-		this.ogId = num4;
-		int num5 = 5;
-		this.sgId = num5;
-		int num6 = 6;
-		this.kgId = num6;
+		this.mgId = 1;
+		this.lgId = 2;
+		this.ggId1 = 3;
+		this.ogId = 4;
+		this.sgId = 5;
+		this.kgId = 6;
 	}
 
 	public override void Start()
@@ -65,60 +59,59 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.wallTransform.parent = this.guiTransform;
 		this.resourcePath = "Texture/MainMenu/";
 		base.SetControlsTransform(this.wallTransform);
-		float num2 = 35f;
+		float buttonFontSize = 35f;
 		this.roomCount = 5;
 		this.worldScreenWidth = Screen2D.orthographicSize * 2f * Screen2D.GetScreenRatio();
 		this.worldSectionWidth = this.worldScreenWidth * 0.8f;
-		float num3 = 1f;
-		float num4 = 1f;
-		float num5 = 1f;
-		float num6 = 1f;
-		float num7 = 1f;
-		float num8 = 1f;
-		float num9 = 10f;
+		float barnPlateScale = 1f;
+		float bathPlateScale = 1f;
+		float labPlateScale = 1f;
+		float menuButtonScale = 1f;
+		float backButtonScale = 1f;
+		float comingSoonScale = 1f;
+		float plateRotation = 10f;
 		LocalizationLang currentLanguage = Localization.GetInstance().currentLanguage;
 		// Per-language scale factors for button and plate caption sizes; CJK languages also switch
 		// to the Unity font, black text and no plate text offset.
-		LocalizationLang localizationLang = currentLanguage;
-		switch (localizationLang)
+		switch (currentLanguage)
 		{
 		case LocalizationLang.RU:
-			num3 = 0.8f;
+			barnPlateScale = 0.8f;
 			break;
 		case LocalizationLang.DE:
-			num3 = 0.7f;
-			num6 = 0.9f;
-			num7 = 0.9f;
+			barnPlateScale = 0.7f;
+			menuButtonScale = 0.9f;
+			backButtonScale = 0.9f;
 			break;
 		case LocalizationLang.FR:
-			num3 = 0.9f;
-			num4 = 0.8f;
-			num7 = 0.9f;
-			num8 = 0.8f;
+			barnPlateScale = 0.9f;
+			bathPlateScale = 0.8f;
+			backButtonScale = 0.9f;
+			comingSoonScale = 0.8f;
 			break;
 		case LocalizationLang.IT:
-			num8 = 0.9f;
+			comingSoonScale = 0.9f;
 			break;
 		case LocalizationLang.KO:
 			Global.useUnityFont = true;
 			LabelScript.defaultTextColor = Color.black;
-			num3 = 0.7f;
-			num4 = 1.2f;
-			num5 = 1.2f;
-			num9 = 0f;
+			barnPlateScale = 0.7f;
+			bathPlateScale = 1.2f;
+			labPlateScale = 1.2f;
+			plateRotation = 0f;
 			break;
 		case LocalizationLang.JA:
 			Global.useUnityFont = true;
 			LabelScript.defaultTextColor = Color.black;
-			num3 = 0.7f;
-			num5 = 1.2f;
-			num9 = 0f;
+			barnPlateScale = 0.7f;
+			labPlateScale = 1.2f;
+			plateRotation = 0f;
 			break;
 		case LocalizationLang.ZH:
 			Global.useUnityFont = true;
 			LabelScript.defaultTextColor = Color.black;
-			num3 = 0.7f;
-			num9 = 0f;
+			barnPlateScale = 0.7f;
+			plateRotation = 0f;
 			break;
 		}
 		base.CreateSprite(0f, 0.15f, (float)this.roomCount, 0.85f, 3.2f * Screen2D.GetScreenRatio() * (float)this.roomCount, 3.2f, 0f, 0f, 0f, 10f, this.mgId, false, "brick_back");
@@ -138,82 +131,77 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			this.resourcePath = "Texture/ForKoreanBuild/";
 			this.koreanLabel = base.CreateSprite(1f, 1f, 0.1f, 0.1f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "kor_rat_fiall");
 			this.koreanLabel.transform.position = this.koreanLabel.transform.position + new Vector3(0f, 0f, -1f);
-			Sprite2DScript sprite2DScript = null;
-			sprite2DScript = base.CreateSprite(0.5f, 0.3f, 0.242f, 0.25f, 1f, 1f, 0.5f, 0f, 0f, 8f, this.kgId, true, "kor_rat_table");
-			sprite2DScript.transform.position = sprite2DScript.transform.position + new Vector3(0f, 0f, -1f);
+			Sprite2DScript ratingTable = base.CreateSprite(0.5f, 0.3f, 0.242f, 0.25f, 1f, 1f, 0.5f, 0f, 0f, 8f, this.kgId, true, "kor_rat_table");
+			ratingTable.transform.position = ratingTable.transform.position + new Vector3(0f, 0f, -1f);
 			this.resourcePath = "Texture/MainMenu/";
-			LabelButtonScript labelButtonScript = null;
-			labelButtonScript = base.CreateLabelButton(4, 0.2f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * num7, 6f, this.kgId, "mmi_bback", "back");
-			labelButtonScript.SetTransparent(true);
-			labelButtonScript.SetAnchorPoint(0.6f, 0.5f);
-			labelButtonScript.caption.SetAnchorPoint(0.5f, 0.5f);
-			this.creditsButton = base.CreateLabelButton(byte.MaxValue, 0.5f, 0.35f, 0.538f, 0.07f, 0f, 0f, num2 * num6, 8f, this.mgId, "mmi_button", "credits");
-			Label2DScript label2DScript = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
-			label2DScript.labelScript.SetFont(FontName.SymbolNormal);
-			label2DScript.labelScript.SetAlignment(TextAlignment.Center);
-			label2DScript.labelScript.SetFontSizeFactor(35f);
-			label2DScript.SetText("©");
-			Label2DScript label2DScript2 = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
-			label2DScript2.labelScript.SetFont(FontName.FigureNormal);
-			label2DScript2.labelScript.SetAlignment(TextAlignment.Center);
-			label2DScript2.labelScript.SetFontSizeFactor(25f);
-			label2DScript2.SetText("2011");
-			Label2DScript label2DScript3 = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
-			label2DScript3.labelScript.SetFont(FontName.SymbolNormal);
-			label2DScript3.labelScript.SetAlignment(TextAlignment.Center);
-			label2DScript3.labelScript.SetFontSizeFactor(35f);
-			label2DScript3.SetText("studio.example");
+			LabelButtonScript creditsBackButton = base.CreateLabelButton(4, 0.2f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * backButtonScale, 6f, this.kgId, "mmi_bback", "back");
+			creditsBackButton.SetTransparent(true);
+			creditsBackButton.SetAnchorPoint(0.6f, 0.5f);
+			creditsBackButton.caption.SetAnchorPoint(0.5f, 0.5f);
+			this.creditsButton = base.CreateLabelButton(byte.MaxValue, 0.5f, 0.35f, 0.538f, 0.07f, 0f, 0f, buttonFontSize * menuButtonScale, 8f, this.mgId, "mmi_button", "credits");
+			Label2DScript copyrightLabel = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
+			copyrightLabel.labelScript.SetFont(FontName.SymbolNormal);
+			copyrightLabel.labelScript.SetAlignment(TextAlignment.Center);
+			copyrightLabel.labelScript.SetFontSizeFactor(35f);
+			copyrightLabel.SetText("©");
+			Label2DScript yearLabel = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
+			yearLabel.labelScript.SetFont(FontName.FigureNormal);
+			yearLabel.labelScript.SetAlignment(TextAlignment.Center);
+			yearLabel.labelScript.SetFontSizeFactor(25f);
+			yearLabel.SetText("2011");
+			Label2DScript studioLabel = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.2f, 1f, 1f, 0f, 0.5f, 0f, 8f, this.kgId);
+			studioLabel.labelScript.SetFont(FontName.SymbolNormal);
+			studioLabel.labelScript.SetAlignment(TextAlignment.Center);
+			studioLabel.labelScript.SetFontSizeFactor(35f);
+			studioLabel.SetText("studio.example");
 			// Half the combined width of the three credit labels; shifting the first label left by
 			// it centres the row.
-			float num10 = (label2DScript.labelScript.GetLeftBottomAndWidthHeight().z + label2DScript2.labelScript.GetLeftBottomAndWidthHeight().z + label2DScript3.labelScript.GetLeftBottomAndWidthHeight().z) * 0.5f;
-			float num11 = label2DScript.thisTransform.localPosition.x - num10;
-			Vector3 localPosition = label2DScript.thisTransform.localPosition;
-			float num12;
-			localPosition.x = (num12 = num11);
-			label2DScript.thisTransform.localPosition = (localPosition = localPosition);
-			float num13 = label2DScript.thisTransform.localPosition.x + label2DScript.labelScript.GetLeftBottomAndWidthHeight().z;
-			Vector3 localPosition2 = label2DScript2.thisTransform.localPosition;
-			float num14;
-			localPosition2.x = (num14 = num13);
-			label2DScript2.thisTransform.localPosition = (localPosition2 = localPosition2);
+			float halfRowWidth = (copyrightLabel.labelScript.GetLeftBottomAndWidthHeight().z + yearLabel.labelScript.GetLeftBottomAndWidthHeight().z + studioLabel.labelScript.GetLeftBottomAndWidthHeight().z) * 0.5f;
+			float copyrightX = copyrightLabel.thisTransform.localPosition.x - halfRowWidth;
+			Vector3 localPosition = copyrightLabel.thisTransform.localPosition;
+			localPosition.x = copyrightX;
+			copyrightLabel.thisTransform.localPosition = localPosition;
+			float yearX = copyrightLabel.thisTransform.localPosition.x + copyrightLabel.labelScript.GetLeftBottomAndWidthHeight().z;
+			Vector3 localPosition2 = yearLabel.thisTransform.localPosition;
+			localPosition2.x = yearX;
+			yearLabel.thisTransform.localPosition = localPosition2;
 			// Adds a gap of a tenth of the year label's width before the last label.
-			float num15 = label2DScript2.thisTransform.localPosition.x + label2DScript2.labelScript.GetLeftBottomAndWidthHeight().z + label2DScript2.labelScript.GetLeftBottomAndWidthHeight().z * 0.1f;
-			Vector3 localPosition3 = label2DScript3.thisTransform.localPosition;
-			float num16;
-			localPosition3.x = (num16 = num15);
-			label2DScript3.thisTransform.localPosition = (localPosition3 = localPosition3);
+			float studioX = yearLabel.thisTransform.localPosition.x + yearLabel.labelScript.GetLeftBottomAndWidthHeight().z + yearLabel.labelScript.GetLeftBottomAndWidthHeight().z * 0.1f;
+			Vector3 localPosition3 = studioLabel.thisTransform.localPosition;
+			localPosition3.x = studioX;
+			studioLabel.thisTransform.localPosition = localPosition3;
 		}
-		Sprite2DScript sprite2DScript2 = base.CreateSprite(3.5f, 0.05f, 0.652f, 0.808f, 1f, 1f, 0f, 0f, 0f, 7f, this.mgId, true, "door_comesoon");
-		sprite2DScript2.SetTransparent(true);
-		Sprite2DScript sprite2DScript3 = base.CreateGUIObject(typeof(BlinkingSpriteScript), 3.85f, 0.29f, 0.052f, 0.013f, 0.5f, 0.5f, 0f, 6f, this.mgId) as Sprite2DScript;
-		sprite2DScript3.SetTexture("door_comesoon_eyes", "Texture/MainMenu/");
-		sprite2DScript3.SetRelativeWidthFromTexture();
-		sprite2DScript3.thisTransform.parent = sprite2DScript2.thisTransform;
-		sprite2DScript3.SetLocalPosition2D(0.71f * sprite2DScript2.contentSize.x, 0.3f * sprite2DScript2.contentSize.y);
-		Label2DScript label2DScript4 = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.5f, 1f, 1f, 0.5f, 0.5f, 0f, 6f, this.mgId);
-		label2DScript4.thisTransform.parent = sprite2DScript2.thisTransform;
-		label2DScript4.SetZOrder(254);
-		label2DScript4.labelScript.SetFont(FontName.SymbolNormal);
-		label2DScript4.labelScript.SetAlignment(TextAlignment.Center);
-		label2DScript4.SetLocalPosition2D(sprite2DScript2.contentSize.x * 0.525f, sprite2DScript2.contentSize.y * 0.65f);
-		label2DScript4.labelScript.SetFontSizeFactor(num2 * num8);
-		label2DScript4.SetLocalizationText("$coming_soon$");
-		label2DScript4.labelScript.SetTextColor(Color.white);
-		Sprite2DScript sprite2DScript4 = null;
+		Sprite2DScript comingSoonDoor = base.CreateSprite(3.5f, 0.05f, 0.652f, 0.808f, 1f, 1f, 0f, 0f, 0f, 7f, this.mgId, true, "door_comesoon");
+		comingSoonDoor.SetTransparent(true);
+		Sprite2DScript comingSoonEyes = base.CreateGUIObject(typeof(BlinkingSpriteScript), 3.85f, 0.29f, 0.052f, 0.013f, 0.5f, 0.5f, 0f, 6f, this.mgId) as Sprite2DScript;
+		comingSoonEyes.SetTexture("door_comesoon_eyes", "Texture/MainMenu/");
+		comingSoonEyes.SetRelativeWidthFromTexture();
+		comingSoonEyes.thisTransform.parent = comingSoonDoor.thisTransform;
+		comingSoonEyes.SetLocalPosition2D(0.71f * comingSoonDoor.contentSize.x, 0.3f * comingSoonDoor.contentSize.y);
+		Label2DScript comingSoonLabel = (Label2DScript)base.CreateGUIObject(typeof(Label2DScript), 0.5f, 0.5f, 1f, 1f, 0.5f, 0.5f, 0f, 6f, this.mgId);
+		comingSoonLabel.thisTransform.parent = comingSoonDoor.thisTransform;
+		comingSoonLabel.SetZOrder(254);
+		comingSoonLabel.labelScript.SetFont(FontName.SymbolNormal);
+		comingSoonLabel.labelScript.SetAlignment(TextAlignment.Center);
+		comingSoonLabel.SetLocalPosition2D(comingSoonDoor.contentSize.x * 0.525f, comingSoonDoor.contentSize.y * 0.65f);
+		comingSoonLabel.labelScript.SetFontSizeFactor(buttonFontSize * comingSoonScale);
+		comingSoonLabel.SetLocalizationText("$coming_soon$");
+		comingSoonLabel.labelScript.SetTextColor(Color.white);
+		Sprite2DScript webTile = null;
 		base.CreateSprite(0.1f, 1f, 0.53f, 0.297f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "web_tile").SetTransparent(true);
-		sprite2DScript4 = base.CreateSprite(0.1f, 1f, 0.53f, 0.297f, 1f, 1f, 0f, 1f, 0f, 8f, this.mgId, true, "web_tile");
-		sprite2DScript4.SetFlipX(true);
-		sprite2DScript4.SetTransparent(true);
-		for (int num17 = 1; num17 < 3; num17++)
+		webTile = base.CreateSprite(0.1f, 1f, 0.53f, 0.297f, 1f, 1f, 0f, 1f, 0f, 8f, this.mgId, true, "web_tile");
+		webTile.SetFlipX(true);
+		webTile.SetTransparent(true);
+		for (int webIndex = 1; webIndex < 3; webIndex++)
 		{
-			base.CreateSprite((float)num17 * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "web_tile").SetTransparent(true);
-			sprite2DScript4 = base.CreateSprite((float)num17 * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 0f, 1f, 0f, 8f, this.mgId, true, "web_tile");
-			sprite2DScript4.SetFlipX(true);
-			sprite2DScript4.SetTransparent(true);
+			base.CreateSprite((float)webIndex * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "web_tile").SetTransparent(true);
+			webTile = base.CreateSprite((float)webIndex * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 0f, 1f, 0f, 8f, this.mgId, true, "web_tile");
+			webTile.SetFlipX(true);
+			webTile.SetTransparent(true);
 		}
-		this.playButton = base.CreateLabelButton(1, 0.5f, 0.55f, 0.538f, 0.07f, 0f, 0f, num2 * num6, 8f, this.mgId, "mmi_button", "play game");
-		this.optionButton = base.CreateLabelButton(2, 0.5f, 0.45f, 0.538f, 0.07f, 0f, 0f, num2 * num6, 8f, this.mgId, "mmi_button", "options");
-		this.backButton = base.CreateLabelButton(3, 1f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * num7, 6f, this.mgId, "mmi_bback", "back");
+		this.playButton = base.CreateLabelButton(1, 0.5f, 0.55f, 0.538f, 0.07f, 0f, 0f, buttonFontSize * menuButtonScale, 8f, this.mgId, "mmi_button", "play game");
+		this.optionButton = base.CreateLabelButton(2, 0.5f, 0.45f, 0.538f, 0.07f, 0f, 0f, buttonFontSize * menuButtonScale, 8f, this.mgId, "mmi_button", "options");
+		this.backButton = base.CreateLabelButton(3, 1f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * backButtonScale, 6f, this.mgId, "mmi_bback", "back");
 		// Starts just beyond the right screen edge so it slides into view with the second section.
 		this.backButton.SetPosition2D((float)Screen.width + this.backButton.contentSize.x * 0.6f, 0.06f * (float)Screen.height);
 		this.backButton.SetAnchorPoint(0.6f, 0.5f);
@@ -239,11 +227,10 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.totalStar.SetTransparent(true);
 		// Places the star right after the total count; UpdateInterface repeats this whenever the
 		// count text changes width.
-		float num18 = this.totalLabel.thisTransform.localPosition.x + this.totalLabel.labelScript.GetLeftBottomAndWidthHeight().z;
+		float starX = this.totalLabel.thisTransform.localPosition.x + this.totalLabel.labelScript.GetLeftBottomAndWidthHeight().z;
 		Vector3 localPosition4 = this.totalStar.thisTransform.localPosition;
-		float num19;
-		localPosition4.x = (num19 = num18);
-		this.totalStar.thisTransform.localPosition = (localPosition4 = localPosition4);
+		localPosition4.x = starX;
+		this.totalStar.thisTransform.localPosition = localPosition4;
 		this.door1 = this.CreateDoorway(10, 1, 1f, 0f, 0.817f, 0.881f, "door_barn");
 		this.door1.SetRelativeWidthFromTexture();
 		this.door1.setTexture(DoorwaySprite.Door, 0.1f, 0.1f, 0.8f, 0.7f, 0f, 0f, "barn_openclose");
@@ -251,7 +238,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.door1.setTexture(DoorwaySprite.HookUp, 0.48f, 0.95f, 0.04f, 0.029f, 0.5f, 0.5f, "barn_door_nail");
 		this.door1.setTexture(DoorwaySprite.Plate, 0.48f, 0.95f, 0.4f, 0.2f, 0.5f, 1f, "door_name");
 		this.door1.setTexture(DoorwaySprite.Handle, 0.74f, 0.52f, 0.1f, 0.068f, 0.5f, 1f, "barn_holder");
-		this.door1.SetPlateInfo("barn", 50f * num3, 0f);
+		this.door1.SetPlateInfo("barn", 50f * barnPlateScale, 0f);
 		this.door2 = this.CreateDoorway(11, 2, 1.85f, 0f, 0.727f, 0.867f, "bath_doorhole");
 		this.door2.SetRelativeWidthFromTexture();
 		this.door2.setTexture(DoorwaySprite.Door, 2.1f, 2.1f, 0.8f, 0.7f, 0f, 0f, "bath_doorc");
@@ -260,7 +247,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.door2.setTexture(DoorwaySprite.HookUp, 0.5f, 0.96f, 0.04f, 0.029f, 0.5f, 0.5f, "nail_bath_up");
 		this.door2.setTexture(DoorwaySprite.Plate, 0.5f, 0.96f, 0.4f, 0.2f, 0.5f, 1f, "door_name");
 		this.door2.setTexture(DoorwaySprite.Handle, 0.82f, 0.48f, 0.16f, 0.028f, 0.9f, 0.5f, "bath_holder");
-		this.door2.SetPlateInfo("bathroom", 25f * num4, num9);
+		this.door2.SetPlateInfo("bathroom", 25f * bathPlateScale, plateRotation);
 		this.door2.SetStarCountLabel("50", 20f);
 		this.door2.SetStartTexture(0.4f, -0.85f, 0.13f, 0.15f, "mm_star");
 		this.door3 = this.CreateDoorway(12, 3, 2.65f, 0f, 0.727f, 0.867f, "lab_door");
@@ -270,12 +257,12 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.door3.setTexture(DoorwaySprite.HookUp, 0.5f, 0.96f, 0.04f, 0.022f, 0.5f, 0.5f, "lab_dnbolt");
 		this.door3.setTexture(DoorwaySprite.Plate, 0.5f, 0.96f, 0.4f, 0.2f, 0.5f, 1f, "door_name");
 		this.door3.setTexture(DoorwaySprite.Handle, 0.82f, 0.48f, 0.047f, 0.026f, 0.5f, 0.5f, "lab_doorholder");
-		this.door3.SetPlateInfo("laboratory", 20f * num5, num9);
+		this.door3.SetPlateInfo("laboratory", 20f * labPlateScale, plateRotation);
 		this.door3.SetStarCountLabel("100", 20f);
 		this.door3.SetStartTexture(0.4f, -0.85f, 0.13f, 0.15f, "mm_star");
-		base.CreateLabelButton(1, 0.5f, 0.55f, 0.538f, 0.07f, 0f, 0f, num2, 8f, this.ogId, "mmi_button", "reset game");
-		this.musicButton = base.CreateLabelButton(2, 0.5f, 0.45f, 0.538f, 0.07f, 0f, 0f, num2, 8f, this.ogId, "mmi_button", string.Empty);
-		this.soundButton = base.CreateLabelButton(3, 0.5f, 0.35f, 0.538f, 0.07f, 0f, 0f, num2, 8f, this.ogId, "mmi_button", string.Empty);
+		base.CreateLabelButton(1, 0.5f, 0.55f, 0.538f, 0.07f, 0f, 0f, buttonFontSize, 8f, this.ogId, "mmi_button", "reset game");
+		this.musicButton = base.CreateLabelButton(2, 0.5f, 0.45f, 0.538f, 0.07f, 0f, 0f, buttonFontSize, 8f, this.ogId, "mmi_button", string.Empty);
+		this.soundButton = base.CreateLabelButton(3, 0.5f, 0.35f, 0.538f, 0.07f, 0f, 0f, buttonFontSize, 8f, this.ogId, "mmi_button", string.Empty);
 		if (Global.musicGain)
 		{
 			this.musicButton.caption.SetLocalizationText("music on");
@@ -292,21 +279,20 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		{
 			this.soundButton.caption.SetLocalizationText("sound off");
 		}
-		LabelButtonScript labelButtonScript2 = null;
-		labelButtonScript2 = base.CreateLabelButton(4, 0.2f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * num7, 6f, this.ogId, "mmi_bback", "back");
-		labelButtonScript2.SetTransparent(true);
-		labelButtonScript2.SetAnchorPoint(0.6f, 0.5f);
-		labelButtonScript2.caption.SetAnchorPoint(0.5f, 0.5f);
+		LabelButtonScript optionsBackButton = base.CreateLabelButton(4, 0.2f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * backButtonScale, 6f, this.ogId, "mmi_bback", "back");
+		optionsBackButton.SetTransparent(true);
+		optionsBackButton.SetAnchorPoint(0.6f, 0.5f);
+		optionsBackButton.caption.SetAnchorPoint(0.5f, 0.5f);
 		this.levelPanel = (LevelPanelScript)base.CreateGUIObject(typeof(LevelPanelScript), 0.5f, 0.5f, 4.267f, 2.56f, 0.5f, 0.5f, 0f, 0f, 2);
 		this.levelPanel.SetBackButtonTex("mi_bback", "Texture/MainMenu/");
 		this.levelPanel.SetStarItemTex("open_star", "open_star_fd", "Texture/MainMenu/");
 		this.levelPanel.SetSizeForBackButtonTex(1f, 0.2f);
 		this.levelPanel.backButton.index = 0;
 		this.levelPanel.backButton.inputHandler = this;
-		for (int num20 = 0; num20 < this.levelPanel.itemCount; num20++)
+		for (int itemIndex = 0; itemIndex < this.levelPanel.itemCount; itemIndex++)
 		{
-			this.levelPanel.items[num20].index = num20 + 1;
-			this.levelPanel.items[num20].inputHandler = this;
+			this.levelPanel.items[itemIndex].index = itemIndex + 1;
+			this.levelPanel.items[itemIndex].inputHandler = this;
 		}
 		GameObject gameObject = new GameObject();
 		this.spider = (gameObject.AddComponent(typeof(SpiderScript)) as SpiderScript);
@@ -325,32 +311,29 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.ropes.transform.parent = this.wallTransform;
 		this.ropes.transform.position = Vector3.zero;
 		// Puts the ropes in front of the wall sprites.
-		float num21 = -GFunc.toFloat(255) / 255f;
+		float ropesZ = -GFunc.toFloat(255) / 255f;
 		Vector3 position = this.ropes.transform.position;
-		float num22;
-		position.z = (num22 = num21);
-		this.ropes.transform.position = (position = position);
+		position.z = ropesZ;
+		this.ropes.transform.position = position;
 		if (!Global.showedLogo)
 		{
-			Texture2D texture2D = TextureFactory.GetInstance().FindOrCreateTexture("Zalrizo-splash", "Texture/Splash/");
+			Texture2D splashTexture = TextureFactory.GetInstance().FindOrCreateTexture("Zalrizo-splash", "Texture/Splash/");
 			this.zalrizoLogo = base.CreateSprite(0.5f, 0.5f, 1f, 1f, 1f, 1f, 0.5f, 0.5f, 0f, (float)byte.MaxValue, this.sgId, false, null);
-			this.zalrizoLogo.SetTexture(texture2D);
-			this.zalrizoLogo.SetContentSize2D((float)Screen.width * 1.4f, (float)Screen.width / ((float)texture2D.width * 1f / (float)texture2D.height) * 1.4f);
-			texture2D = TextureFactory.GetInstance().FindOrCreateTexture("dortador-splash", "Texture/Splash/");
+			this.zalrizoLogo.SetTexture(splashTexture);
+			this.zalrizoLogo.SetContentSize2D((float)Screen.width * 1.4f, (float)Screen.width / ((float)splashTexture.width * 1f / (float)splashTexture.height) * 1.4f);
+			splashTexture = TextureFactory.GetInstance().FindOrCreateTexture("dortador-splash", "Texture/Splash/");
 			this.dortaDorLogo = base.CreateSprite(0f, 0.5f, 1f, 1f, 1f, 1f, 0f, 0.5f, 0f, (float)byte.MaxValue, this.sgId, false, null);
-			this.dortaDorLogo.SetTexture(texture2D);
-			this.dortaDorLogo.SetContentSize2D((float)Screen.width, (float)Screen.width / ((float)texture2D.width * 1f / (float)texture2D.height));
+			this.dortaDorLogo.SetTexture(splashTexture);
+			this.dortaDorLogo.SetContentSize2D((float)Screen.width, (float)Screen.width / ((float)splashTexture.width * 1f / (float)splashTexture.height));
 			this.ShowSplash();
 		}
 		else
 		{
-			int mainMenuSceneLoadState = Global.mainMenuSceneLoadState;
-			int num23 = mainMenuSceneLoadState;
-			if (num23 != 0)
+			if (Global.mainMenuSceneLoadState != 0)
 			{
-				if (num23 != 1)
+				if (Global.mainMenuSceneLoadState != 1)
 				{
-					if (num23 == 2)
+					if (Global.mainMenuSceneLoadState == 2)
 					{
 						this.ShowMainMenu();
 					}
