@@ -374,8 +374,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		nextRope.SetContentSize2D(10f, 10f);
 		ropePosition = this.wallTransform.TransformPoint(ropePosition);
 		Vector2 vector = ropePosition;
-		int num = state;
-		switch (num)
+		switch (state)
 		{
 		case 0:
 			nextRope.LocateTwistedRope(ropePosition, 80f, new Vector2(0.5f, -1f));
@@ -439,8 +438,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 	{
 		this.phase = 2;
 		base.SetVisibleGroup(this.mgId, true, false, true);
-		int mainMenuSceneLoadState = Global.mainMenuSceneLoadState;
-		switch (mainMenuSceneLoadState)
+		switch (Global.mainMenuSceneLoadState)
 		{
 		case 0:
 			this.showFirstSection = (this.GetNearSectionId() == 0);
@@ -533,12 +531,11 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		string itemTex = null;
 		string lockTex = null;
 		FontName captionFont = FontName.FigureKafel;
-		int num = levelsId;
-		if (num != 1)
+		if (levelsId != 1)
 		{
-			if (num != 2)
+			if (levelsId != 2)
 			{
-				if (num == 3)
+				if (levelsId == 3)
 				{
 					backgroundTex = "lab_back";
 					itemTex = "lab_lev_sel";
@@ -666,8 +663,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 	{
 		this.showAnimateOpen = true;
 		this.openDoorDelay = 0f;
-		int num = roomId;
-		switch (num)
+		switch (roomId)
 		{
 		case 1:
 			this.currentDoor = this.door1;
@@ -703,8 +699,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		{
 		case 2:
 		{
-			int num = buttonId;
-			switch (num)
+			switch (buttonId)
 			{
 			case 1:
 				this.MoveCameraToSection(1);
@@ -716,7 +711,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 				this.MoveCameraToSection(0);
 				break;
 			default:
-				switch (num)
+				switch (buttonId)
 				{
 				case 10:
 					this.PullHandleOrEnterInRoom(this.door1);
@@ -771,8 +766,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			break;
 		case 5:
 		{
-			int num = buttonId;
-			switch (num)
+			switch (buttonId)
 			{
 			case 1:
 				InternalPlugin.ShowDialogResetStatistic();
@@ -836,8 +830,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		// the last room without a bounds check.
 		if (sectionId < this.roomCount)
 		{
-			int num = sectionId;
-			switch (num)
+			switch (sectionId)
 			{
 			case 0:
 				this.slideShift = 0f;
@@ -875,8 +868,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			this.moveToTime = 0.5f;
 			this.currentMoveToTime = 0f;
 			this.fromX = this.slideShift;
-			int num = sectionId;
-			switch (num)
+			switch (sectionId)
 			{
 			case 0:
 				this.toX = 0f;
@@ -910,8 +902,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 					num = (float)((int)Mathf.Min(num + 1f, (float)(this.roomCount - 1)));
 				}
 				int num2 = (int)num;
-				int num3 = num2;
-				switch (num3)
+				switch (num2)
 				{
 				case 0:
 					this.toX = 0f;
@@ -1002,12 +993,11 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 				return;
 			}
 			DoorwayScript doorwayScript = null;
-			int num4 = roomId;
-			if (num4 != 1)
+			if (roomId != 1)
 			{
-				if (num4 != 2)
+				if (roomId != 2)
 				{
-					if (num4 == 3)
+					if (roomId == 3)
 					{
 						doorwayScript = this.door3;
 					}
@@ -1130,8 +1120,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
 			{
 				this.soundManager.PlaySound("menu_item", AudioSourceType.Sound, false);
-				int num = this.phase;
-				switch (num)
+				switch (this.phase)
 				{
 				// Android back: from a door section return to the title, from the title quit the
 				// app.
@@ -1146,7 +1135,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 					}
 					break;
 				default:
-					switch (num)
+					switch (this.phase)
 					{
 					case 4:
 						this.ShowMainMenu();
