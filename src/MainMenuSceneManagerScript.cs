@@ -606,26 +606,22 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 
 	public virtual void LateUpdate()
 	{
-		byte b = byte.MaxValue;
-		Button2DScript button2DScript = null;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.clickArgs);
-		while (enumerator.MoveNext())
+		byte lowestZOrder = byte.MaxValue;
+		Button2DScript topButton = null;
+		foreach (Button2DScript clickedButton in this.clickArgs)
 		{
 			// Several buttons can report a click in the same frame; only the one with the lowest
 			// zOrder (ties go to the later one) is processed, then the list is cleared so each
 			// click is handled once.
-			Button2DScript button2DScript2 = (Button2DScript)RuntimeServices.Coerce(enumerator.Current, typeof(Button2DScript));
-			if (b >= button2DScript2.zOrder)
+			if (lowestZOrder >= clickedButton.zOrder)
 			{
-				b = button2DScript2.zOrder;
-				UnityRuntimeServices.Update(enumerator, button2DScript2);
-				button2DScript = button2DScript2;
-				UnityRuntimeServices.Update(enumerator, button2DScript2);
+				lowestZOrder = clickedButton.zOrder;
+				topButton = clickedButton;
 			}
 		}
-		if (button2DScript)
+		if (topButton)
 		{
-			this.ProcessButton(button2DScript.index);
+			this.ProcessButton(topButton.index);
 		}
 		if (this.clickArgs.length > 0)
 		{
