@@ -373,7 +373,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		nextRope.isGUIObject = false;
 		nextRope.SetContentSize2D(10f, 10f);
 		ropePosition = this.wallTransform.TransformPoint(ropePosition);
-		Vector2 vector = ropePosition;
+		Vector2 spiderPosition = ropePosition;
 		switch (state)
 		{
 		case 0:
@@ -381,12 +381,12 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			this.soundManager.PlaySound("spider_op", AudioSourceType.Sound, 1f, false);
 			break;
 		case 1:
-			vector.x -= Screen2D.OriginScreenToWorld(160f);
-			nextRope.LocateRope(ropePosition, vector);
+			spiderPosition.x -= Screen2D.OriginScreenToWorld(160f);
+			nextRope.LocateRope(ropePosition, spiderPosition);
 			break;
 		case 2:
-			vector.x += Screen2D.OriginScreenToWorld(160f);
-			nextRope.LocateRope(ropePosition, vector);
+			spiderPosition.x += Screen2D.OriginScreenToWorld(160f);
+			nextRope.LocateRope(ropePosition, spiderPosition);
 			break;
 		}
 		nextRope.SetPhysicalActive(true);
@@ -398,7 +398,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			this.spider.DestroyRope(0f);
 		}
 		this.spider.MoveLegsToBasePosition(true);
-		this.spider.SetWorldPosition2D(vector);
+		this.spider.SetWorldPosition2D(spiderPosition);
 		this.spider.SetRope(nextRope, (NailScript)null);
 		this.spider.SetPhysicalActive(true);
 		this.spider.SetLegsKinematic(true);
@@ -482,14 +482,14 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 		if (!this.backFromOption)
 		{
-			float num = (float)Global.lastLevelsId;
+			float spiderDoor = (float)Global.lastLevelsId;
 			if (Global.lastLevelsId > 0 && Global.lastLevelsId % 2 == 0)
 			{
-				num = (float)(Global.lastLevelsId - 1);
+				spiderDoor = (float)(Global.lastLevelsId - 1);
 			}
 			// Spider anchor for a door section: half a screen for the title section, plus whole
 			// section widths, plus a small offset into the section.
-			this.SetSpider(new Vector2(this.worldScreenWidth * 0.5f + num * this.worldSectionWidth + this.worldSectionWidth * 0.12f, Screen2D.orthographicSize), 0);
+			this.SetSpider(new Vector2(this.worldScreenWidth * 0.5f + spiderDoor * this.worldSectionWidth + this.worldSectionWidth * 0.12f, Screen2D.orthographicSize), 0);
 			this.lastSpiderDoor = Global.lastLevelsId;
 			if (Global.lastLevelsId > 0 && Global.lastLevelsId % 2 == 0)
 			{
@@ -579,11 +579,10 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			this.door2.SetOpenDoor(this.statistic.rooms[1].opened);
 			this.door3.SetOpenDoor(this.statistic.rooms[2].opened);
 			this.totalLabel.SetText(this.statistic.GetTotalStarCount().ToString());
-			float num = this.totalLabel.thisTransform.localPosition.x + this.totalLabel.labelScript.GetLeftBottomAndWidthHeight().z;
+			float starX = this.totalLabel.thisTransform.localPosition.x + this.totalLabel.labelScript.GetLeftBottomAndWidthHeight().z;
 			Vector3 localPosition = this.totalStar.thisTransform.localPosition;
-			float num2;
-			localPosition.x = (num2 = num);
-			this.totalStar.thisTransform.localPosition = (localPosition = localPosition);
+			localPosition.x = starX;
+			this.totalStar.thisTransform.localPosition = localPosition;
 		}
 	}
 
@@ -888,29 +887,29 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 				// Rounds the wall offset from where the touch began, then steps one section in the
 				// swipe direction: a rightward swipe (moved >= 0) goes back a section, a leftward
 				// one goes forward, clamped to 0..roomCount-1.
-				float num = Mathf.Abs(Mathf.Round((this.slideShift - this.touchMoved) / this.worldSectionWidth));
+				float nextSection = Mathf.Abs(Mathf.Round((this.slideShift - this.touchMoved) / this.worldSectionWidth));
 				if (this.moved >= 0f)
 				{
-					num = (float)((int)Mathf.Max(num - 1f, 0f));
+					nextSection = (float)((int)Mathf.Max(nextSection - 1f, 0f));
 				}
 				else
 				{
-					num = (float)((int)Mathf.Min(num + 1f, (float)(this.roomCount - 1)));
+					nextSection = (float)((int)Mathf.Min(nextSection + 1f, (float)(this.roomCount - 1)));
 				}
-				int num2 = (int)num;
-				switch (num2)
+				int sectionId = (int)nextSection;
+				switch (sectionId)
 				{
 				case 0:
 					this.toX = 0f;
 					break;
 				case 1:
-					this.toX = -((float)num2 * this.worldScreenWidth);
+					this.toX = -((float)sectionId * this.worldScreenWidth);
 					break;
 				default:
-					this.toX = -this.worldScreenWidth - (float)(num2 - 1) * this.worldSectionWidth;
+					this.toX = -this.worldScreenWidth - (float)(sectionId - 1) * this.worldSectionWidth;
 					break;
 				}
-				this.lastSectionId = num2;
+				this.lastSectionId = sectionId;
 			}
 			else
 			{
@@ -933,32 +932,32 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 	{
 		// Section 0 is the title screen, so room ids and section ids match and the statistic index
 		// is one less.
-		int num = roomId - 1;
-		float num2 = (float)roomId;
+		int roomIndex = roomId - 1;
+		float spiderDoor = (float)roomId;
 		// Even sections share the spider anchor of the odd section before them, so the spider only
 		// relocates when moving between such pairs.
 		if (roomId > 0 && roomId % 2 == 0)
 		{
-			num2 = (float)(roomId - 1);
+			spiderDoor = (float)(roomId - 1);
 		}
-		if (this.lastSpiderDoor != num2)
+		if (this.lastSpiderDoor != spiderDoor)
 		{
-			this.lastSpiderDoor = (int)num2;
-			int num3 = 0;
+			this.lastSpiderDoor = (int)spiderDoor;
+			int spiderState = 0;
 			// Spider state from the travel direction: 1 when moving right, 2 when moving left, 0
 			// (hang) when the room is unchanged.
 			if (this.lastDoorId < roomId)
 			{
-				num3 = 1;
+				spiderState = 1;
 			}
 			if (this.lastDoorId > roomId)
 			{
-				num3 = 2;
+				spiderState = 2;
 			}
 			this.lastDoorId = roomId;
 			if (roomId == 0)
 			{
-				this.SetSpider(new Vector2(-this.worldScreenWidth * 0.4f, Screen2D.orthographicSize), num3);
+				this.SetSpider(new Vector2(-this.worldScreenWidth * 0.4f, Screen2D.orthographicSize), spiderState);
 				if (!this.showFirstSection)
 				{
 					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBannerNoAnimation);
@@ -967,7 +966,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			}
 			else
 			{
-				this.SetSpider(new Vector2(this.worldScreenWidth * 0.5f + num2 * this.worldSectionWidth + this.worldSectionWidth * 0.12f, Screen2D.orthographicSize), num3);
+				this.SetSpider(new Vector2(this.worldScreenWidth * 0.5f + spiderDoor * this.worldSectionWidth + this.worldSectionWidth * 0.12f, Screen2D.orthographicSize), spiderState);
 				if (this.showFirstSection)
 				{
 					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBanner);
@@ -980,7 +979,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		// animation, so the animation plays only once.
 		if (this.statistic && roomId > 0 && roomId < this.roomCount - 1)
 		{
-			RoomInfo roomInfo = this.statistic.rooms[num];
+			RoomInfo roomInfo = this.statistic.rooms[roomIndex];
 			if ((roomInfo.enable || Define.debug) && !roomInfo.opened)
 			{
 				roomInfo.opened = true;
@@ -1019,29 +1018,24 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 
 	public virtual void UpdateSlide()
 	{
-		float num = this.slideShift;
 		Vector3 localPosition = this.wallTransform.localPosition;
-		float num2;
-		localPosition.x = (num2 = num);
-		this.wallTransform.localPosition = (localPosition = localPosition);
+		localPosition.x = this.slideShift;
+		this.wallTransform.localPosition = localPosition;
 		// Once the wall scrolls past the title section the back button is shifted against the
 		// scroll so it stays fixed on screen; before that it stays at its start position, off the
 		// right edge.
 		if (this.wallTransform.localPosition.x < -this.worldScreenWidth)
 		{
-			float num3 = this.backButtonOriginX - this.worldScreenWidth - this.slideShift;
+			float backButtonX = this.backButtonOriginX - this.worldScreenWidth - this.slideShift;
 			Vector3 localPosition2 = this.backButton.thisTransform.localPosition;
-			float num4;
-			localPosition2.x = (num4 = num3);
-			this.backButton.thisTransform.localPosition = (localPosition2 = localPosition2);
+			localPosition2.x = backButtonX;
+			this.backButton.thisTransform.localPosition = localPosition2;
 		}
 		else
 		{
-			float num5 = this.backButtonOriginX;
 			Vector3 localPosition3 = this.backButton.thisTransform.localPosition;
-			float num6;
-			localPosition3.x = (num6 = num5);
-			this.backButton.thisTransform.localPosition = (localPosition3 = localPosition3);
+			localPosition3.x = this.backButtonOriginX;
+			this.backButton.thisTransform.localPosition = localPosition3;
 		}
 	}
 
@@ -1155,22 +1149,22 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 						// on a 320 px screen moves half a section.
 						this.moved = (CrossPlatform.GetFirstTouchPosition().x - this.lastTouchX) / (float)Screen.width * this.worldSectionWidth;
 						this.lastTouchX = CrossPlatform.GetFirstTouchPosition().x;
-						Vector2 vector = this.wallTransform.localPosition;
+						Vector2 wallPosition = this.wallTransform.localPosition;
 						// Leftmost allowed wall offset: the first section is a full screen wide
 						// and each later one a section wide, so with 5 rooms the limit is -(screen
 						// + 3 * section). Max(0, ...) keeps a single room from producing a
 						// positive limit.
-						float num2 = -this.worldScreenWidth - (float)Mathf.Max(0, this.roomCount - 2) * this.worldSectionWidth;
-						float num3 = 0f;
-						if (vector.x + this.moved < num2)
+						float leftLimit = -this.worldScreenWidth - (float)Mathf.Max(0, this.roomCount - 2) * this.worldSectionWidth;
+						float rightLimit = 0f;
+						if (wallPosition.x + this.moved < leftLimit)
 						{
 							// Clamps the drag so the wall never passes its left limit; the right
 							// limit is 0 (first section fully shown).
-							this.moved = num2 - vector.x;
+							this.moved = leftLimit - wallPosition.x;
 						}
-						if (vector.x + this.moved > num3)
+						if (wallPosition.x + this.moved > rightLimit)
 						{
-							this.moved = num3 - vector.x;
+							this.moved = rightLimit - wallPosition.x;
 						}
 						this.touchMoved += this.moved;
 						this.slideShift += this.moved;
@@ -1200,15 +1194,15 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 					if (this.moveToTime > 0f)
 					{
 						this.currentMoveToTime += Time.deltaTime;
-						float num4 = this.currentMoveToTime / this.moveToTime;
+						float progress = this.currentMoveToTime / this.moveToTime;
 						if (this.currentMoveToTime > this.moveToTime)
 						{
-							num4 = 1f;
+							progress = 1f;
 							this.moveToTime = 0f;
 						}
-						this.slideShift = GFunc.LerpFloat(this.fromX, this.toX, num4);
+						this.slideShift = GFunc.LerpFloat(this.fromX, this.toX, progress);
 						this.UpdateSlide();
-						if (num4 == 1f)
+						if (progress == 1f)
 						{
 							this.UpdateCurrentSection();
 						}
