@@ -114,10 +114,10 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 			plateRotation = 0f;
 			break;
 		}
-		base.CreateSprite(0f, 0.15f, (float)this.roomCount, 0.85f, 3.2f * Screen2D.GetScreenRatio() * (float)this.roomCount, 3.2f, 0f, 0f, 0f, 10f, this.mgId, false, "brick_back");
-		base.CreateSprite(0f, 0f, (float)this.roomCount, 0.15f, 18f, 1f, 0f, 0f, 0f, 10f, this.mgId, false, "floor_tile");
+		base.CreateSprite(0f, 0.15f, this.roomCount, 0.85f, 3.2f * Screen2D.GetScreenRatio() * this.roomCount, 3.2f, 0f, 0f, 0f, 10f, this.mgId, false, "brick_back");
+		base.CreateSprite(0f, 0f, this.roomCount, 0.15f, 18f, 1f, 0f, 0f, 0f, 10f, this.mgId, false, "floor_tile");
 		base.CreateSprite(0.5f, 0.75f, 0.556f, 0.187f, 1f, 1f, 0.5f, 0f, 0f, 1f, this.mgId, true, "logo_name").SetTransparent(true);
-		base.CreateSprite(0f, 0.68f, (float)this.roomCount, 0.32f, 18f, 1f, 0f, 0f, 0f, 9f, this.mgId, false, "doors_select_darker").SetTransparent(true);
+		base.CreateSprite(0f, 0.68f, this.roomCount, 0.32f, 18f, 1f, 0f, 0f, 0f, 9f, this.mgId, false, "doors_select_darker").SetTransparent(true);
 		base.CreateSprite(0.8f, 0.2f, 0.242f, 0.07f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_iLOVEj").SetTransparent(true);
 		base.CreateSprite(1.72f, 0.65f, 0.19f, 0.1f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_star1").SetTransparent(true);
 		base.CreateSprite(2.4f, 0.86f, 0.102f, 0.077f, 1f, 1f, 0f, 0f, 0f, 9f, this.mgId, true, "wall_graph_sjking").SetTransparent(true);
@@ -194,8 +194,8 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		webTile.SetTransparent(true);
 		for (int webIndex = 1; webIndex < 3; webIndex++)
 		{
-			base.CreateSprite((float)webIndex * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "web_tile").SetTransparent(true);
-			webTile = base.CreateSprite((float)webIndex * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 0f, 1f, 0f, 8f, this.mgId, true, "web_tile");
+			base.CreateSprite(webIndex * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 1f, 1f, 0f, 8f, this.mgId, true, "web_tile").SetTransparent(true);
+			webTile = base.CreateSprite(webIndex * 1.6f + 0.3f, 1f, 0.53f, 0.297f, 1f, 1f, 0f, 1f, 0f, 8f, this.mgId, true, "web_tile");
 			webTile.SetFlipX(true);
 			webTile.SetTransparent(true);
 		}
@@ -203,7 +203,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		this.optionButton = base.CreateLabelButton(2, 0.5f, 0.45f, 0.538f, 0.07f, 0f, 0f, buttonFontSize * menuButtonScale, 8f, this.mgId, "mmi_button", "options");
 		this.backButton = base.CreateLabelButton(3, 1f, 0.06f, 0.306f, 0.089f, 0.04f, 0f, 30f * backButtonScale, 6f, this.mgId, "mmi_bback", "back");
 		// Starts just beyond the right screen edge so it slides into view with the second section.
-		this.backButton.SetPosition2D((float)Screen.width + this.backButton.contentSize.x * 0.6f, 0.06f * (float)Screen.height);
+		this.backButton.SetPosition2D(Screen.width + this.backButton.contentSize.x * 0.6f, 0.06f * Screen.height);
 		this.backButton.SetAnchorPoint(0.6f, 0.5f);
 		this.backButton.caption.SetAnchorPoint(0.5f, 0.5f);
 		this.backButton.SetTransparent(true);
@@ -318,13 +318,13 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		if (!Global.showedLogo)
 		{
 			Texture2D splashTexture = TextureFactory.GetInstance().FindOrCreateTexture("Zalrizo-splash", "Texture/Splash/");
-			this.zalrizoLogo = base.CreateSprite(0.5f, 0.5f, 1f, 1f, 1f, 1f, 0.5f, 0.5f, 0f, (float)byte.MaxValue, this.sgId, false, null);
+			this.zalrizoLogo = base.CreateSprite(0.5f, 0.5f, 1f, 1f, 1f, 1f, 0.5f, 0.5f, 0f, 255f, this.sgId, false, null);
 			this.zalrizoLogo.SetTexture(splashTexture);
-			this.zalrizoLogo.SetContentSize2D((float)Screen.width * 1.4f, (float)Screen.width / ((float)splashTexture.width * 1f / (float)splashTexture.height) * 1.4f);
+			this.zalrizoLogo.SetContentSize2D(Screen.width * 1.4f, Screen.width / (splashTexture.width * 1f / splashTexture.height) * 1.4f);
 			splashTexture = TextureFactory.GetInstance().FindOrCreateTexture("dortador-splash", "Texture/Splash/");
-			this.dortaDorLogo = base.CreateSprite(0f, 0.5f, 1f, 1f, 1f, 1f, 0f, 0.5f, 0f, (float)byte.MaxValue, this.sgId, false, null);
+			this.dortaDorLogo = base.CreateSprite(0f, 0.5f, 1f, 1f, 1f, 1f, 0f, 0.5f, 0f, 255f, this.sgId, false, null);
 			this.dortaDorLogo.SetTexture(splashTexture);
-			this.dortaDorLogo.SetContentSize2D((float)Screen.width, (float)Screen.width / ((float)splashTexture.width * 1f / (float)splashTexture.height));
+			this.dortaDorLogo.SetContentSize2D(Screen.width, Screen.width / (splashTexture.width * 1f / splashTexture.height));
 			this.ShowSplash();
 		}
 		else
@@ -482,10 +482,10 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		}
 		if (!this.backFromOption)
 		{
-			float spiderDoor = (float)Global.lastLevelsId;
+			float spiderDoor = Global.lastLevelsId;
 			if (Global.lastLevelsId > 0 && Global.lastLevelsId % 2 == 0)
 			{
-				spiderDoor = (float)(Global.lastLevelsId - 1);
+				spiderDoor = Global.lastLevelsId - 1;
 			}
 			// Spider anchor for a door section: half a screen for the title section, plus whole
 			// section widths, plus a small offset into the section.
@@ -835,7 +835,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 				}
 				break;
 			case 1:
-				this.slideShift = -((float)sectionId * this.worldScreenWidth);
+				this.slideShift = -(sectionId * this.worldScreenWidth);
 				if (this.showFirstSection)
 				{
 					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBanner);
@@ -845,7 +845,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 				// Section 0 sits at 0, section 1 one screen width left, and each later section one
 				// section width (0.8 screens) further; e.g. section 3 is at -(screen + 2 *
 				// section).
-				this.slideShift = -this.worldScreenWidth - (float)(sectionId - 1) * this.worldSectionWidth;
+				this.slideShift = -this.worldScreenWidth - (sectionId - 1) * this.worldSectionWidth;
 				if (this.showFirstSection)
 				{
 					BurstlySDK.ShowView(BurstlyZoneId.BurstlyMainMenuBanner);
@@ -869,10 +869,10 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 				this.toX = 0f;
 				break;
 			case 1:
-				this.toX = -((float)sectionId * this.worldScreenWidth);
+				this.toX = -(sectionId * this.worldScreenWidth);
 				break;
 			default:
-				this.toX = -this.worldScreenWidth - (float)(sectionId - 1) * this.worldSectionWidth;
+				this.toX = -this.worldScreenWidth - (sectionId - 1) * this.worldSectionWidth;
 				break;
 			}
 		}
@@ -894,7 +894,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 				}
 				else
 				{
-					nextSection = (float)((int)Mathf.Min(nextSection + 1f, (float)(this.roomCount - 1)));
+					nextSection = (float)((int)Mathf.Min(nextSection + 1f, this.roomCount - 1));
 				}
 				int sectionId = (int)nextSection;
 				switch (sectionId)
@@ -903,10 +903,10 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 					this.toX = 0f;
 					break;
 				case 1:
-					this.toX = -((float)sectionId * this.worldScreenWidth);
+					this.toX = -(sectionId * this.worldScreenWidth);
 					break;
 				default:
-					this.toX = -this.worldScreenWidth - (float)(sectionId - 1) * this.worldSectionWidth;
+					this.toX = -this.worldScreenWidth - (sectionId - 1) * this.worldSectionWidth;
 					break;
 				}
 				this.lastSectionId = sectionId;
@@ -933,12 +933,12 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		// Section 0 is the title screen, so room ids and section ids match and the statistic index
 		// is one less.
 		int roomIndex = roomId - 1;
-		float spiderDoor = (float)roomId;
+		float spiderDoor = roomId;
 		// Even sections share the spider anchor of the odd section before them, so the spider only
 		// relocates when moving between such pairs.
 		if (roomId > 0 && roomId % 2 == 0)
 		{
-			spiderDoor = (float)(roomId - 1);
+			spiderDoor = roomId - 1;
 		}
 		if (this.lastSpiderDoor != spiderDoor)
 		{
@@ -1147,14 +1147,14 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 						// Drag delta is the finger's horizontal pixel movement scaled so one full
 						// screen width of swipe moves the wall by one section width; e.g. 160 px
 						// on a 320 px screen moves half a section.
-						this.moved = (CrossPlatform.GetFirstTouchPosition().x - this.lastTouchX) / (float)Screen.width * this.worldSectionWidth;
+						this.moved = (CrossPlatform.GetFirstTouchPosition().x - this.lastTouchX) / Screen.width * this.worldSectionWidth;
 						this.lastTouchX = CrossPlatform.GetFirstTouchPosition().x;
 						Vector2 wallPosition = this.wallTransform.localPosition;
 						// Leftmost allowed wall offset: the first section is a full screen wide
 						// and each later one a section wide, so with 5 rooms the limit is -(screen
 						// + 3 * section). Max(0, ...) keeps a single room from producing a
 						// positive limit.
-						float leftLimit = -this.worldScreenWidth - (float)Mathf.Max(0, this.roomCount - 2) * this.worldSectionWidth;
+						float leftLimit = -this.worldScreenWidth - Mathf.Max(0, this.roomCount - 2) * this.worldSectionWidth;
 						float rightLimit = 0f;
 						if (wallPosition.x + this.moved < leftLimit)
 						{
