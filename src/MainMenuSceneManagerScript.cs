@@ -283,7 +283,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		optionsBackButton.SetTransparent(true);
 		optionsBackButton.SetAnchorPoint(0.6f, 0.5f);
 		optionsBackButton.caption.SetAnchorPoint(0.5f, 0.5f);
-		this.levelPanel = (LevelPanelScript)base.CreateGUIObject(typeof(LevelPanelScript), 0.5f, 0.5f, 4.267f, 2.56f, 0.5f, 0.5f, 0f, 0f, 2);
+		this.levelPanel = (LevelPanelScript)base.CreateGUIObject(typeof(LevelPanelScript), 0.5f, 0.5f, 4.267f, 2.56f, 0.5f, 0.5f, 0f, 0f, this.lgId);
 		this.levelPanel.SetBackButtonTex("mi_bback", "Texture/MainMenu/");
 		this.levelPanel.SetStarItemTex("open_star", "open_star_fd", "Texture/MainMenu/");
 		this.levelPanel.SetSizeForBackButtonTex(1f, 0.2f);
@@ -588,7 +588,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 
 	public virtual DoorwayScript CreateDoorway(int buttonId, int roomId, float px, float py, float csx, float csy, string doorwayTex)
 	{
-		DoorwayScript doorwayScript = (DoorwayScript)base.CreateGUIObject(typeof(DoorwayScript), px, py, csx, csy, 0f, 0f, 0f, 7f, 1);
+		DoorwayScript doorwayScript = (DoorwayScript)base.CreateGUIObject(typeof(DoorwayScript), px, py, csx, csy, 0f, 0f, 0f, 7f, this.mgId);
 		doorwayScript.SetTexture(doorwayTex, "Texture/MainMenu/");
 		doorwayScript.index = buttonId;
 		doorwayScript.roomId = roomId;
