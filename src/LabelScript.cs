@@ -112,13 +112,13 @@ public class LabelScript : GameEntityScript
     /// </summary>
     public virtual void SetFont(object newFont)
     {
-        if (Boo.Lang.Runtime.RuntimeServices.ToBool(newFont))
+        if (newFont != null)
         {
             // Exact type match, so subclasses of either font type are ignored.
-            if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(newFont.GetType(), typeof(LocalizableFont)))
+            if (newFont.GetType() == typeof(LocalizableFont))
             {
                 LocalizableFont tmpFont = (newFont as LocalizableFont);
-                if ((tmpFont != null) && (this.useUnityFont || !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(tmpFont, this.font)))
+                if ((tmpFont != null) && (this.useUnityFont || tmpFont != this.font))
                 {
                     this.useUnityFont = false;
                     // Clearing first drops the previous path's material and text before the new
@@ -133,7 +133,7 @@ public class LabelScript : GameEntityScript
             }
             else
             {
-                if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(newFont.GetType(), typeof(UnityEngine.Font)))
+                if (newFont.GetType() == typeof(UnityEngine.Font))
                 {
                     UnityEngine.Font tmpUnityFont = (newFont as UnityEngine.Font);
                     if (((bool)(UnityEngine.Object)tmpUnityFont) && (!this.useUnityFont || (UnityEngine.Object)tmpUnityFont != (UnityEngine.Object)this.unityFont))
