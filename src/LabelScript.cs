@@ -207,7 +207,7 @@ public class LabelScript : GameEntityScript
             float r = positions[0].x;
             float t = positions[0].y;
             float b = positions[0].y;
-            for (int i = 1; i < UnityScript.Lang.Extensions.get_length(positions); i++)
+            for (int i = 1; i < positions.Length; i++)
             {
                 if (positions[i].x < l)
                 {
@@ -245,13 +245,13 @@ public class LabelScript : GameEntityScript
         else
         {
             UnityEngine.Vector3[] positions = this.thisMeshFilter.mesh.vertices;
-            if (UnityScript.Lang.Extensions.get_length(positions) > 0)
+            if (positions.Length > 0)
             {
                 UnityEngine.Vector4 totalLBWH = this.GetLeftBottomAndWidthHeight();
                 int cursor = 0;
                 int lineStart = 0;
                 float increasingX = positions[cursor].x;
-                while (cursor < UnityScript.Lang.Extensions.get_length(positions))
+                while (cursor < positions.Length)
                 {
                     // Needs the vertex count to be a multiple of 4, or cursor + 3 runs past the
                     // end.
@@ -372,13 +372,13 @@ public class LabelScript : GameEntityScript
         else
         {
             UnityEngine.Vector3[] positions = this.thisMeshFilter.mesh.vertices;
-            if (UnityScript.Lang.Extensions.get_length(positions) > 0)
+            if (positions.Length > 0)
             {
                 UnityEngine.Vector4 totalLBWH = this.GetLeftBottomAndWidthHeight();
                 // Moves the mesh so the anchor point sits at the origin. Example: bounds left 10,
                 // width 100, anchor.x 0.5 give an x shift of -10 - 50 = -60.
                 UnityEngine.Vector2 offsetLBWH = new UnityEngine.Vector2(-totalLBWH.x - (totalLBWH.z * this.anchor.x), -totalLBWH.y - (totalLBWH.w * this.anchor.y));
-                for (int i = 0; i < UnityScript.Lang.Extensions.get_length(positions); i++)
+                for (int i = 0; i < positions.Length; i++)
                 {
                     positions[i] += ((UnityEngine.Vector3)offsetLBWH);
                 }

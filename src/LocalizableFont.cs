@@ -34,11 +34,11 @@ public class LocalizableFont
     {
         if (this.loaded)
         {
-            for (int i = 0; i < UnityScript.Lang.Extensions.get_length(this.chars); i++)
+            for (int i = 0; i < this.chars.Length; i++)
             {
                 this.chars[i] = null;
             }
-            for (int i = 0; i < UnityScript.Lang.Extensions.get_length(this.replacementCharacters); i++)
+            for (int i = 0; i < this.replacementCharacters.Length; i++)
             {
                 this.replacementCharacters[i] = null;
             }
@@ -57,7 +57,7 @@ public class LocalizableFont
         if (this.loaded)
         {
             FontCharacter[] charArray = this.chars;
-            for (int i = 0; i < UnityScript.Lang.Extensions.get_length(charArray); i++)
+            for (int i = 0; i < charArray.Length; i++)
             {
                 FontCharacter tmpChar = charArray[i];
                 if (tmpChar.unichar == uniChar)
@@ -80,7 +80,7 @@ public class LocalizableFont
         if ((result == null) && this.loaded)
         {
             ReplacementCharacterSet[] replacementCharacterSets = this.replacementCharacters;
-            for (int i = 0; i < UnityScript.Lang.Extensions.get_length(replacementCharacterSets); i++)
+            for (int i = 0; i < replacementCharacterSets.Length; i++)
             {
                 ReplacementCharacterSet tmpRSet = replacementCharacterSets[i];
                 char tmpChar = uniChar;
@@ -150,14 +150,14 @@ public class LocalizableFont
                     System.Xml.XmlNodeList result = xml.SelectNodes("ftable/sym");
                     // The i-th character of the "char" string pairs with the i-th sym node; if the
                     // counts differ, the font stays unloaded.
-                    if (UnityScript.Lang.Extensions.get_length(symbols) != result.Count)
+                    if (symbols.Length != result.Count)
                     {
                         UnityEngine.Debug.Log("Error: number of characters do not match the number of records about them");
                     }
                     else
                     {
                         this.chars = (new FontCharacter[result.Count]);
-                        for (int i = 0; i < UnityScript.Lang.Extensions.get_length(this.chars); i++)
+                        for (int i = 0; i < this.chars.Length; i++)
                         {
                             this.chars[i] = new FontCharacter();
                         }
