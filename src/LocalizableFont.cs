@@ -107,7 +107,7 @@ public class LocalizableFont
                 this.ClearInfo();
             }
             // The path is plain concatenation, so resourcePath must end with "/".
-            UnityEngine.TextAsset tmpTxt = UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(resourcePath, fileName)) as UnityEngine.TextAsset;
+            UnityEngine.TextAsset tmpTxt = UnityEngine.Resources.Load(resourcePath + fileName) as UnityEngine.TextAsset;
             if ((bool)(UnityEngine.Object)tmpTxt)
             {
                 System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
@@ -118,7 +118,7 @@ public class LocalizableFont
                 // A missing "ftable", "img" or "char" attribute makes this throw.
                 string imgName = root.Attributes.GetNamedItem("img").Value;
                 string symbols = root.Attributes.GetNamedItem("char").Value;
-                UnityEngine.Texture2D tmpTexture = UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(resourcePath, imgName)) as UnityEngine.Texture2D;
+                UnityEngine.Texture2D tmpTexture = UnityEngine.Resources.Load(resourcePath + imgName) as UnityEngine.Texture2D;
                 if ((bool)(UnityEngine.Object)tmpTexture)
                 {
                     this.mat.mainTexture = tmpTexture;
@@ -132,12 +132,9 @@ public class LocalizableFont
                             this.replacementCharacters[i] = new ReplacementCharacterSet();
                         }
                         int index = 0;
-                        System.Collections.IEnumerator replacementEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(replacementResult);
-                        while (replacementEnumerator.MoveNext())
+                        foreach (object replaceNode in replacementResult)
                         {
-                            object replaceNode = replacementEnumerator.Current;
                             System.Xml.XmlNode tmpNode = replaceNode as System.Xml.XmlNode;
-                            UnityScript.Lang.UnityRuntimeServices.Update(replacementEnumerator, replaceNode);
                             string tmpLang = tmpNode.Attributes.GetNamedItem("lang").Value;
                             string tmpFrom = tmpNode.Attributes.GetNamedItem("from").Value;
                             string tmpTo = tmpNode.Attributes.GetNamedItem("to").Value;
@@ -162,13 +159,10 @@ public class LocalizableFont
                             this.chars[i] = new FontCharacter();
                         }
                         int index = 0;
-                        System.Collections.IEnumerator symbolEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(result);
-                        while (symbolEnumerator.MoveNext())
+                        foreach (object node in result)
                         {
-                            object node = symbolEnumerator.Current;
                             this.chars[index].unichar = symbols[index];
                             System.Xml.XmlNode tmpNode = node as System.Xml.XmlNode;
-                            UnityScript.Lang.UnityRuntimeServices.Update(symbolEnumerator, node);
                             if (index == 0)
                             {
                                 // The first glyph's height in pixels becomes the font size.
