@@ -105,7 +105,7 @@ public class AnimSpriteScript : Sprite2DScript
 		{
 			// Width comes from the frame's aspect, not the whole texture, so a single cell is not
 			// stretched to fill the object.
-			float aspectRatio = (Single)frameWidth / frameHeight;
+			float aspectRatio = frameWidth / frameHeight;
 			if (isGUIObject)
 			{
 				SetNormalizeContentSize2D(aspectRatio / Screen2D.GetScreenRatio() * screenNormalizeValue, screenNormalizeValue);
@@ -245,7 +245,7 @@ public class AnimSpriteScript : Sprite2DScript
 			// animSpeed is the seconds each frame is shown, not a rate.
 			if (currentTime < animSpeed)
 			{
-				currentTime = (Single)(currentTime + Time.deltaTime);
+				currentTime = currentTime + Time.deltaTime;
 			}
 			else
 			{
@@ -295,7 +295,7 @@ public class AnimSpriteScript : Sprite2DScript
 				{
 					if (currentDelayTime < animDelay)
 					{
-						currentDelayTime = (Single)(currentDelayTime + Time.deltaTime);
+						currentDelayTime = currentDelayTime + Time.deltaTime;
 					}
 					else
 					{

@@ -53,7 +53,7 @@ public class BubbleGenScript : SceneObjectScript
 			{
 				currentGenTime -= genDelay;
 				BubbleScript bubbleScript = null;
-				bubbleScript = (gameManager.AddSceneObject(typeof(BubbleScript), position2D.x, position2D.y, (float)60, (float)60, (float)0.5, (float)0.5, (float)0, (float)248) as BubbleScript);
+				bubbleScript = (gameManager.AddSceneObject(typeof(BubbleScript), position2D.x, position2D.y, 60f, 60f, 0.5f, 0.5f, 0f, 248f) as BubbleScript);
 				bubbleScript.OnGameStart();
 				// Spawned bubbles are started immediately.
 				bubbleScript.MakeFree();

@@ -15,7 +15,7 @@ public class GameStarPanelScript : StarPanelScript
 	public override void Awake()
 	{
 		base.Awake();
-		base.SetStarsInfo((float)0.144f, (float)0.6f, (float)0.1f, (float)0.5f);
+		base.SetStarsInfo(0.144f, 0.6f, 0.1f, 0.5f);
 	}
 
 	public virtual void SetTexTileY(float value)
@@ -29,9 +29,9 @@ public class GameStarPanelScript : StarPanelScript
 	/// </summary>
 	public virtual void SetTexTile(int id)
 	{
-		if (id > 0 && !(id * texTileY > (float)1))
+		if (id > 0 && !(id * texTileY > 1f))
 		{
-			SetTexCoord((float)0, (float)1 - (float)id * texTileY, (float)1, (float)1 - (float)checked(id - 1) * texTileY);
+			SetTexCoord(0f, 1f - id * texTileY, 1f, 1f - (id - 1) * texTileY);
 			SetRelativeWidthFromTexture();
 		}
 	}
