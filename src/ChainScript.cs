@@ -39,13 +39,11 @@ public class ChainScript : PhysicalObject2DScript
 			thisHingeJoint.useSpring = true;
 			// A near-zero spring with no damper keeps the spring enabled but lets the joint swing
 			// almost freely.
-			float value = 0.00001f;
 			JointSpring tmpSpring = thisHingeJoint.spring;
-			tmpSpring.spring = value;
+			tmpSpring.spring = 0.00001f;
 			thisHingeJoint.spring = tmpSpring;
-			value = 0.0f;
 			tmpSpring = thisHingeJoint.spring;
-			tmpSpring.damper = value;
+			tmpSpring.damper = 0.0f;
 			thisHingeJoint.spring = tmpSpring;
 		}
 	}
