@@ -35,16 +35,12 @@ public class Label2DScript : Object2DScript
 			// Scales the label by the current-to-original orthographic size ratio, so text keeps
 			// its screen size after a resize; e.g. 10/5 doubles it.
 			float sizeFactor = Screen2D.orthographicSize / Screen2D.originOrthographicSize;
-			Vector3 localScl_can2 = labelScript.thisTransform.localScale;
-			float newScl_can2 = sizeFactor;
-			localScl_can2.x = newScl_can2;
-			Vector3 newScl_can2_tmp_0 = localScl_can2;
-			labelScript.thisTransform.localScale = newScl_can2_tmp_0;
-			Vector3 localScl_can3 = labelScript.thisTransform.localScale;
-			float newScl_can3 = sizeFactor;
-			localScl_can3.y = newScl_can3;
-			Vector3 newScl_can3_tmp_0 = localScl_can3;
-			labelScript.thisTransform.localScale = newScl_can3_tmp_0;
+			Vector3 labelScale = labelScript.thisTransform.localScale;
+			labelScale.x = sizeFactor;
+			labelScript.thisTransform.localScale = labelScale;
+			labelScale = labelScript.thisTransform.localScale;
+			labelScale.y = sizeFactor;
+			labelScript.thisTransform.localScale = labelScale;
 		}
 		return;
 	}
