@@ -149,8 +149,8 @@ public class GFunc : MonoBehaviour {
 	}
 	
 	public static Component  CreateObjectWithComponent( Transform parentTransform, Type componentType ){
-		GameObject obj = new GameObject();
-		if( parentTransform ) obj.transform.parent = parentTransform;
-		return obj.AddComponent(componentType);
+		GameObject newObject = new GameObject();
+		if( parentTransform ) newObject.transform.parent = parentTransform;
+		return newObject.AddComponent(componentType);
 	}
 }
