@@ -38,9 +38,9 @@ public class FontManager : UnityEngine.MonoBehaviour
             this.fonts[5] = new LocalizableFont("figures_kafel_xml", "Font/");
             this.fonts[6] = new LocalizableFont("figures_gray_xml", "Font/");
             this.fonts[7] = new LocalizableFont("figures_red_xml", "Font/");
-            this.koreanNormalFont = ((UnityEngine.Font)(UnityEngine.Resources.Load("Font/KoreanNormal", typeof(UnityEngine.Font)) as UnityEngine.Font));
-            this.japaneseNormalFont = ((UnityEngine.Font)(UnityEngine.Resources.Load("Font/JapaneseNormal", typeof(UnityEngine.Font)) as UnityEngine.Font));
-            this.chineseNormalFont = ((UnityEngine.Font)(UnityEngine.Resources.Load("Font/ChineseNormal", typeof(UnityEngine.Font)) as UnityEngine.Font));
+            this.koreanNormalFont = UnityEngine.Resources.Load("Font/KoreanNormal", typeof(UnityEngine.Font)) as UnityEngine.Font;
+            this.japaneseNormalFont = UnityEngine.Resources.Load("Font/JapaneseNormal", typeof(UnityEngine.Font)) as UnityEngine.Font;
+            this.chineseNormalFont = UnityEngine.Resources.Load("Font/ChineseNormal", typeof(UnityEngine.Font)) as UnityEngine.Font;
             UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
         }
     }

@@ -65,8 +65,8 @@ public class LabelScript : GameEntityScript
         this.lineSpacing = 1;
         this.tabSpacing = 1;
         this.textColor = LabelScript.defaultTextColor;
-        this.thisMeshFilter = ((UnityEngine.MeshFilter)(this.gameObject.AddComponent(typeof(UnityEngine.MeshFilter)) as UnityEngine.MeshFilter));
-        this.thisMeshRenderer = ((UnityEngine.MeshRenderer)(this.gameObject.AddComponent(typeof(UnityEngine.MeshRenderer)) as UnityEngine.MeshRenderer));
+        this.thisMeshFilter = this.gameObject.AddComponent(typeof(UnityEngine.MeshFilter)) as UnityEngine.MeshFilter;
+        this.thisMeshRenderer = this.gameObject.AddComponent(typeof(UnityEngine.MeshRenderer)) as UnityEngine.MeshRenderer;
         this.thisMeshRenderer.castShadows = false;
         this.thisMeshRenderer.receiveShadows = false;
         // The TextMesh needs its own MeshRenderer, so it gets a child object; this object's
@@ -74,8 +74,8 @@ public class LabelScript : GameEntityScript
         UnityEngine.GameObject newGameObject = new UnityEngine.GameObject();
         newGameObject.transform.parent = this.thisTransform;
         newGameObject.transform.localPosition = UnityEngine.Vector3.zero;
-        this.thisTextMesh = ((UnityEngine.TextMesh)(newGameObject.AddComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh));
-        this.meshRendererForTextMesh = ((UnityEngine.MeshRenderer)(newGameObject.AddComponent(typeof(UnityEngine.MeshRenderer)) as UnityEngine.MeshRenderer));
+        this.thisTextMesh = newGameObject.AddComponent(typeof(UnityEngine.TextMesh)) as UnityEngine.TextMesh;
+        this.meshRendererForTextMesh = newGameObject.AddComponent(typeof(UnityEngine.MeshRenderer)) as UnityEngine.MeshRenderer;
         this.meshRendererForTextMesh.castShadows = false;
         this.meshRendererForTextMesh.receiveShadows = false;
         this.localization = Localization.GetInstance();
@@ -98,10 +98,10 @@ public class LabelScript : GameEntityScript
     public virtual void ClearLabel()
     {
         this.thisTextMesh.text = string.Empty;
-        this.thisTextMesh.font = ((UnityEngine.Font)null);
+        this.thisTextMesh.font = null;
         this.thisMeshFilter.mesh.Clear();
-        this.thisMeshRenderer.material = ((UnityEngine.Material)null);
-        this.meshRendererForTextMesh.material = ((UnityEngine.Material)null);
+        this.thisMeshRenderer.material = null;
+        this.meshRendererForTextMesh.material = null;
         this.thisMeshRenderer.enabled = false;
         this.meshRendererForTextMesh.enabled = false;
     }

@@ -122,7 +122,7 @@ public class LocalizableFont
                 if ((bool)(UnityEngine.Object)tmpTexture)
                 {
                     this.mat.mainTexture = tmpTexture;
-                    UnityEngine.Vector2 texSize = new UnityEngine.Vector2(((float)(tmpTexture.width)), ((float)(tmpTexture.height)));
+                    UnityEngine.Vector2 texSize = new UnityEngine.Vector2(tmpTexture.width, tmpTexture.height);
                     System.Xml.XmlNodeList replacementResult = xml.SelectNodes("ftable/rchar");
                     this.replacementCharacters = (new ReplacementCharacterSet[replacementResult.Count]);
                     if (replacementResult.Count > 0)
