@@ -30,14 +30,14 @@ public class FontManager : UnityEngine.MonoBehaviour
             FontManager.instance = this;
             // Array slots follow the FontName enum order, so indices 0 to 7 must match its values.
             this.fonts = new LocalizableFont[System.Enum.GetValues(typeof(FontName)).Length];
-            this.fonts[0] = new LocalizableFont("font_a_xml", "Font/");
-            this.fonts[1] = new LocalizableFont("font_a_small_xml", "Font/");
-            this.fonts[2] = new LocalizableFont("figures_normal_xml", "Font/");
-            this.fonts[3] = new LocalizableFont("figures_normal_small_xml", "Font/");
-            this.fonts[4] = new LocalizableFont("figures_brown_xml", "Font/");
-            this.fonts[5] = new LocalizableFont("figures_kafel_xml", "Font/");
-            this.fonts[6] = new LocalizableFont("figures_gray_xml", "Font/");
-            this.fonts[7] = new LocalizableFont("figures_red_xml", "Font/");
+            this.fonts[(int)FontName.SymbolNormal] = new LocalizableFont("font_a_xml", "Font/");
+            this.fonts[(int)FontName.SymbolSmall] = new LocalizableFont("font_a_small_xml", "Font/");
+            this.fonts[(int)FontName.FigureNormal] = new LocalizableFont("figures_normal_xml", "Font/");
+            this.fonts[(int)FontName.FigureSmall] = new LocalizableFont("figures_normal_small_xml", "Font/");
+            this.fonts[(int)FontName.FigureBrown] = new LocalizableFont("figures_brown_xml", "Font/");
+            this.fonts[(int)FontName.FigureKafel] = new LocalizableFont("figures_kafel_xml", "Font/");
+            this.fonts[(int)FontName.FigureGray] = new LocalizableFont("figures_gray_xml", "Font/");
+            this.fonts[(int)FontName.FigureRed] = new LocalizableFont("figures_red_xml", "Font/");
             this.koreanNormalFont = UnityEngine.Resources.Load("Font/KoreanNormal", typeof(UnityEngine.Font)) as UnityEngine.Font;
             this.japaneseNormalFont = UnityEngine.Resources.Load("Font/JapaneseNormal", typeof(UnityEngine.Font)) as UnityEngine.Font;
             this.chineseNormalFont = UnityEngine.Resources.Load("Font/ChineseNormal", typeof(UnityEngine.Font)) as UnityEngine.Font;
