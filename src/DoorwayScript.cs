@@ -31,20 +31,20 @@ public class DoorwayScript : Button2DScript {
         }
         // Z orders pair up: 254 for sprites 0 and 4, 253 for 1 and 5, 252 for 2 and 3 and both
         // labels.
-        sprites [0].SetZOrder(254);
-        sprites [1].SetZOrder(253);
-        sprites[2].SetZOrder(252);
-        sprites [4].SetZOrder(254);
-        sprites [3].SetZOrder(252);
-        sprites [5].SetZOrder(253);
+        sprites [(int)DoorwaySprite.Door].SetZOrder(254);
+        sprites [(int)DoorwaySprite.Plate].SetZOrder(253);
+        sprites[(int)DoorwaySprite.Star].SetZOrder(252);
+        sprites [(int)DoorwaySprite.HookDown].SetZOrder(254);
+        sprites [(int)DoorwaySprite.HookUp].SetZOrder(252);
+        sprites [(int)DoorwaySprite.Handle].SetZOrder(253);
         // Reparenting sprite 2 under the plate makes it swing with the plate's rotation in Update.
-        sprites[2].thisTransform.parent = sprites[1].thisTransform;
+        sprites[(int)DoorwaySprite.Star].thisTransform.parent = sprites[(int)DoorwaySprite.Plate].thisTransform;
         // Both labels are children of the plate, so they swing with it and are placed from its
         // content size.
-        plateLabel = sprites[1].AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
+        plateLabel = sprites[(int)DoorwaySprite.Plate].AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
         plateLabel.SetZOrder(252);
         
-        starLabel = sprites[1].AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
+        starLabel = sprites[(int)DoorwaySprite.Plate].AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
         starLabel.SetZOrder(252);
         starLabel.SetAnchorPoint(1,0);
         starLabel.labelScript.SetFont(FontName.FigureNormal);
@@ -57,7 +57,7 @@ public class DoorwayScript : Button2DScript {
         if(value){
             // Base visibility would show the handle again; it is only shown while the door is
             // closed.
-            sprites[5].SetVisible(!open);
+            sprites[(int)DoorwaySprite.Handle].SetVisible(!open);
         }
     }
 
@@ -76,7 +76,7 @@ public class DoorwayScript : Button2DScript {
     
     public virtual void SetPlateInfo (string text, float fontSize, float r){
         // Placed below the plate's origin at 72% of the plate height.
-        plateLabel.SetLocalPosition2D(0,-sprites[1].contentSize.y*0.72f);
+        plateLabel.SetLocalPosition2D(0,-sprites[(int)DoorwaySprite.Plate].contentSize.y*0.72f);
         plateLabel.labelScript.SetFontSizeFactor(fontSize);
         plateLabel.SetRotation2D(r);
         plateLabel.SetLocalizationText(text);
@@ -85,17 +85,17 @@ public class DoorwayScript : Button2DScript {
     public virtual void SetStartTexture (float lpx, float lpy, float csx, float csy, string texName){
         // Size and position of the plate picture are fractions of the plate's size, not the
         // doorway's.
-        Vector2 colpCS = sprites[1].contentSize;
+        Vector2 colpCS = sprites[(int)DoorwaySprite.Plate].contentSize;
         
-        sprites[2].SetTexture(textureFactory.FindOrCreateTexture(texName, "Texture/MainMenu/"));
-        sprites[2].SetContentSize2D(colpCS.x*csx,colpCS.y*csy);
-        sprites[2].SetLocalPosition2D(colpCS.x*lpx,colpCS.y*lpy);
+        sprites[(int)DoorwaySprite.Star].SetTexture(textureFactory.FindOrCreateTexture(texName, "Texture/MainMenu/"));
+        sprites[(int)DoorwaySprite.Star].SetContentSize2D(colpCS.x*csx,colpCS.y*csy);
+        sprites[(int)DoorwaySprite.Star].SetLocalPosition2D(colpCS.x*lpx,colpCS.y*lpy);
     }
     
     public virtual void SetStarCountLabel (string text, float fontSize){
         // Right and bottom anchored at 35% of the plate width and 95% of its height below the
         // origin.
-        starLabel.SetLocalPosition2D(sprites[1].contentSize.x*0.35f,-sprites[1].contentSize.y*0.95f);
+        starLabel.SetLocalPosition2D(sprites[(int)DoorwaySprite.Plate].contentSize.x*0.35f,-sprites[(int)DoorwaySprite.Plate].contentSize.y*0.95f);
         starLabel.labelScript.SetFontSizeFactor(fontSize);
         starLabel.SetText(text);	
     }
@@ -116,15 +116,15 @@ public class DoorwayScript : Button2DScript {
         // Rect holds position in x,y and size in z,w as fractions of content size; coord holds tex
         // left, bottom, right, top.
         if(open){
-            sprites[0].SetLocalPosition2D(openDoorRect.x*contentSize.x,openDoorRect.y*contentSize.y);
-            sprites[0].SetContentSize2D(openDoorRect.z*contentSize.x,openDoorRect.w*contentSize.y);
-            sprites[0].SetTexCoord(openDoorCoord.x,openDoorCoord.y,openDoorCoord.z,openDoorCoord.w);
+            sprites[(int)DoorwaySprite.Door].SetLocalPosition2D(openDoorRect.x*contentSize.x,openDoorRect.y*contentSize.y);
+            sprites[(int)DoorwaySprite.Door].SetContentSize2D(openDoorRect.z*contentSize.x,openDoorRect.w*contentSize.y);
+            sprites[(int)DoorwaySprite.Door].SetTexCoord(openDoorCoord.x,openDoorCoord.y,openDoorCoord.z,openDoorCoord.w);
         } else {
-            sprites[0].SetLocalPosition2D(closeDoorRect.x*contentSize.x,closeDoorRect.y*contentSize.y);
-            sprites[0].SetContentSize2D(closeDoorRect.z*contentSize.x,closeDoorRect.w*contentSize.y);
-            sprites[0].SetTexCoord(closeDoorCoord.x,closeDoorCoord.y,closeDoorCoord.z,closeDoorCoord.w);
+            sprites[(int)DoorwaySprite.Door].SetLocalPosition2D(closeDoorRect.x*contentSize.x,closeDoorRect.y*contentSize.y);
+            sprites[(int)DoorwaySprite.Door].SetContentSize2D(closeDoorRect.z*contentSize.x,closeDoorRect.w*contentSize.y);
+            sprites[(int)DoorwaySprite.Door].SetTexCoord(closeDoorCoord.x,closeDoorCoord.y,closeDoorCoord.z,closeDoorCoord.w);
         }
-        sprites[5].SetVisible(!open);
+        sprites[(int)DoorwaySprite.Handle].SetVisible(!open);
     }
 
     /// <summary>
@@ -152,15 +152,15 @@ public class DoorwayScript : Button2DScript {
             pullHandleTime += Time.deltaTime;
             // Swings up to 45 degrees either way; at 13 rad/s half a second covers about one full
             // oscillation.
-            sprites[5].SetRotation2D(Mathf.Sin(pullHandleTime*13)*45);
+            sprites[(int)DoorwaySprite.Handle].SetRotation2D(Mathf.Sin(pullHandleTime*13)*45);
             if(pullHandleTime >= 0.5f){
                 pullHandle = false;
                 // The handle is reset to upright when the wiggle ends, so it never stays tilted.
-                sprites[5].SetRotation2D(0);
+                sprites[(int)DoorwaySprite.Handle].SetRotation2D(0);
             }
         }
         // Plate sways by at most 2 degrees, driven by global time so all doorways sway together.
-        sprites[1].SetRotation2D(Mathf.Cos(Time.time*5)*2);
+        sprites[(int)DoorwaySprite.Plate].SetRotation2D(Mathf.Cos(Time.time*5)*2);
     }
 
     public override void Main() {}
