@@ -209,8 +209,8 @@ public class ResultPanelScript : StarPanelScript
 	}
 
 	/// <summary>
-	/// Phase machine: flag marks the phase time elapsed, flag2 allows advancing to the next phase,
-	/// flag3 is true only on the frame a pre-phase delay runs out.
+	/// Phase machine: phaseDone marks the phase time elapsed, canAdvance allows advancing to the next phase,
+	/// delayJustEnded is true only on the frame a pre-phase delay runs out.
 	/// </summary>
 	public override void Update()
 	{
@@ -219,20 +219,20 @@ public class ResultPanelScript : StarPanelScript
 		{
 			return;
 		}
-		bool flag = false;
-		bool flag2 = true;
-		bool flag3 = false;
+		bool phaseDone = false;
+		bool canAdvance = true;
+		bool delayJustEnded = false;
 		currentAnimTime += Time.deltaTime;
 		if (!(currentAnimTime < animTime))
 		{
-			flag = true;
+			phaseDone = true;
 		}
 		if (!(delayBeforePhase <= (float)0))
 		{
 			delayBeforePhase -= Time.deltaTime;
 			if (!(delayBeforePhase > (float)0))
 			{
-				flag3 = true;
+				delayJustEnded = true;
 			}
 		}
 		// While a delay is pending no phase work runs, though currentAnimTime keeps growing, so a
@@ -246,11 +246,11 @@ public class ResultPanelScript : StarPanelScript
 		// next star slot.
 		if (num == 0)
 		{
-			if (flag)
+			if (phaseDone)
 			{
 				// Star stepping handles its own advancing, so the generic phase advance at the end
 				// is blocked.
-				flag2 = false;
+				canAdvance = false;
 				if (showStarCount < starCount)
 				{
 					showStarCount = checked(showStarCount + 1);
@@ -273,7 +273,7 @@ public class ResultPanelScript : StarPanelScript
 		}
 		else if (num == 1)
 		{
-			if (flag)
+			if (phaseDone)
 			{
 				resulLabel.SetVisible(true);
 			}
@@ -288,7 +288,7 @@ public class ResultPanelScript : StarPanelScript
 			// proportional to elapsed time; a zero score skips straight to the final value.
 			if (winScore > 0)
 			{
-				if (flag3)
+				if (delayJustEnded)
 				{
 					// The looping counter sound starts only on the frame the pre-phase delay ends,
 					// so it needs that delay to be set by SetAnimPhase.
@@ -303,9 +303,9 @@ public class ResultPanelScript : StarPanelScript
 			}
 			else
 			{
-				flag = true;
+				phaseDone = true;
 			}
-			if (flag)
+			if (phaseDone)
 			{
 				// The exact final value is written on completion because the throttled updates may
 				// stop short of it.
@@ -317,7 +317,7 @@ public class ResultPanelScript : StarPanelScript
 		{
 			if (starScore > 0)
 			{
-				if (flag3)
+				if (delayJustEnded)
 				{
 					soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
 				}
@@ -330,9 +330,9 @@ public class ResultPanelScript : StarPanelScript
 			}
 			else
 			{
-				flag = true;
+				phaseDone = true;
 			}
-			if (flag)
+			if (phaseDone)
 			{
 				starsScoreLabel.SetText(Mathf.Round((float)starScore).ToString());
 				soundManager.StopSource(audioSource);
@@ -342,7 +342,7 @@ public class ResultPanelScript : StarPanelScript
 		{
 			if (timeScore > 0)
 			{
-				if (flag3)
+				if (delayJustEnded)
 				{
 					soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
 				}
@@ -355,9 +355,9 @@ public class ResultPanelScript : StarPanelScript
 			}
 			else
 			{
-				flag = true;
+				phaseDone = true;
 			}
-			if (flag)
+			if (phaseDone)
 			{
 				timeScoreLabel.SetText(Mathf.Round((float)timeScore).ToString());
 				soundManager.StopSource(audioSource);
@@ -370,7 +370,7 @@ public class ResultPanelScript : StarPanelScript
 		else if (num == 7)
 		{
 			// Unlike phases 3 to 5, the total always counts up, even when it is zero.
-			if (flag3)
+			if (delayJustEnded)
 			{
 				soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
 			}
@@ -380,7 +380,7 @@ public class ResultPanelScript : StarPanelScript
 				scoreUpdateTime = (float)0.05;
 				commonScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)commonScore).ToString());
 			}
-			if (flag)
+			if (phaseDone)
 			{
 				commonScoreLabel.SetText(Mathf.Round((float)commonScore).ToString());
 				soundManager.StopSource(audioSource);
@@ -388,18 +388,18 @@ public class ResultPanelScript : StarPanelScript
 		}
 		else if (num == 8)
 		{
-			if (flag3)
+			if (delayJustEnded)
 			{
 				soundManager.PlaySound("Sound/hiscore_stamp", audioSource, AudioSourceType.Sound, false);
 			}
 			// The stamp plays its sound only after the 0.2 s delay, which is set just when a high
 			// score is to be shown.
-			if (flag && showHighScore)
+			if (phaseDone && showHighScore)
 			{
 				highScore.SetVisible(true);
 			}
 		}
-		if (flag2 && flag)
+		if (canAdvance && phaseDone)
 		{
 			SetAnimPhase(checked(animPhase + 1));
 		}
