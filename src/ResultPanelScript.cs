@@ -241,10 +241,9 @@ public class ResultPanelScript : StarPanelScript
 		{
 			return;
 		}
-		int num = animPhase;
 		// Phase 0 shows one more star each time animTime passes, with the glow fading in over the
 		// next star slot.
-		if (num == 0)
+		if (animPhase == 0)
 		{
 			if (phaseDone)
 			{
@@ -271,18 +270,18 @@ public class ResultPanelScript : StarPanelScript
 			}
 			glow.SetAlpha(currentAnimTime / animTime);
 		}
-		else if (num == 1)
+		else if (animPhase == 1)
 		{
 			if (phaseDone)
 			{
 				resulLabel.SetVisible(true);
 			}
 		}
-		else if (num == 2)
+		else if (animPhase == 2)
 		{
 			line1.SetAlpha(currentAnimTime / animTime);
 		}
-		else if (num == 3)
+		else if (animPhase == 3)
 		{
 			// Score count-up phases: the label is refreshed at most every 0.05 s with value
 			// proportional to elapsed time; a zero score skips straight to the final value.
@@ -313,7 +312,7 @@ public class ResultPanelScript : StarPanelScript
 				soundManager.StopSource(audioSource);
 			}
 		}
-		else if (num == 4)
+		else if (animPhase == 4)
 		{
 			if (starScore > 0)
 			{
@@ -338,7 +337,7 @@ public class ResultPanelScript : StarPanelScript
 				soundManager.StopSource(audioSource);
 			}
 		}
-		else if (num == 5)
+		else if (animPhase == 5)
 		{
 			if (timeScore > 0)
 			{
@@ -363,11 +362,11 @@ public class ResultPanelScript : StarPanelScript
 				soundManager.StopSource(audioSource);
 			}
 		}
-		else if (num == 6)
+		else if (animPhase == 6)
 		{
 			line2.SetAlpha(currentAnimTime / animTime);
 		}
-		else if (num == 7)
+		else if (animPhase == 7)
 		{
 			// Unlike phases 3 to 5, the total always counts up, even when it is zero.
 			if (delayJustEnded)
@@ -386,7 +385,7 @@ public class ResultPanelScript : StarPanelScript
 				soundManager.StopSource(audioSource);
 			}
 		}
-		else if (num == 8)
+		else if (animPhase == 8)
 		{
 			if (delayJustEnded)
 			{
@@ -415,8 +414,7 @@ public class ResultPanelScript : StarPanelScript
 		animTime = (float)1;
 		currentAnimTime = 0;
 		scoreUpdateTime = (float)0;
-		int num = animPhase;
-		if (num == 0)
+		if (animPhase == 0)
 		{
 			resulLabel.SetVisible(false);
 			winLabel.SetVisible(false);
@@ -440,49 +438,49 @@ public class ResultPanelScript : StarPanelScript
 				glow.SetWorldLocalPosition2D(starsBack[0].thisTransform.localPosition);
 			}
 		}
-		else if (num == 1)
+		else if (animPhase == 1)
 		{
 			animTime = (float)0.1;
 		}
-		else if (num == 2)
+		else if (animPhase == 2)
 		{
 			animTime = (float)0.1;
 			line1.SetVisible(true);
 		}
-		else if (num == 3)
+		else if (animPhase == 3)
 		{
 			animTime = (float)1;
 			delayBeforePhase = (float)0.1;
 			winLabel.SetVisible(true);
 			winScoreLabel.SetVisible(true);
 		}
-		else if (num == 4)
+		else if (animPhase == 4)
 		{
 			animTime = (float)1;
 			delayBeforePhase = (float)0.1;
 			starsLabel.SetVisible(true);
 			starsScoreLabel.SetVisible(true);
 		}
-		else if (num == 5)
+		else if (animPhase == 5)
 		{
 			animTime = (float)1;
 			delayBeforePhase = (float)0.1;
 			timeLabel.SetVisible(true);
 			timeScoreLabel.SetVisible(true);
 		}
-		else if (num == 6)
+		else if (animPhase == 6)
 		{
 			animTime = (float)0.1;
 			line2.SetVisible(true);
 		}
-		else if (num == 7)
+		else if (animPhase == 7)
 		{
 			animTime = (float)1;
 			delayBeforePhase = (float)0.1;
 			commonLabel.SetVisible(true);
 			commonScoreLabel.SetVisible(true);
 		}
-		else if (num == 8)
+		else if (animPhase == 8)
 		{
 			animTime = (float)0.1;
 			if (showHighScore)
@@ -490,7 +488,7 @@ public class ResultPanelScript : StarPanelScript
 				delayBeforePhase = (float)0.2;
 			}
 		}
-		else if (num == 9)
+		else if (animPhase == 9)
 		{
 			// Phase 9 ends the sequence; Update then does nothing until ShowResults runs again.
 			showResult = false;
