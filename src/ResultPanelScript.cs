@@ -189,22 +189,22 @@ public class ResultPanelScript : StarPanelScript
 		}
 		// Bottom-left corner of the panel in local space, so the fractions below are measured from
 		// that corner regardless of anchor point.
-		Vector2 vector = new Vector2(contentSize.x * (0f - anchorPoint.x), contentSize.y * (0f - anchorPoint.y));
+		Vector2 bottomLeft = new Vector2(contentSize.x * (0f - anchorPoint.x), contentSize.y * (0f - anchorPoint.y));
 		line1.SetContentSize2D(contentSize.x * (float)0.8, contentSize.y * (float)0.02);
 		line2.SetContentSize2D(contentSize.x * (float)0.8, contentSize.y * (float)0.02);
 		highScore.SetContentSize2D(contentSize.x * (float)0.3, contentSize.y * (float)0.15);
-		line1.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.62);
-		line2.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.27);
-		resulLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.7);
-		winLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.35, vector.y + contentSize.y * (float)0.52);
-		starsLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.35, vector.y + contentSize.y * (float)0.44);
-		timeLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.35, vector.y + contentSize.y * (float)0.36);
-		winScoreLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.9, vector.y + contentSize.y * (float)0.52);
-		starsScoreLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.9, vector.y + contentSize.y * (float)0.44);
-		timeScoreLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.9, vector.y + contentSize.y * (float)0.36);
-		commonLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.2);
-		commonScoreLabel.SetLocalPosition2D(vector.x + contentSize.x * (float)0.5, vector.y + contentSize.y * (float)0.1);
-		highScore.SetLocalPosition2D(vector.x + contentSize.x * (float)0.8, vector.y + contentSize.y * (float)0.15);
+		line1.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.62);
+		line2.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.27);
+		resulLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.7);
+		winLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.35, bottomLeft.y + contentSize.y * (float)0.52);
+		starsLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.35, bottomLeft.y + contentSize.y * (float)0.44);
+		timeLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.35, bottomLeft.y + contentSize.y * (float)0.36);
+		winScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.9, bottomLeft.y + contentSize.y * (float)0.52);
+		starsScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.9, bottomLeft.y + contentSize.y * (float)0.44);
+		timeScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.9, bottomLeft.y + contentSize.y * (float)0.36);
+		commonLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.2);
+		commonScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.1);
+		highScore.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.8, bottomLeft.y + contentSize.y * (float)0.15);
 		glow.SetContentSize2D(contentSize.x * starSize.x * (float)1.2, contentSize.y * starSize.y * (float)1.2);
 	}
 
