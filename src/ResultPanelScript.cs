@@ -119,7 +119,7 @@ public class ResultPanelScript : StarPanelScript
 		showHighScore = highScore;
 		// Checked addition throws on overflow instead of wrapping the total.
 		commonScore = checked(winScore + starScore + timeScore);
-		resulLabel.SetLocalizationText(RuntimeServices.op_Addition("g_stars", (object)resultStarCount));
+		resulLabel.SetLocalizationText("g_stars" + resultStarCount);
 		winLabel.SetLocalizationText("level done:");
 		starsLabel.SetLocalizationText("stars bonus:");
 		timeLabel.SetLocalizationText("time bonus:");
@@ -256,7 +256,7 @@ public class ResultPanelScript : StarPanelScript
 					SetActiveStarsCount(showStarCount);
 					if (audioSource != null)
 					{
-						soundManager.PlaySound(RuntimeServices.op_Addition("Sound/star_", (object)showStarCount), audioSource, AudioSourceType.Sound, false);
+						soundManager.PlaySound("Sound/star_" + showStarCount, audioSource, AudioSourceType.Sound, false);
 					}
 				}
 				if (showStarCount >= starCount)
