@@ -252,7 +252,7 @@ public class ResultPanelScript : StarPanelScript
 				canAdvance = false;
 				if (showStarCount < starCount)
 				{
-					showStarCount = checked(showStarCount + 1);
+					showStarCount = showStarCount + 1;
 					SetActiveStarsCount(showStarCount);
 					if (audioSource != null)
 					{
@@ -400,7 +400,7 @@ public class ResultPanelScript : StarPanelScript
 		}
 		if (canAdvance && phaseDone)
 		{
-			SetAnimPhase(checked(animPhase + 1));
+			SetAnimPhase(animPhase + 1);
 		}
 	}
 
