@@ -87,16 +87,16 @@ public class TapLineScript : MonoBehaviour
 			lastWorldPosition = new Vector2(float.PositiveInfinity, float.PositiveInfinity);
 		}
 		// Iterates backwards so removing a dot does not skip the next one.
-		for (int num = checked(dots.count - 1); num >= 0; num = checked(num - 1))
+		for (int dotIndex = checked(dots.count - 1); dotIndex >= 0; dotIndex = checked(dotIndex - 1))
 		{
-			TapLineDot tapLineDot = dots.GetObject(num) as TapLineDot;
+			TapLineDot tapLineDot = dots.GetObject(dotIndex) as TapLineDot;
 			tapLineDot.l -= Time.deltaTime;
 			if (!(tapLineDot.l > (float)0))
 			{
-				dots.RemoveObject(num);
+				dots.RemoveObject(dotIndex);
 			}
 		}
-		Vector3 vector = new Vector3((float)11, (float)10, (float)0.8);
+		Vector3 drawPosition = new Vector3((float)11, (float)10, (float)0.8);
 		Color color = new Color((float)1, (float)1, (float)1, (float)1);
 		Color color2 = new Color((float)1, (float)1, (float)1, (float)0.5);
 		// At least two points are needed to form a segment.
@@ -104,45 +104,45 @@ public class TapLineScript : MonoBehaviour
 		{
 			return;
 		}
-		int num2 = 1;
-		float num3 = (float)0.05;
+		int segmentIndex = 1;
+		float halfWidth = (float)0.05;
 		TapLineDot tapLineDot2 = dots.GetObject(0) as TapLineDot;
-		TapLineDot tapLineDot3 = dots.GetObject(num2) as TapLineDot;
+		TapLineDot tapLineDot3 = dots.GetObject(segmentIndex) as TapLineDot;
 		// Mesh vertices are relative to the newest point, which is also the draw position.
-		vector = new Vector3(tapLineDot2.p.x, tapLineDot2.p.y, (float)0.8);
+		drawPosition = new Vector3(tapLineDot2.p.x, tapLineDot2.p.y, (float)0.8);
 		// Vertex count: 6 for the head segment, 8 per middle segment, 5 for the tail. With 4 dots
 		// that is 6 + 8 + 5 = 19 vertices and 15 + 12 + 6 = 33 indices.
-		int num4 = 6 + 8 * Mathf.Max(0, checked(dots.count - 3)) + 5;
-		Vector3[] array = new Vector3[num4];
+		int vertexCount = 6 + 8 * Mathf.Max(0, checked(dots.count - 3)) + 5;
+		Vector3[] array = new Vector3[vertexCount];
 		int[] array2 = new int[15 + 12 * Mathf.Max(0, checked(dots.count - 3)) + 6];
-		Vector2[] array3 = new Vector2[num4];
-		Color[] array4 = new Color[num4];
-		for (int num5 = 0; num5 < num4; num5 = checked(num5 + 1))
+		Vector2[] array3 = new Vector2[vertexCount];
+		Color[] array4 = new Color[vertexCount];
+		for (int vertexIndex = 0; vertexIndex < vertexCount; vertexIndex = checked(vertexIndex + 1))
 		{
-			array3[num5] = new Vector2((float)0, (float)0);
-			array4[num5] = color2;
+			array3[vertexIndex] = new Vector2((float)0, (float)0);
+			array4[vertexIndex] = color2;
 		}
 		Vector2 vector2 = default(Vector2);
 		Vector2 vector3 = default(Vector2);
 		Vector2 vector4;
 		while (true)
 		{
-			Vector2 vector5 = (Vector2)tapLineDot2.p - (Vector2)vector;
-			Vector2 vector6 = (Vector2)tapLineDot3.p - (Vector2)vector;
+			Vector2 vector5 = (Vector2)tapLineDot2.p - (Vector2)drawPosition;
+			Vector2 vector6 = (Vector2)tapLineDot3.p - (Vector2)drawPosition;
 			// Head segment: a pointed diamond from the newest point with a bright center line and
 			// translucent edges.
-			if (num2 == 1)
+			if (segmentIndex == 1)
 			{
 				vector2 = vector5 - vector6;
 				vector3 = vector2;
 				Vector2 normalized = GFunc.Vector2Perp(vector3).normalized;
 				Vector2 vector7 = Vector2.Lerp(vector5, vector6, (float)0.4);
 				array[0] = vector6;
-				array[1] = vector6 + normalized * num3;
-				array[2] = vector7 + normalized * num3 * (float)1.5;
+				array[1] = vector6 + normalized * halfWidth;
+				array[2] = vector7 + normalized * halfWidth * (float)1.5;
 				array[3] = vector5;
-				array[4] = vector7 - normalized * num3 * (float)1.5;
-				array[5] = vector6 - normalized * num3;
+				array[4] = vector7 - normalized * halfWidth * (float)1.5;
+				array[5] = vector6 - normalized * halfWidth;
 				array2[0] = 0;
 				array2[1] = 1;
 				array2[2] = 3;
@@ -162,20 +162,20 @@ public class TapLineScript : MonoBehaviour
 				array4[3] = color;
 				array4[5] = color;
 			}
-			else if (num2 == checked(dots.count - 1))
+			else if (segmentIndex == checked(dots.count - 1))
 			{
-				vector4 = (Vector2)(dots.GetObject(checked(num2 - 2)) as TapLineDot).p - (Vector2)vector;
+				vector4 = (Vector2)(dots.GetObject(checked(segmentIndex - 2)) as TapLineDot).p - (Vector2)drawPosition;
 				vector2 = vector4 - vector5;
 				Vector2 normalized2 = GFunc.Vector2Perp(vector2).normalized;
-				int num6 = 6 + (num2 - 2) * 8;
-				int num7 = 15 + (num2 - 2) * 12;
-				float num8 = num2;
+				int num6 = 6 + (segmentIndex - 2) * 8;
+				int num7 = 15 + (segmentIndex - 2) * 12;
+				float num8 = segmentIndex;
 				float num9 = 1 - (num8 - 1) / dots.count;
 				array[num6 + 0] = vector6;
-				array[num6 + 1] = vector5 + normalized2 * num3 * num9;
-				array[num6 + 2] = vector5 - normalized2 * num3 * num9;
-				array[num6 + 3] = vector5 + normalized2 * num3 * num9 * (float)0.5;
-				array[num6 + 4] = vector5 - normalized2 * num3 * num9 * (float)0.5;
+				array[num6 + 1] = vector5 + normalized2 * halfWidth * num9;
+				array[num6 + 2] = vector5 - normalized2 * halfWidth * num9;
+				array[num6 + 3] = vector5 + normalized2 * halfWidth * num9 * (float)0.5;
+				array[num6 + 4] = vector5 - normalized2 * halfWidth * num9 * (float)0.5;
 				array2[num7 + 0] = num6 + 0;
 				array2[num7 + 1] = num6 + 1;
 				array2[num7 + 2] = num6 + 2;
@@ -188,24 +188,24 @@ public class TapLineScript : MonoBehaviour
 			}
 			else
 			{
-				vector4 = (Vector2)(dots.GetObject(checked(num2 - 2)) as TapLineDot).p - (Vector2)vector;
+				vector4 = (Vector2)(dots.GetObject(checked(segmentIndex - 2)) as TapLineDot).p - (Vector2)drawPosition;
 				vector2 = vector4 - vector5;
 				vector3 = vector5 - vector6;
 				Vector2 normalized3 = GFunc.Vector2Perp(vector2).normalized;
 				Vector2 normalized4 = GFunc.Vector2Perp(vector3).normalized;
-				int num6 = 6 + (num2 - 2) * 8;
-				int num7 = 15 + (num2 - 2) * 12;
-				float num8 = num2;
+				int num6 = 6 + (segmentIndex - 2) * 8;
+				int num7 = 15 + (segmentIndex - 2) * 12;
+				float num8 = segmentIndex;
 				float num9 = 1 - (num8 - 1) / dots.count;
 				float num10 = 1 - num8 / dots.count;
-				array[num6 + 0] = vector6 - normalized4 * num3 * num10;
-				array[num6 + 1] = vector6 + normalized4 * num3 * num10;
-				array[num6 + 2] = vector5 + normalized3 * num3 * num9;
-				array[num6 + 3] = vector5 - normalized3 * num3 * num9;
-				array[num6 + 4] = vector6 - normalized4 * num3 * num10 * (float)0.5;
-				array[num6 + 5] = vector6 + normalized4 * num3 * num10 * (float)0.5;
-				array[num6 + 6] = vector5 + normalized3 * num3 * num9 * (float)0.5;
-				array[num6 + 7] = vector5 - normalized3 * num3 * num9 * (float)0.5;
+				array[num6 + 0] = vector6 - normalized4 * halfWidth * num10;
+				array[num6 + 1] = vector6 + normalized4 * halfWidth * num10;
+				array[num6 + 2] = vector5 + normalized3 * halfWidth * num9;
+				array[num6 + 3] = vector5 - normalized3 * halfWidth * num9;
+				array[num6 + 4] = vector6 - normalized4 * halfWidth * num10 * (float)0.5;
+				array[num6 + 5] = vector6 + normalized4 * halfWidth * num10 * (float)0.5;
+				array[num6 + 6] = vector5 + normalized3 * halfWidth * num9 * (float)0.5;
+				array[num6 + 7] = vector5 - normalized3 * halfWidth * num9 * (float)0.5;
 				array2[num7 + 0] = num6 + 0;
 				array2[num7 + 1] = num6 + 1;
 				array2[num7 + 2] = num6 + 2;
@@ -223,21 +223,21 @@ public class TapLineScript : MonoBehaviour
 				array4[num6 + 6] = color;
 				array4[num6 + 7] = color;
 			}
-			num2 = checked(num2 + 1);
+			segmentIndex = checked(segmentIndex + 1);
 			// The loop exits after handling the segment ending at the oldest point.
-			if (num2 == dots.count)
+			if (segmentIndex == dots.count)
 			{
 				break;
 			}
-			tapLineDot2 = (dots.GetObject(checked(num2 - 1)) as TapLineDot);
-			tapLineDot3 = (dots.GetObject(num2) as TapLineDot);
+			tapLineDot2 = (dots.GetObject(checked(segmentIndex - 1)) as TapLineDot);
+			tapLineDot3 = (dots.GetObject(segmentIndex) as TapLineDot);
 		}
 		lineMesh.Clear();
 		lineMesh.vertices = array;
 		lineMesh.triangles = array2;
 		lineMesh.uv = array3;
 		lineMesh.colors = array4;
-		Graphics.DrawMesh(lineMesh, vector, Quaternion.identity, lineMat, 0);
+		Graphics.DrawMesh(lineMesh, drawPosition, Quaternion.identity, lineMat, 0);
 	}
 
 	public virtual void Main()
