@@ -96,7 +96,7 @@ public class TapLineScript : MonoBehaviour
 				dots.RemoveObject(dotIndex);
 			}
 		}
-		Vector3 drawPosition = new Vector3((float)11, (float)10, (float)0.8);
+		Vector3 drawPosition = new Vector3(11f, 10f, 0.8f);
 		Color color = new Color((float)1, (float)1, (float)1, (float)1);
 		Color color2 = new Color((float)1, (float)1, (float)1, (float)0.5);
 		// At least two points are needed to form a segment.
@@ -105,11 +105,11 @@ public class TapLineScript : MonoBehaviour
 			return;
 		}
 		int segmentIndex = 1;
-		float halfWidth = (float)0.05;
+		float halfWidth = 0.05f;
 		TapLineDot tapLineDot2 = dots.GetObject(0) as TapLineDot;
 		TapLineDot tapLineDot3 = dots.GetObject(segmentIndex) as TapLineDot;
 		// Mesh vertices are relative to the newest point, which is also the draw position.
-		drawPosition = new Vector3(tapLineDot2.p.x, tapLineDot2.p.y, (float)0.8);
+		drawPosition = new Vector3(tapLineDot2.p.x, tapLineDot2.p.y, 0.8f);
 		// Vertex count: 6 for the head segment, 8 per middle segment, 5 for the tail. With 4 dots
 		// that is 6 + 8 + 5 = 19 vertices and 15 + 12 + 6 = 33 indices.
 		int vertexCount = 6 + 8 * Mathf.Max(0, checked(dots.count - 3)) + 5;
@@ -119,7 +119,7 @@ public class TapLineScript : MonoBehaviour
 		Color[] array4 = new Color[vertexCount];
 		for (int vertexIndex = 0; vertexIndex < vertexCount; vertexIndex = checked(vertexIndex + 1))
 		{
-			array3[vertexIndex] = new Vector2((float)0, (float)0);
+			array3[vertexIndex] = new Vector2(0f, 0f);
 			array4[vertexIndex] = color2;
 		}
 		Vector2 vector2 = default(Vector2);
@@ -139,9 +139,9 @@ public class TapLineScript : MonoBehaviour
 				Vector2 vector7 = Vector2.Lerp(vector5, vector6, (float)0.4);
 				array[0] = vector6;
 				array[1] = vector6 + normalized * halfWidth;
-				array[2] = vector7 + normalized * halfWidth * (float)1.5;
+				array[2] = vector7 + normalized * halfWidth * 1.5f;
 				array[3] = vector5;
-				array[4] = vector7 - normalized * halfWidth * (float)1.5;
+				array[4] = vector7 - normalized * halfWidth * 1.5f;
 				array[5] = vector6 - normalized * halfWidth;
 				array2[0] = 0;
 				array2[1] = 1;
@@ -174,8 +174,8 @@ public class TapLineScript : MonoBehaviour
 				array[num6 + 0] = vector6;
 				array[num6 + 1] = vector5 + normalized2 * halfWidth * num9;
 				array[num6 + 2] = vector5 - normalized2 * halfWidth * num9;
-				array[num6 + 3] = vector5 + normalized2 * halfWidth * num9 * (float)0.5;
-				array[num6 + 4] = vector5 - normalized2 * halfWidth * num9 * (float)0.5;
+				array[num6 + 3] = vector5 + normalized2 * halfWidth * num9 * 0.5f;
+				array[num6 + 4] = vector5 - normalized2 * halfWidth * num9 * 0.5f;
 				array2[num7 + 0] = num6 + 0;
 				array2[num7 + 1] = num6 + 1;
 				array2[num7 + 2] = num6 + 2;
@@ -202,10 +202,10 @@ public class TapLineScript : MonoBehaviour
 				array[num6 + 1] = vector6 + normalized4 * halfWidth * num10;
 				array[num6 + 2] = vector5 + normalized3 * halfWidth * num9;
 				array[num6 + 3] = vector5 - normalized3 * halfWidth * num9;
-				array[num6 + 4] = vector6 - normalized4 * halfWidth * num10 * (float)0.5;
-				array[num6 + 5] = vector6 + normalized4 * halfWidth * num10 * (float)0.5;
-				array[num6 + 6] = vector5 + normalized3 * halfWidth * num9 * (float)0.5;
-				array[num6 + 7] = vector5 - normalized3 * halfWidth * num9 * (float)0.5;
+				array[num6 + 4] = vector6 - normalized4 * halfWidth * num10 * 0.5f;
+				array[num6 + 5] = vector6 + normalized4 * halfWidth * num10 * 0.5f;
+				array[num6 + 6] = vector5 + normalized3 * halfWidth * num9 * 0.5f;
+				array[num6 + 7] = vector5 - normalized3 * halfWidth * num9 * 0.5f;
 				array2[num7 + 0] = num6 + 0;
 				array2[num7 + 1] = num6 + 1;
 				array2[num7 + 2] = num6 + 2;
