@@ -87,7 +87,7 @@ public class TapLineScript : MonoBehaviour
 			lastWorldPosition = new Vector2(float.PositiveInfinity, float.PositiveInfinity);
 		}
 		// Iterates backwards so removing a dot does not skip the next one.
-		for (int dotIndex = checked(dots.count - 1); dotIndex >= 0; dotIndex = checked(dotIndex - 1))
+		for (int dotIndex = dots.count - 1; dotIndex >= 0; dotIndex = dotIndex - 1)
 		{
 			TapLineDot tapLineDot = dots.GetObject(dotIndex) as TapLineDot;
 			tapLineDot.l -= Time.deltaTime;
@@ -112,12 +112,12 @@ public class TapLineScript : MonoBehaviour
 		drawPosition = new Vector3(tapLineDot2.p.x, tapLineDot2.p.y, 0.8f);
 		// Vertex count: 6 for the head segment, 8 per middle segment, 5 for the tail. With 4 dots
 		// that is 6 + 8 + 5 = 19 vertices and 15 + 12 + 6 = 33 indices.
-		int vertexCount = 6 + 8 * Mathf.Max(0, checked(dots.count - 3)) + 5;
+		int vertexCount = 6 + 8 * Mathf.Max(0, dots.count - 3) + 5;
 		Vector3[] array = new Vector3[vertexCount];
-		int[] array2 = new int[15 + 12 * Mathf.Max(0, checked(dots.count - 3)) + 6];
+		int[] array2 = new int[15 + 12 * Mathf.Max(0, dots.count - 3) + 6];
 		Vector2[] array3 = new Vector2[vertexCount];
 		Color[] array4 = new Color[vertexCount];
-		for (int vertexIndex = 0; vertexIndex < vertexCount; vertexIndex = checked(vertexIndex + 1))
+		for (int vertexIndex = 0; vertexIndex < vertexCount; vertexIndex = vertexIndex + 1)
 		{
 			array3[vertexIndex] = new Vector2(0f, 0f);
 			array4[vertexIndex] = color2;
@@ -162,9 +162,9 @@ public class TapLineScript : MonoBehaviour
 				array4[3] = color;
 				array4[5] = color;
 			}
-			else if (segmentIndex == checked(dots.count - 1))
+			else if (segmentIndex == dots.count - 1)
 			{
-				vector4 = (Vector2)(dots.GetObject(checked(segmentIndex - 2)) as TapLineDot).p - (Vector2)drawPosition;
+				vector4 = (Vector2)(dots.GetObject(segmentIndex - 2) as TapLineDot).p - (Vector2)drawPosition;
 				vector2 = vector4 - vector5;
 				Vector2 normalized2 = GFunc.Vector2Perp(vector2).normalized;
 				int num6 = 6 + (segmentIndex - 2) * 8;
@@ -188,7 +188,7 @@ public class TapLineScript : MonoBehaviour
 			}
 			else
 			{
-				vector4 = (Vector2)(dots.GetObject(checked(segmentIndex - 2)) as TapLineDot).p - (Vector2)drawPosition;
+				vector4 = (Vector2)(dots.GetObject(segmentIndex - 2) as TapLineDot).p - (Vector2)drawPosition;
 				vector2 = vector4 - vector5;
 				vector3 = vector5 - vector6;
 				Vector2 normalized3 = GFunc.Vector2Perp(vector2).normalized;
@@ -223,13 +223,13 @@ public class TapLineScript : MonoBehaviour
 				array4[num6 + 6] = color;
 				array4[num6 + 7] = color;
 			}
-			segmentIndex = checked(segmentIndex + 1);
+			segmentIndex = segmentIndex + 1;
 			// The loop exits after handling the segment ending at the oldest point.
 			if (segmentIndex == dots.count)
 			{
 				break;
 			}
-			tapLineDot2 = (dots.GetObject(checked(segmentIndex - 1)) as TapLineDot);
+			tapLineDot2 = (dots.GetObject(segmentIndex - 1) as TapLineDot);
 			tapLineDot3 = (dots.GetObject(segmentIndex) as TapLineDot);
 		}
 		lineMesh.Clear();
