@@ -190,22 +190,22 @@ public class ResultPanelScript : StarPanelScript
 		// Bottom-left corner of the panel in local space, so the fractions below are measured from
 		// that corner regardless of anchor point.
 		Vector2 bottomLeft = new Vector2(contentSize.x * (0f - anchorPoint.x), contentSize.y * (0f - anchorPoint.y));
-		line1.SetContentSize2D(contentSize.x * (float)0.8, contentSize.y * (float)0.02);
-		line2.SetContentSize2D(contentSize.x * (float)0.8, contentSize.y * (float)0.02);
-		highScore.SetContentSize2D(contentSize.x * (float)0.3, contentSize.y * (float)0.15);
-		line1.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.62);
-		line2.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.27);
-		resulLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.7);
-		winLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.35, bottomLeft.y + contentSize.y * (float)0.52);
-		starsLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.35, bottomLeft.y + contentSize.y * (float)0.44);
-		timeLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.35, bottomLeft.y + contentSize.y * (float)0.36);
-		winScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.9, bottomLeft.y + contentSize.y * (float)0.52);
-		starsScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.9, bottomLeft.y + contentSize.y * (float)0.44);
-		timeScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.9, bottomLeft.y + contentSize.y * (float)0.36);
-		commonLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.2);
-		commonScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.5, bottomLeft.y + contentSize.y * (float)0.1);
-		highScore.SetLocalPosition2D(bottomLeft.x + contentSize.x * (float)0.8, bottomLeft.y + contentSize.y * (float)0.15);
-		glow.SetContentSize2D(contentSize.x * starSize.x * (float)1.2, contentSize.y * starSize.y * (float)1.2);
+		line1.SetContentSize2D(contentSize.x * 0.8f, contentSize.y * 0.02f);
+		line2.SetContentSize2D(contentSize.x * 0.8f, contentSize.y * 0.02f);
+		highScore.SetContentSize2D(contentSize.x * 0.3f, contentSize.y * 0.15f);
+		line1.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.5f, bottomLeft.y + contentSize.y * 0.62f);
+		line2.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.5f, bottomLeft.y + contentSize.y * 0.27f);
+		resulLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.5f, bottomLeft.y + contentSize.y * 0.7f);
+		winLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.35f, bottomLeft.y + contentSize.y * 0.52f);
+		starsLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.35f, bottomLeft.y + contentSize.y * 0.44f);
+		timeLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.35f, bottomLeft.y + contentSize.y * 0.36f);
+		winScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.9f, bottomLeft.y + contentSize.y * 0.52f);
+		starsScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.9f, bottomLeft.y + contentSize.y * 0.44f);
+		timeScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.9f, bottomLeft.y + contentSize.y * 0.36f);
+		commonLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.5f, bottomLeft.y + contentSize.y * 0.2f);
+		commonScoreLabel.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.5f, bottomLeft.y + contentSize.y * 0.1f);
+		highScore.SetLocalPosition2D(bottomLeft.x + contentSize.x * 0.8f, bottomLeft.y + contentSize.y * 0.15f);
+		glow.SetContentSize2D(contentSize.x * starSize.x * 1.2f, contentSize.y * starSize.y * 1.2f);
 	}
 
 	/// <summary>
@@ -227,17 +227,17 @@ public class ResultPanelScript : StarPanelScript
 		{
 			phaseDone = true;
 		}
-		if (!(delayBeforePhase <= (float)0))
+		if (!(delayBeforePhase <= 0f))
 		{
 			delayBeforePhase -= Time.deltaTime;
-			if (!(delayBeforePhase > (float)0))
+			if (!(delayBeforePhase > 0f))
 			{
 				delayJustEnded = true;
 			}
 		}
 		// While a delay is pending no phase work runs, though currentAnimTime keeps growing, so a
 		// timed phase starts partly elapsed.
-		if (!(delayBeforePhase <= (float)0))
+		if (!(delayBeforePhase <= 0f))
 		{
 			return;
 		}
@@ -294,10 +294,10 @@ public class ResultPanelScript : StarPanelScript
 					soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
 				}
 				scoreUpdateTime -= Time.deltaTime;
-				if (!(scoreUpdateTime > (float)0))
+				if (!(scoreUpdateTime > 0f))
 				{
-					scoreUpdateTime = (float)0.05;
-					winScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)winScore).ToString());
+					scoreUpdateTime = 0.05f;
+					winScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * winScore).ToString());
 				}
 			}
 			else
@@ -308,7 +308,7 @@ public class ResultPanelScript : StarPanelScript
 			{
 				// The exact final value is written on completion because the throttled updates may
 				// stop short of it.
-				winScoreLabel.SetText(Mathf.Round((float)winScore).ToString());
+				winScoreLabel.SetText(Mathf.Round(winScore).ToString());
 				soundManager.StopSource(audioSource);
 			}
 		}
@@ -321,10 +321,10 @@ public class ResultPanelScript : StarPanelScript
 					soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
 				}
 				scoreUpdateTime -= Time.deltaTime;
-				if (!(scoreUpdateTime > (float)0))
+				if (!(scoreUpdateTime > 0f))
 				{
-					scoreUpdateTime = (float)0.05;
-					starsScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)starScore).ToString());
+					scoreUpdateTime = 0.05f;
+					starsScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * starScore).ToString());
 				}
 			}
 			else
@@ -333,7 +333,7 @@ public class ResultPanelScript : StarPanelScript
 			}
 			if (phaseDone)
 			{
-				starsScoreLabel.SetText(Mathf.Round((float)starScore).ToString());
+				starsScoreLabel.SetText(Mathf.Round(starScore).ToString());
 				soundManager.StopSource(audioSource);
 			}
 		}
@@ -346,10 +346,10 @@ public class ResultPanelScript : StarPanelScript
 					soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
 				}
 				scoreUpdateTime -= Time.deltaTime;
-				if (!(scoreUpdateTime > (float)0))
+				if (!(scoreUpdateTime > 0f))
 				{
-					scoreUpdateTime = (float)0.05;
-					timeScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)timeScore).ToString());
+					scoreUpdateTime = 0.05f;
+					timeScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * timeScore).ToString());
 				}
 			}
 			else
@@ -358,7 +358,7 @@ public class ResultPanelScript : StarPanelScript
 			}
 			if (phaseDone)
 			{
-				timeScoreLabel.SetText(Mathf.Round((float)timeScore).ToString());
+				timeScoreLabel.SetText(Mathf.Round(timeScore).ToString());
 				soundManager.StopSource(audioSource);
 			}
 		}
@@ -374,14 +374,14 @@ public class ResultPanelScript : StarPanelScript
 				soundManager.PlaySound("Sound/counter", audioSource, AudioSourceType.Sound, true);
 			}
 			scoreUpdateTime -= Time.deltaTime;
-			if (!(scoreUpdateTime > (float)0))
+			if (!(scoreUpdateTime > 0f))
 			{
-				scoreUpdateTime = (float)0.05;
-				commonScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * (float)commonScore).ToString());
+				scoreUpdateTime = 0.05f;
+				commonScoreLabel.SetText(Mathf.Round(currentAnimTime / animTime * commonScore).ToString());
 			}
 			if (phaseDone)
 			{
-				commonScoreLabel.SetText(Mathf.Round((float)commonScore).ToString());
+				commonScoreLabel.SetText(Mathf.Round(commonScore).ToString());
 				soundManager.StopSource(audioSource);
 			}
 		}
@@ -411,9 +411,9 @@ public class ResultPanelScript : StarPanelScript
 	public virtual void SetAnimPhase(int value)
 	{
 		animPhase = value;
-		animTime = (float)1;
+		animTime = 1f;
 		currentAnimTime = 0;
-		scoreUpdateTime = (float)0;
+		scoreUpdateTime = 0f;
 		if (animPhase == 0)
 		{
 			resulLabel.SetVisible(false);
@@ -428,7 +428,7 @@ public class ResultPanelScript : StarPanelScript
 			highScore.SetVisible(false);
 			line1.SetVisible(false);
 			line2.SetVisible(false);
-			animTime = (float)0.3;
+			animTime = 0.3f;
 			SetActiveStarsCount(0);
 			showStarCount = 0;
 			glow.SetVisible(true);
@@ -440,52 +440,52 @@ public class ResultPanelScript : StarPanelScript
 		}
 		else if (animPhase == 1)
 		{
-			animTime = (float)0.1;
+			animTime = 0.1f;
 		}
 		else if (animPhase == 2)
 		{
-			animTime = (float)0.1;
+			animTime = 0.1f;
 			line1.SetVisible(true);
 		}
 		else if (animPhase == 3)
 		{
-			animTime = (float)1;
-			delayBeforePhase = (float)0.1;
+			animTime = 1f;
+			delayBeforePhase = 0.1f;
 			winLabel.SetVisible(true);
 			winScoreLabel.SetVisible(true);
 		}
 		else if (animPhase == 4)
 		{
-			animTime = (float)1;
-			delayBeforePhase = (float)0.1;
+			animTime = 1f;
+			delayBeforePhase = 0.1f;
 			starsLabel.SetVisible(true);
 			starsScoreLabel.SetVisible(true);
 		}
 		else if (animPhase == 5)
 		{
-			animTime = (float)1;
-			delayBeforePhase = (float)0.1;
+			animTime = 1f;
+			delayBeforePhase = 0.1f;
 			timeLabel.SetVisible(true);
 			timeScoreLabel.SetVisible(true);
 		}
 		else if (animPhase == 6)
 		{
-			animTime = (float)0.1;
+			animTime = 0.1f;
 			line2.SetVisible(true);
 		}
 		else if (animPhase == 7)
 		{
-			animTime = (float)1;
-			delayBeforePhase = (float)0.1;
+			animTime = 1f;
+			delayBeforePhase = 0.1f;
 			commonLabel.SetVisible(true);
 			commonScoreLabel.SetVisible(true);
 		}
 		else if (animPhase == 8)
 		{
-			animTime = (float)0.1;
+			animTime = 0.1f;
 			if (showHighScore)
 			{
-				delayBeforePhase = (float)0.2;
+				delayBeforePhase = 0.2f;
 			}
 		}
 		else if (animPhase == 9)
