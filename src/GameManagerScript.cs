@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using UnityEngine;
-using Boo.Lang;
 using System.Xml;
 using static UnityScript.Lang.UnityBuiltins;
 using Debug = UnityEngine.Debug;

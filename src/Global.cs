@@ -3,7 +3,6 @@ using System.IO;
 using UnityEngine;
 using UnityScript;
 using UnityScript.Lang;
-using Boo.Lang;
 
 [System.Serializable]
 public partial class Global : MonoBehaviour {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityScript;
 using UnityScript.Lang;
-using Boo.Lang;
 
 /// <summary>
 /// Plain class, not a component: it adds an AudioSource to the given owner.

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityScript;
 using UnityScript.Lang;
-using Boo.Lang;
 
 [System.Serializable]
 public class ScenesList : MonoBehaviour 
