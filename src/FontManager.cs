@@ -21,7 +21,7 @@ public class FontManager : UnityEngine.MonoBehaviour
     
     public virtual void Awake()
     {
-        if (((UnityEngine.Object)FontManager.instance) != null && ((UnityEngine.Object)FontManager.instance) != this)
+        if (FontManager.instance != null && FontManager.instance != this)
         {
             UnityEngine.Object.Destroy(this.gameObject);
         }
@@ -56,7 +56,7 @@ public class FontManager : UnityEngine.MonoBehaviour
         if (Global.useUnityFont && ((fontName == FontName.SymbolNormal) || (fontName == FontName.SymbolSmall)))
         {
             Localization localization = Localization.GetInstance();
-            if ((bool)(UnityEngine.Object)localization)
+            if (localization)
             {
                 LocalizationLang currentLanguage = localization.currentLanguage;
                 if (currentLanguage == LocalizationLang.KO)

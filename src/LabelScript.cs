@@ -85,7 +85,7 @@ public class LabelScript : GameEntityScript
     public virtual void SetFont(FontName fontName)
     {
         // Before the manager's Awake has run, GetInstance returns null and the call is ignored.
-        if ((UnityEngine.Object)this.fontManager)
+        if (this.fontManager)
         {
             this.SetFont(this.fontManager.GetFont(fontName));
         }
@@ -136,7 +136,7 @@ public class LabelScript : GameEntityScript
                 if (newFont.GetType() == typeof(UnityEngine.Font))
                 {
                     UnityEngine.Font tmpUnityFont = (newFont as UnityEngine.Font);
-                    if (((bool)(UnityEngine.Object)tmpUnityFont) && (!this.useUnityFont || (UnityEngine.Object)tmpUnityFont != (UnityEngine.Object)this.unityFont))
+                    if (tmpUnityFont && (!this.useUnityFont || tmpUnityFont != this.unityFont))
                     {
                         this.useUnityFont = true;
                         this.ClearLabel();
@@ -176,7 +176,7 @@ public class LabelScript : GameEntityScript
     /// </summary>
     public virtual void SetAlpha(float value)
     {
-        if ((bool)(UnityEngine.Object)this.thisMeshRenderer)
+        if (this.thisMeshRenderer)
         {
             UnityEngine.MeshRenderer tmpMeshRenderer = null;
             if (this.useUnityFont)
@@ -200,7 +200,7 @@ public class LabelScript : GameEntityScript
     public virtual UnityEngine.Vector4 GetLeftBottomAndWidthHeight()
     {
         UnityEngine.Vector4 tmpVector = UnityEngine.Vector4.zero;
-        if ((!this.useUnityFont) && (bool)(UnityEngine.Object)this.thisMeshRenderer)
+        if ((!this.useUnityFont) && this.thisMeshRenderer)
         {
             UnityEngine.Vector3[] positions = this.thisMeshFilter.mesh.vertices;
             float l = positions[0].x;
@@ -402,7 +402,7 @@ public class LabelScript : GameEntityScript
 
     public virtual void SetLocalizationText(string value)
     {
-        if ((bool)(UnityEngine.Object)this.localization)
+        if (this.localization)
         {
             this.SetText(this.localization.GetText(value));
         }

@@ -19,7 +19,7 @@ public class LocalizableFont
     {
         // Without the "Text" shader, mat stays null and LoadFontFromXML never loads anything.
         UnityEngine.Shader shader = UnityEngine.Shader.Find("Text");
-        if ((bool)(UnityEngine.Object)shader)
+        if (shader)
         {
             this.mat = new UnityEngine.Material(shader);
             this.LoadFontFromXML(fileName, resourcePath);
@@ -100,7 +100,7 @@ public class LocalizableFont
 
     public virtual void LoadFontFromXML(string fileName, string resourcePath)
     {
-        if ((bool)(UnityEngine.Object)this.mat)
+        if (this.mat)
         {
             if (this.loaded)
             {
@@ -108,7 +108,7 @@ public class LocalizableFont
             }
             // The path is plain concatenation, so resourcePath must end with "/".
             UnityEngine.TextAsset tmpTxt = UnityEngine.Resources.Load(resourcePath + fileName) as UnityEngine.TextAsset;
-            if ((bool)(UnityEngine.Object)tmpTxt)
+            if (tmpTxt)
             {
                 System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
                 // A null resolver stops external entities and DTDs from being fetched.
@@ -119,7 +119,7 @@ public class LocalizableFont
                 string imgName = root.Attributes.GetNamedItem("img").Value;
                 string symbols = root.Attributes.GetNamedItem("char").Value;
                 UnityEngine.Texture2D tmpTexture = UnityEngine.Resources.Load(resourcePath + imgName) as UnityEngine.Texture2D;
-                if ((bool)(UnityEngine.Object)tmpTexture)
+                if (tmpTexture)
                 {
                     this.mat.mainTexture = tmpTexture;
                     UnityEngine.Vector2 texSize = new UnityEngine.Vector2(tmpTexture.width, tmpTexture.height);
