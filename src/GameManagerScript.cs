@@ -617,7 +617,7 @@ public class GameManagerScript : GameInterfaceScript
 		SceneObjectScript sceneObject = null;
 		string objectName = node.Attributes.GetNamedItem("name").Value;
 		Type objectType = null;
-		float starLifeTime = new float();
+		float starLifeTime = 0;
 		switch (objectName)
 		{
 			
@@ -1358,8 +1358,8 @@ public class GameManagerScript : GameInterfaceScript
 					moveDownPosition.y = moveDownY;
 					cameraTransform.position = moveDownPosition;
 				}
-				float snapDistance = new float();
-				float snapLimit = new float();
+				float snapDistance = 0;
+				float snapLimit = 0;
 				// Snap mode 1 eases the camera toward finalCameraWorldPosition. Each step is the
 				// smaller of the remaining distance and the spider's free margin on the trailing
 				// edge, so the spider is never pushed out of view by the easing.
