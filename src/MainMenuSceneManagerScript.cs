@@ -71,7 +71,7 @@ public class MainMenuSceneManagerScript : GameInterfaceScript
 		float plateRotation = 10f;
 		LocalizationLang currentLanguage = Localization.GetInstance().currentLanguage;
 		// Per-language scale factors for button and plate caption sizes; CJK languages also switch
-		// to the Unity font, black text and no plate text offset.
+		// to the Unity font, black text and no plate text rotation.
 		switch (currentLanguage)
 		{
 		case LocalizationLang.RU:
