@@ -71,29 +71,29 @@ public class ResultPanelScript : StarPanelScript
 	{
 		base.Awake();
 		line1 = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
-		line1.SetZOrder((byte)254);
+		line1.SetZOrder(254);
 		line1.SetTransparent(true);
 		line2 = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
-		line2.SetZOrder((byte)254);
+		line2.SetZOrder(254);
 		line2.SetTransparent(true);
 		glow = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
-		glow.SetZOrder((byte)253);
+		glow.SetZOrder(253);
 		glow.SetTransparent(true);
 		highScore = AddObjectWithScript(typeof(Sprite2DScript), true) as Sprite2DScript;
-		highScore.SetZOrder((byte)252);
+		highScore.SetZOrder(252);
 		highScore.SetTransparent(true);
-		highScore.SetRotation2D((float)25);
-		resulLabel = AddLabel((float)40, FontName.SymbolNormal, (float)0.5f, (float)0.5f);
-		winLabel = AddLabel((float)30, FontName.SymbolSmall, (float)0.5f, (float)0.5f);
-		starsLabel = AddLabel((float)30, FontName.SymbolSmall, (float)0.5f, (float)0.5f);
-		timeLabel = AddLabel((float)30, FontName.SymbolSmall, (float)0.5f, (float)0.5f);
-		commonLabel = AddLabel((float)30, FontName.SymbolSmall, (float)0.5f, (float)0.5f);
-		winScoreLabel = AddLabel((float)20, FontName.FigureSmall, (float)1, (float)0.5f);
-		starsScoreLabel = AddLabel((float)20, FontName.FigureSmall, (float)1, (float)0.5f);
-		timeScoreLabel = AddLabel((float)20, FontName.FigureSmall, (float)1, (float)0.5f);
-		commonScoreLabel = AddLabel((float)30, FontName.FigureRed, (float)0.5f, (float)0.5f);
-		starsBackScale = new Vector2((float)0.8f, (float)0.8f);
-		base.SetStarsInfo((float)0.159f, (float)0.151f, (float)0.15f, (float)0.85f);
+		highScore.SetRotation2D(25f);
+		resulLabel = AddLabel(40f, FontName.SymbolNormal, 0.5f, 0.5f);
+		winLabel = AddLabel(30f, FontName.SymbolSmall, 0.5f, 0.5f);
+		starsLabel = AddLabel(30f, FontName.SymbolSmall, 0.5f, 0.5f);
+		timeLabel = AddLabel(30f, FontName.SymbolSmall, 0.5f, 0.5f);
+		commonLabel = AddLabel(30f, FontName.SymbolSmall, 0.5f, 0.5f);
+		winScoreLabel = AddLabel(20f, FontName.FigureSmall, 1f, 0.5f);
+		starsScoreLabel = AddLabel(20f, FontName.FigureSmall, 1f, 0.5f);
+		timeScoreLabel = AddLabel(20f, FontName.FigureSmall, 1f, 0.5f);
+		commonScoreLabel = AddLabel(30f, FontName.FigureRed, 0.5f, 0.5f);
+		starsBackScale = new Vector2(0.8f, 0.8f);
+		base.SetStarsInfo(0.159f, 0.151f, 0.15f, 0.85f);
 	}
 
 	public override void SetVisible(bool value)
@@ -162,7 +162,7 @@ public class ResultPanelScript : StarPanelScript
 	{
 		Label2DScript label2DScript = AddObjectWithScript(typeof(Label2DScript), true) as Label2DScript;
 		label2DScript.SetAnchorPoint(apx, apy);
-		label2DScript.SetZOrder((byte)254);
+		label2DScript.SetZOrder(254);
 		label2DScript.SetFontSizeFactor(fontSize);
 		label2DScript.labelScript.SetFont(fontName);
 		return label2DScript;
