@@ -50,14 +50,14 @@ public class Ropes : MonoBehaviour {
     public virtual void OnGamePause(){
         for( int i = 0; i < ropes.Length; i++ ){ 
 			Component[] result = ropes[i].GetComponentsInChildren(typeof(PhysicalObject2DScript));
-            foreach( Component transform in result ) ( transform as PhysicalObject2DScript).OnGamePause();
+            foreach( Component physicalObject in result ) ( physicalObject as PhysicalObject2DScript).OnGamePause();
 		}
     }
     
     public virtual void OnGameResume(){
         for( int i = 0; i < ropes.Length; i++ ){ 
 			Component[] result = ropes[i].GetComponentsInChildren(typeof(PhysicalObject2DScript));
-            foreach( Component transform in result ) ( transform as PhysicalObject2DScript).OnGameResume();
+            foreach( Component physicalObject in result ) ( physicalObject as PhysicalObject2DScript).OnGameResume();
 		}
     }
     
@@ -80,7 +80,7 @@ public class Ropes : MonoBehaviour {
 		for( int i = 0; i < ropes.Length; i++ ){
 			Component[] result = ropes[i].GetComponentsInChildren(typeof(PhysicalObject2DScript));
             // Calling resume on reset clears any paused state left on physical children.
-            foreach( Component transform in result ) ( transform as PhysicalObject2DScript).OnGameResume();
+            foreach( Component physicalObject in result ) ( physicalObject as PhysicalObject2DScript).OnGameResume();
             ropes[i].RemoveAdvanceHingeJoint();
 			ropes[i].SetPhysicalActive(false);
 			ropes[i].SetVisible(false);
