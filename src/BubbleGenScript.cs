@@ -51,8 +51,7 @@ public class BubbleGenScript : SceneObjectScript
 			if (!(currentGenTime <= genDelay))
 			{
 				currentGenTime -= genDelay;
-				BubbleScript bubbleScript = null;
-				bubbleScript = (gameManager.AddSceneObject(typeof(BubbleScript), position2D.x, position2D.y, 60f, 60f, 0.5f, 0.5f, 0f, 248f) as BubbleScript);
+				BubbleScript bubbleScript = (gameManager.AddSceneObject(typeof(BubbleScript), position2D.x, position2D.y, 60f, 60f, 0.5f, 0.5f, 0f, 248f) as BubbleScript);
 				bubbleScript.OnGameStart();
 				// Spawned bubbles are started immediately.
 				bubbleScript.MakeFree();

@@ -960,8 +960,7 @@ public class GameManagerScript : GameInterfaceScript
 	
 	public virtual TileLabelButtonScript CreateTileLabelButton(int buttonId, float px, float py, float csx, float csy, float fontSize, float ty, float z, int g, string buttonTex, string text)
 	{
-		TileLabelButtonScript button = null;
-		button = this.CreateButton(typeof(TileLabelButtonScript), buttonId, px, py, csx, csy, 0.5f, 0.5f, 0, z, g, buttonTex) as TileLabelButtonScript;
+		TileLabelButtonScript button = this.CreateButton(typeof(TileLabelButtonScript), buttonId, px, py, csx, csy, 0.5f, 0.5f, 0, z, g, buttonTex) as TileLabelButtonScript;
 		button.SetTexTileY(ty);
 		button.SetCaption(0, 0, fontSize, text);
 		return button;
